@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class BtnDebug : MonoBehaviour
+{
+
+	public void OnClick()
+	{
+		DebugPanel.ShowToggle();
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class FixTransform : MonoBehaviour
+{
+	public enum TRANS
+	{
+		Pos,
+		Rot,
+		Scl,
+	}
+	public Vector3 vtPos;
+	public Vector3 vtRot;
+	public Vector3 vtScl;
+	public TRANS trans;
+	// Use this for initialization
+	void Start ()
+	{
+		
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		transform.localPosition = vtPos;
+	}
+}
