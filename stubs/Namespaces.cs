@@ -1,0 +1,21 @@
+// Namespaces src names that no stand-in fills yet (placeholder until each stand-in lands).
+namespace UnityEngine.UI { class _NS {} }
+namespace UnityEngine.SocialPlatforms { class _NS {} }
+namespace UnityEngine.SocialPlatforms.GameCenter { class _NS {} }
+namespace UnityEngine.Events { class _NS {} }
+namespace UnityEngine.EventSystems { class _NS {} }
+namespace UnityEngine.Advertisements { class _NS {} }
+namespace UnityEngine.Purchasing { class _NS {} }
+namespace UnityEngine.Networking { class _NS {} }
+namespace Spine { class _NS {} }
+namespace Spine.Unity { class _NS {} }
+namespace GooglePlayGames { class _NS {} }
+namespace GooglePlayGames.BasicApi { class _NS {} }
+namespace GooglePlayGames.BasicApi.SavedGame { class _NS {} }
+namespace GooglePlayGames.BasicApi.Multiplayer { class _NS {} }
+namespace GoogleMobileAds.Api { class _NS {} }
+namespace SocialConnector { class _NS {} }
+namespace NeonFramework { class _NS {} }
+namespace Heyzap { class _NS {} }
+namespace Facebook.Unity { class _NS {} }
+namespace DG.Tweening { class _NS {} }

@@ -1,0 +1,191 @@
+// Stand-in for Unity's assets and built-in components with no renderer, sound output or physics
+// behind them: they keep the values set on them (Camera, AudioSource, Animator, colliders,
+// renderers, particle systems, textures, clips, fonts, text assets).
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		public TextAsset() { }
+		public TextAsset(string text) { this.text = text; }
+		public string text { get; private set; } = "";
+		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
+	}
+	public class AudioClip : Object { public float length { get; set; } = 1f; public int samples { get; set; } }
+	public class Font : Object { }
+	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
+	public class Material : Object
+	{
+		public Material() { }
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { color = source.color; shader = source.shader; mainTexture = source.mainTexture; }
+		public Shader shader { get; set; }
+		public Color color { get; set; } = Color.white;
+		public Texture mainTexture { get; set; }
+		public int renderQueue { get; set; }
+		public void SetColor(string n, Color c) { color = c; }
+		public void SetFloat(string n, float v) { }
+	}
+	public class Texture : Object { public virtual int width { get; set; } = 1; public virtual int height { get; set; } = 1; public FilterMode filterMode { get; set; } }
+	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public class Texture2D : Texture
+	{
+		/// <summary>A blank 1x1 PNG: what a capture or encode gives here, with no renderer.</summary>
+		internal static readonly byte[] BlankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+		public Texture2D() { }
+		public Texture2D(int w, int h) { width = w; height = h; }
+		public Texture2D(int w, int h, TextureFormat f, bool mip) : this(w, h) { }
+		public bool LoadImage(byte[] data) { return data != null && data.Length > 8; }
+		public byte[] EncodeToPNG() { return (byte[])BlankPng.Clone(); }
+		public void ReadPixels(Rect r, int x, int y) { }
+		public void Apply() { }
+	}
+	public class Sprite : Object { public Texture2D texture { get; set; } public Rect rect { get; set; } }
+	public class RenderTexture : Texture { public RenderTexture(int w, int h, int d) { width = w; height = h; } public static RenderTexture active { get; set; } }
+
+	public class Camera : Behaviour
+	{
+		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
+		public static Camera mainCamera { get { return main; } }
+		public static Camera[] allCameras { get { return Object.FindObjectsOfType<Camera>(); } }
+		public float orthographicSize { get; set; } = 1f;
+		public bool orthographic { get; set; } = true;
+		public float fieldOfView { get; set; } = 60f;
+		public float depth { get; set; }
+		public int cullingMask { get; set; } = -1;
+		public Color backgroundColor { get; set; }
+		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
+		public int pixelWidth { get { return Screen.width; } }
+		public int pixelHeight { get { return Screen.height; } }
+		public RenderTexture targetTexture { get; set; }
+		public void Render() { }
+		Vector3 Scale { get { return new Vector3(orthographicSize * aspect / (Screen.width / 2f), orthographicSize / (Screen.height / 2f), 1); } }
+		public Vector3 ScreenToWorldPoint(Vector3 p) { return transform.position + Vector3.Scale(p - new Vector3(Screen.width / 2f, Screen.height / 2f, 0), Scale); }
+		public Vector3 WorldToScreenPoint(Vector3 p) { var s = Scale; var d = p - transform.position; return new Vector3(d.x / s.x + Screen.width / 2f, d.y / s.y + Screen.height / 2f, d.z); }
+		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
+		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
+		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(p), transform.forward); }
+	}
+	public struct Ray { public Vector3 origin, direction; public Ray(Vector3 o, Vector3 d) { origin = o; direction = d; } }
+
+	public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; public static bool pause { get; set; } }
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool mute { get; set; }
+		public bool loop { get; set; }
+		public bool playOnAwake { get; set; }
+		public float time { get; set; }
+		public bool isPlaying { get; private set; }
+		/// <summary>Clips played one-shot, newest last (no sound output).</summary>
+		public readonly List<AudioClip> OneShots = new List<AudioClip>();
+		public void Play() { isPlaying = clip != null; }
+		public void Play(ulong delay) { Play(); }
+		public void Stop() { isPlaying = false; }
+		public void Pause() { isPlaying = false; }
+		public void UnPause() { isPlaying = clip != null; }
+		public void PlayOneShot(AudioClip c) { OneShots.Add(c); }
+		public void PlayOneShot(AudioClip c, float v) { OneShots.Add(c); }
+	}
+
+	public class RuntimeAnimatorController : Object { }
+	public struct AnimatorStateInfo
+	{
+		internal string state; internal float time;
+		public bool IsName(string name) { return state == name; }
+		public float normalizedTime { get { return time; } }
+		public float length { get { return 1f; } }
+	}
+	public class Animator : Behaviour
+	{
+		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		/// <summary>The state last played or triggered (no clip runs).</summary>
+		public string CurrentState { get; private set; }
+		public float speed { get; set; } = 1f;
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+		public void Play(string state) { CurrentState = state; }
+		public void Play(string state, int layer) { Play(state); }
+		public void Play(string state, int layer, float t) { Play(state); }
+		public void SetTrigger(string n) { parameters[n] = true; CurrentState = n; }
+		public void ResetTrigger(string n) { parameters.Remove(n); }
+		public void SetBool(string n, bool v) { parameters[n] = v; }
+		public void SetInteger(string n, int v) { parameters[n] = v; }
+		public void SetFloat(string n, float v) { parameters[n] = v; }
+		public bool GetBool(string n) { object v; return parameters.TryGetValue(n, out v) && (bool)v; }
+		public int GetInteger(string n) { object v; return parameters.TryGetValue(n, out v) ? (int)v : 0; }
+		public float GetFloat(string n) { object v; return parameters.TryGetValue(n, out v) ? (float)v : 0f; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = CurrentState, time = 1f }; }
+		public void Rebind() { }
+	}
+	public class Animation : Behaviour
+	{
+		public bool isPlaying { get; private set; }
+		public bool Play() { return isPlaying = true; }
+		public bool Play(string name) { return isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled { get; set; } = true;
+		public Material material { get; set; } = new Material();
+		public Material sharedMaterial { get { return material; } set { material = value; } }
+		public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
+		public int sortingOrder { get; set; }
+		public string sortingLayerName { get; set; }
+	}
+	public class SpriteRenderer : Renderer { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; public bool flipX { get; set; } }
+	public class MeshRenderer : Renderer { }
+	public class ParticleSystemRenderer : Renderer { }
+
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying { get; private set; }
+		public bool isStopped { get { return !isPlaying; } }
+		public void Play() { isPlaying = true; }
+		public void Play(bool children) { Play(); }
+		public void Stop() { isPlaying = false; }
+		public void Stop(bool children) { Stop(); }
+		public void Clear() { }
+		public void Simulate(float t) { }
+		public bool IsAlive() { return isPlaying; }
+	}
+
+	public class Collider : Component { public bool enabled { get; set; } = true; public bool isTrigger { get; set; } }
+	public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
+	public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; }
+	public class Collider2D : Behaviour { }
+	public class BoxCollider2D : Collider2D { public Vector2 size { get; set; } }
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity { get; set; }
+		public bool isKinematic { get; set; }
+		public bool useGravity { get; set; } = true;
+		public float mass { get; set; } = 1f;
+		public void AddForce(Vector3 f) { velocity += f / mass; }
+		public void AddForce(Vector3 f, ForceMode m) { AddForce(f); }
+	}
+	public enum ForceMode { Force, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	public class Rigidbody2D : Component { public Vector2 velocity { get; set; } public bool isKinematic { get; set; } }
+	public class Collision { public GameObject gameObject { get; set; } }
+
+	public class AndroidJavaObject : IDisposable
+	{
+		public AndroidJavaObject(string className, params object[] args) { }
+		public void Call(string method, params object[] args) { }
+		public T Call<T>(string method, params object[] args) { return default(T); }
+		public T Get<T>(string field) { return default(T); }
+		public T GetStatic<T>(string field) { return default(T); }
+		public void CallStatic(string method, params object[] args) { }
+		public T CallStatic<T>(string method, params object[] args) { return default(T); }
+		public void Dispose() { }
+	}
+	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
+}
