@@ -211,12 +211,12 @@ namespace UnityEngine
 	public struct Resolution { public int width, height, refreshRate; }
 	public static class Screen
 	{
-		public static int width { get; set; } = 720;
-		public static int height { get; set; } = 1280;
+		public static int width { get; set; } = 1280;
+		public static int height { get; set; } = 720;
 		public static float dpi { get; set; } = 320;
 		public static bool fullScreen { get; set; } = true;
 		public static int sleepTimeout { get; set; }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
