@@ -87,6 +87,8 @@ public class ADBuff : EventSingleton<ADBuff>
 
     public void Buff_Exit()
     {
+        SetObjectActive(false);
+        NJUtil.SendGameEvent(GameEventType.BuffObjectControll, null, false);
     }
 
     public void Buff_Start()

@@ -137,7 +137,7 @@ public class EventManager : MonoSingleton<EventManager>
 				SettingReward();
 				if (tmpRewardData.reward_name == RewardAdsName.doublereward)
 					NJUtil.SendGameEvent(GameEventType.ChangePOPUP, null, ImportantCallType.DOUBLE_REWARD);
-				else if (tmpRewardData.reward_name == RewardAdsName.gold)
+				else if (tmpRewardData.reward_name == RewardAdsName.tentimes)
 					NJUtil.SendGameEvent(GameEventType.ChangePOPUP, null, ImportantCallType.INCOME5);
 			}
 		}

@@ -121,9 +121,9 @@ public class Grid_Spot : GameEventHandler
             }
             else
             {
-                string _string = MonoSingleton<TableManager>.Instance.GetCaption("cp_Promotion_required");
+                string _string2 = MonoSingleton<TableManager>.Instance.GetCaption("cp_Promotion_required");
 
-                NJUtil.SetText(ref Label_Red, string.Format(_string, _string1));
+                NJUtil.SetText(ref Label_Red, string.Format(_string2, _string1));
 
                 Label_Yellow.gameObject.SetActive(false);
                 Label_Red.gameObject.SetActive(true);
@@ -171,19 +171,19 @@ public class Grid_Spot : GameEventHandler
             NJUtil.SendGameEvent(GameEventType.View_UI, null, PrefabName.Lobby_Popup_AD_Reward);
             if (DataManager.GetData.commonInfo.TmpAlarmData.alarm_name == AlarmAdsName.costume)
             {
-                NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, ADRewardType.Costume);
+                NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, UnityAdsType.Costume);
             }
             else if (DataManager.GetData.commonInfo.TmpAlarmData.alarm_name == AlarmAdsName.tapmaster)
             {
-                NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, ADRewardType.Deadly);
+                NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, UnityAdsType.Deadly);
             }
             else if (DataManager.GetData.commonInfo.TmpAlarmData.alarm_name == AlarmAdsName.doublepills)
             {
-                NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, ADRewardType.DoubleFill);
+                NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, UnityAdsType.DoubleFill);
             }
             else if (DataManager.GetData.commonInfo.TmpAlarmData.alarm_name == AlarmAdsName.freepills)
             {
-                NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, ADRewardType.FreeFill);
+                NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, UnityAdsType.FreeFill);
             }
         }
         else if (DataManager.GetData.commonInfo.CheckOwnerCity(cityindex))
@@ -297,19 +297,19 @@ public class Grid_Spot : GameEventHandler
         NJUtil.SendGameEvent(GameEventType.View_UI, null, PrefabName.Lobby_Popup_AD_Reward);
         if (DataManager.GetData.commonInfo.TmpAlarmData.alarm_name == AlarmAdsName.costume)
         {
-            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, ADRewardType.Costume);
+            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, UnityAdsType.Costume);
         }
         else if (DataManager.GetData.commonInfo.TmpAlarmData.alarm_name == AlarmAdsName.tapmaster)
         {
-            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, ADRewardType.Deadly);
+            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, UnityAdsType.Deadly);
         }
         else if (DataManager.GetData.commonInfo.TmpAlarmData.alarm_name == AlarmAdsName.doublepills)
         {
-            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, ADRewardType.DoubleFill);
+            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, UnityAdsType.DoubleFill);
         }
         else if (DataManager.GetData.commonInfo.TmpAlarmData.alarm_name == AlarmAdsName.freepills)
         {
-            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, ADRewardType.FreeFill);
+            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, UnityAdsType.FreeFill);
         }
     }
 

@@ -21,7 +21,7 @@ public class Lobby_Popup_AD_Reward : UIMaster {
 
     public UIButton buttonAd;
 
-    ADRewardType AdType;
+    UnityAdsType AdType;
 
     int SaveCityIndex;
     TableContext_Alarm.Alarm_Node SaveCityData;
@@ -50,7 +50,7 @@ public class Lobby_Popup_AD_Reward : UIMaster {
     {
         NJUtil.SendGameEvent(GameEventType.Close_UI, prefabname: PrefabName.Lobby_Popup_AD_Reward);
 
-        if (AdType == ADRewardType.Costume || AdType == ADRewardType.FreeFill || AdType == ADRewardType.Deadly || AdType == ADRewardType.DoubleFill)
+        if (AdType == UnityAdsType.Costume || AdType == UnityAdsType.FreeFill || AdType == UnityAdsType.Deadly || AdType == UnityAdsType.DoubleFill)
         {
             DataManager.GetData.commonInfo.curcityIndex = SaveCityIndex;
             DataManager.GetData.commonInfo.ResetAdReward();
@@ -70,7 +70,7 @@ public class Lobby_Popup_AD_Reward : UIMaster {
 
         switch (AdType)
         {
-            case ADRewardType.DoubleFood:
+            case UnityAdsType.DOUBLE_FOOD:
                 {
                     ADManager2.Instance.ViewVideo((isSuccess) =>
                     {
@@ -95,7 +95,7 @@ public class Lobby_Popup_AD_Reward : UIMaster {
                     break;
                 }
 
-            case ADRewardType.DoubleFill:
+            case UnityAdsType.DoubleFill:
                 {
                     ADManager2.Instance.ViewVideo((isSuccess) =>
                    {
@@ -117,7 +117,7 @@ public class Lobby_Popup_AD_Reward : UIMaster {
                     break;
                 }
 
-            case ADRewardType.DroneAddFill:
+            case UnityAdsType.DroneAddFill:
                 {
                     ADManager2.Instance.ViewVideo((isSuccess) =>
                     {
@@ -138,7 +138,7 @@ public class Lobby_Popup_AD_Reward : UIMaster {
                     break;
                 }
 
-            case ADRewardType.AddFill:
+            case UnityAdsType.AddFill:
                 {
                     ADManager2.Instance.ViewVideo((isSuccess) =>
                     {
@@ -161,7 +161,7 @@ public class Lobby_Popup_AD_Reward : UIMaster {
                     break;
                 }
 
-            case ADRewardType.FreeFill:
+            case UnityAdsType.FreeFill:
                 {
                     ADManager2.Instance.ViewVideo((isSuccess) =>
                     {
@@ -180,7 +180,7 @@ public class Lobby_Popup_AD_Reward : UIMaster {
                     });
                     break;
                 }
-            case ADRewardType.Deadly:
+            case UnityAdsType.Deadly:
                 {
                     ADManager2.Instance.ViewVideo((isSuccess) =>
                     {
@@ -200,7 +200,7 @@ public class Lobby_Popup_AD_Reward : UIMaster {
                     });
                     break;
                 }
-            case ADRewardType.Costume:
+            case UnityAdsType.Costume:
                 {
                     ADManager2.Instance.ViewVideo((isSuccess) =>
                     {
@@ -219,7 +219,7 @@ public class Lobby_Popup_AD_Reward : UIMaster {
                     });
                     break;
                 }
-            case ADRewardType.HalfCake:
+            case UnityAdsType.HalfCake:
                 {
                     ADManager2.Instance.ViewVideo((isSuccess) =>
                     {
@@ -276,7 +276,7 @@ public class Lobby_Popup_AD_Reward : UIMaster {
 
             case GameEventType.ChangeAlarmPopup:
                 {
-                    AdType = ge.ReadEnum<ADRewardType>();
+                    AdType = ge.ReadEnum<UnityAdsType>();
                     SetUI();
                     break;
                 }
@@ -317,43 +317,43 @@ public class Lobby_Popup_AD_Reward : UIMaster {
         SaveCityData = DataManager.GetData.commonInfo.TmpAlarmData;
 
 
-        if (AdType == ADRewardType.DoubleFill)
+        if (AdType == UnityAdsType.DoubleFill)
         {
             Pillx2TimeObj.SetActive(true);
             Label_DoubleFillTime.SetActive(true);
             EventSingleton<ADBuff>.Instance.Buff_Exit();
         }
-        else if (AdType == ADRewardType.AddFill)
+        else if (AdType == UnityAdsType.AddFill)
         {
             Pill30Object.SetActive(true);
         }
-        else if (AdType == ADRewardType.DroneAddFill)
+        else if (AdType == UnityAdsType.DroneAddFill)
         {
             Pill30Object.SetActive(true);
         }
-        else if (AdType == ADRewardType.FreeFill)
+        else if (AdType == UnityAdsType.FreeFill)
         {
             Pill30Object.SetActive(true);
             EventSingleton<ADBuff>.Instance.Buff_Exit();
         }
-        else if (AdType == ADRewardType.Deadly)
+        else if (AdType == UnityAdsType.Deadly)
         {
             DeadlyObject.SetActive(true);
             EventSingleton<ADBuff>.Instance.Buff_Exit();
         }
-        else if (AdType == ADRewardType.Costume)
+        else if (AdType == UnityAdsType.Costume)
         {
             CostumeObject.SetActive(true);
             EventSingleton<ADBuff>.Instance.Buff_Exit();
 
         }
-        else if (AdType == ADRewardType.HalfCake)
+        else if (AdType == UnityAdsType.HalfCake)
         {
             CakeObject.SetActive(true);
             int time = DataManager.GetData.commonInfo.TmpDroneData.value;
             Label_CakeTime.text = string.Format("{0:D2}:{1:D2}", time / 60, time % 60);
         }
-        else if (AdType == ADRewardType.DoubleFood)
+        else if (AdType == UnityAdsType.DOUBLE_FOOD)
         {
             Pillx2Object.SetActive(true);
             Label_PillNum.text = DataManager.GetData.commonInfo.GET_curCityFood().ToString();

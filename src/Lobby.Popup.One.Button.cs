@@ -37,15 +37,20 @@ public class Lobby_Popup_One_Button : UIMaster {
     {
     }
 
-    void SetUI()
+    public void SetUI(string _description)
     {
+        Label_Description.text = _description;
+        Label_Button.text = MonoSingleton<TableManager>.Instance.GetCaption("cp_ok");
     }
 
     public void OnClickButton_OK()
     {
+        NJUtil.SendGameEvent(GameEventType.PlaySound, null, "btn_ok");
+        OnClickButton_Close();
     }
 
     public void OnClickButton_Close()
     {
+        NJUtil.SendGameEvent(GameEventType.Close_UI, null, PrefabName.Lobby_Popup_Btn_1);
     }
 }

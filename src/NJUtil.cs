@@ -56,6 +56,16 @@ public static class NJUtil
 		return GameEventSubject.Subject(new GameEvent(in_geType, in_Callback, false), false);
 	}
 
+	public static bool SendGameEvent(GameEventType in_geType, System.Object param1)
+	{
+		return SendGameEvent(in_geType, null, param1);
+	}
+
+	public static bool SendGameEvent(GameEventType in_geType, PrefabName prefabname)
+	{
+		return SendGameEvent(in_geType, null, prefabname);
+	}
+
 	public static bool SendGameEvent_NEW(GameEventType in_geType, params System.Object[] in_objectArray)
 	{
 		GameEvent geTemp = new GameEvent(in_geType);
@@ -282,7 +292,7 @@ public static class NJUtil
 		return height;
 	}
 
-	public static void Resize4vs3(Transform _transform)
+	public static void Resize4vs3(this Transform _transform)
 	{
 		if (GameManager.Instance.currentResolution == ResolutionType.resolution_4v3)
 		{

@@ -51,6 +51,9 @@ public class ObjectManager : EventSingleton<ObjectManager>
         RegisterGameEvent(GameEventType.InGameActive);
         RegisterGameEvent(GameEventType.InGameReady);
         RegisterGameEvent(GameEventType.View_UI);
+        RegisterGameEvent(GameEventType.Close_UI);
+        RegisterGameEvent(GameEventType.View_Welcome);
+        RegisterGameEvent(GameEventType.ShowAlertMessage);
         RegisterGameEvent(GameEventType.GameClear);
         RegisterGameEvent(GameEventType.BigTooltip);
         RegisterGameEvent(GameEventType.SmallTooltip);
@@ -183,6 +186,18 @@ public class ObjectManager : EventSingleton<ObjectManager>
                 break;
             case GameEventType.GameClear:
                 SetGameClear();
+                break;
+            case GameEventType.View_UI:
+                UIController.View_UI(ge.ReadEnum<PrefabName>(), UI_Panel);
+                break;
+            case GameEventType.Close_UI:
+                UIController.Close_UI(ge.ReadEnum<PrefabName>());
+                break;
+            case GameEventType.View_Welcome:
+                UIController.View_UI(PrefabName.Lobby_Popup_Welcome, UI_Panel);
+                break;
+            case GameEventType.ShowAlertMessage:
+                UIController.View_UI(PrefabName.Lobby_Popup_Btn_1, UI_Panel).GetComponent<Lobby_Popup_One_Button>().SetUI(ge.ReadString());
                 break;
             case GameEventType.BigTooltip:
                 string tmpBigProduct = ge.ReadString();

@@ -187,8 +187,8 @@ public class Panel_UI : UIMaster
                 break;
 
             case GameEventType.Close_UI:
-                Neon.PrefabName ptype = ge.ReadEnum<Neon.PrefabName>();
-                if (ptype.ToString().Equals(Neon.PrefabName.InGame_Result.ToString()))
+                PrefabName ptype = ge.ReadEnum<PrefabName>();
+                if (ptype.ToString().Equals(PrefabName.InGame_Result.ToString()))
                 {
                     uiScore.SetActive(false);
                     Label_Fail.gameObject.SetActive(false);
@@ -199,7 +199,7 @@ public class Panel_UI : UIMaster
 
                     NJUtil.SendGameEvent(GameEventType.LobbyActive);
                 }
-                else if (ptype.ToString().Equals(Neon.PrefabName.StageMap.ToString()))
+                else if (ptype.ToString().Equals(PrefabName.StageMap.ToString()))
                 {
                     m_Lobby.SetActive(true);
                     NJUtil.SendGameEvent(GameEventType.LobbyActive);
@@ -207,12 +207,12 @@ public class Panel_UI : UIMaster
                 break;
 
             case GameEventType.View_UI:
-                Neon.PrefabName ptype2 = ge.ReadEnum<Neon.PrefabName>();
-                if (ptype2.ToString().Equals(Neon.PrefabName.InGame_Result.ToString()))
+                PrefabName ptype2 = ge.ReadEnum<PrefabName>();
+                if (ptype2.ToString().Equals(PrefabName.InGame_Result.ToString()))
                 {
                     m_InGame.SetActive(false);
                 }
-                else if (ptype2.ToString().Equals(Neon.PrefabName.StageMap.ToString()))
+                else if (ptype2.ToString().Equals(PrefabName.StageMap.ToString()))
                 {
                     m_Lobby.SetActive(false);
                 }

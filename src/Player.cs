@@ -270,7 +270,7 @@ public class Player : EventSingleton<Player>
                 // 튜토리얼 진행 중 게임때 죽었으면 튜토리얼 리셋
                 if (TutorialManager2.Use()) {
                     TutorialManager2.Instance.DeadInGame();
-                    if (TutorialManager2.Instance.nowStep.value < TutorialManager2.Step.ClearPushButton) {
+                    if (TutorialManager2.Instance.nowStep.value < TutorialManager2.STEP.GiftTap) {
                         TutorialManager2.Instance.StartTutorial();
                     }
                 }
@@ -477,7 +477,7 @@ public class Player : EventSingleton<Player>
 
         if (_state == DeadType.NoTouch) {
 
-            DataManager.GetData.achievementInfo.UpdateData(MonoSingleton<TableManager>.Instance.achievement_table.achievement_list, AchievementType.FAIL);
+            DataManager.GetData.achievementInfo.UpdateData(MonoSingleton<TableManager>.Instance.achievement_table.achievement_list, AchievementType.FAIL, 1);
             string _ani = string.Format("die_0{0}", m_DieType);
 
             ChangeSpineAni(_ani, false);
@@ -1139,7 +1139,7 @@ public class Player : EventSingleton<Player>
             TouchGauge.value = p;
 
             // ---------------------튜토리얼 부분 예외처리--------------------- //
-            if( TutorialManager2.Use() && TutorialManager2.Instance.nowStep.value < TutorialManager2.Step.ClearPushButton &&
+            if( TutorialManager2.Use() && TutorialManager2.Instance.nowStep.value < TutorialManager2.STEP.GiftTap &&
                 TutorialManager2.Instance.UPDATE_GUAGE(p) ) break;
             // -------------------------------------------------------------------------------- //
 
@@ -1422,7 +1422,7 @@ public class Player : EventSingleton<Player>
     public void OnTouchPlayer_Touch() {
         // 터치 시 잘못 눌렀습니다. 표시
         if (TutorialManager2.Use() && 
-            TutorialManager2.Instance.nowStep.value < TutorialManager2.Step.ClearPushButton &&
+            TutorialManager2.Instance.nowStep.value < TutorialManager2.STEP.GiftTap &&
             !TutorialManager2.Instance.RELEASE_GUAGE(TouchGauge.value) ) return;
         NJUtil.SendGameEvent(GameEventType.PlaySound, null, "push_timing_gauge");
         int gaugeValue = (int)(TouchGauge.value * 100);

@@ -112,7 +112,7 @@ public class SkinManager : EventSingleton<SkinManager>
 
 
 
-		if (type == SkinType.DRESS)
+		if (type == SkinType.CLOTH)
 
 		{
 

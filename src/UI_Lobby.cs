@@ -363,7 +363,7 @@ public class UI_Lobby : UIMaster
 
         if(Input.GetKeyDown(KeyCode.Escape))
         {
-            if(EventSingleton<GameController>.Instance.m_currentState == GameController.GameState.NONE)
+            if(EventSingleton<GameController>.Instance.m_currentState == GameController.InGameState.NONE)
             {
                 // 게임 종료창 팝업
                 NJUtil.SendGameEvent(GameEventType.View_UI, PrefabName.Lobby_Popup_Btn_2);
@@ -768,7 +768,7 @@ public class UI_Lobby : UIMaster
             return;
         }
 
-        if (EventSingleton<GameController>.Instance.m_currentState == GameController.GameState.NONE)
+        if (EventSingleton<GameController>.Instance.m_currentState == GameController.InGameState.NONE)
         {
             NJUtil.SendGameEvent(GameEventType.View_UI, PrefabName.Lobby_Popup_Option);
         }
@@ -784,7 +784,7 @@ public class UI_Lobby : UIMaster
             return;
         }
 
-        if (EventSingleton<GameController>.Instance.m_currentState == GameController.GameState.NONE)
+        if (EventSingleton<GameController>.Instance.m_currentState == GameController.InGameState.NONE)
         {
             NJUtil.SendGameEvent(GameEventType.View_UI, PrefabName.StageMap);
             NJUtil.SendGameEvent(GameEventType.ChangeCity);
@@ -921,7 +921,7 @@ public class UI_Lobby : UIMaster
         if(DataManager.GetData.commonInfo.DoubleFoodCount >= 100)
         {
             NJUtil.SendGameEvent(GameEventType.View_UI, PrefabName.Lobby_Popup_AD_Reward);
-            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, ADRewardType.DoubleFood);
+            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, UnityAdsType.DOUBLE_FOOD);
         }
         NJUtil.SendGameEvent(GameEventType.Update_Food);
         NJUtil.SendGameEvent(GameEventType.Eat_FOOD, PlayerAniState.eat_end);
@@ -1086,7 +1086,7 @@ public class UI_Lobby : UIMaster
         if (DataManager.GetData.commonInfo.isAddPoop == false)
         {
             NJUtil.SendGameEvent(GameEventType.View_UI, PrefabName.Lobby_Popup_AD_Reward);
-            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, ADRewardType.AddFill);
+            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, UnityAdsType.AddFill);
             NJUtil.SendGameEvent(GameEventType.PlaySound, "popup_open");
         }
     }
@@ -1127,11 +1127,11 @@ public class UI_Lobby : UIMaster
         // 반감기 케이크 / 최대 30개 주는 드론
         if(DataManager.GetData.commonInfo.TmpDroneData.ads_name == DroneAdsName.halfcakebundle)
         {
-            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, ADRewardType.HalfCake);
+            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, UnityAdsType.HalfCake);
         }
         else if(DataManager.GetData.commonInfo.TmpDroneData.ads_name == DroneAdsName.addpills)
         {
-            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, ADRewardType.DroneAddFill);
+            NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, UnityAdsType.DroneAddFill);
         }
     }
 

@@ -1492,7 +1492,7 @@ public class UserData
 			if (tmpMission.type == TableContext_Mission.Mission_Node.MissionType.combo ||
 				tmpMission.type == TableContext_Mission.Mission_Node.MissionType.score ||
 				tmpMission.type == TableContext_Mission.Mission_Node.MissionType.pill ||
-				tmpMission.type == TableContext_Mission.Mission_Node.MissionType.play ||
+				tmpMission.type == TableContext_Mission.Mission_Node.MissionType.gameplay ||
 				tmpMission.type == TableContext_Mission.Mission_Node.MissionType.watchads)
 			{
 				DestTargetValue = (int)tmpMission.v1;
@@ -1738,7 +1738,7 @@ public class UserData
 				var list = data.character_list;
 				for (int i = 0; i < list.Count; i++)
 				{
-					if (list[i].char_type == TableContext_Data.Character_Node.CharacterPurchaseType.DEFAULT)
+					if (list[i].char_type == TableContext_Data.Character_Node.CharacterPurchaseType.FREE)
 					{
 						ownedCharacterList.Add(list[i].idx);
 						currentCharacter = list[i].idx;
@@ -1812,7 +1812,7 @@ public class UserData
 			}
 			else if (data.char_type == TableContext_Data.Character_Node.CharacterPurchaseType.ADS ||
 					 data.char_type == TableContext_Data.Character_Node.CharacterPurchaseType.GACHA ||
-					 data.char_type == TableContext_Data.Character_Node.CharacterPurchaseType.DEFAULT ||
+					 data.char_type == TableContext_Data.Character_Node.CharacterPurchaseType.FREE ||
 					 data.char_type == TableContext_Data.Character_Node.CharacterPurchaseType.INAPP)
 			{
 				if (!ownedCharacterList.Contains(data.idx))
@@ -2107,7 +2107,7 @@ public class UserData
 				TableContext_Data.Character_Node charInfo = MonoSingleton<TableManager>.Instance.GetData().character_list.Find(item => item.idx == questInfo.reward_value);
 				if (charInfo != null)
 				{
-					if (charInfo.char_type == TableContext_Data.Character_Node.CharacterPurchaseType.DEFAULT)
+					if (charInfo.char_type == TableContext_Data.Character_Node.CharacterPurchaseType.FREE)
 					{
 						DataManager.GetData.characterInfo.PurchasedCharacter(charInfo);
 					}

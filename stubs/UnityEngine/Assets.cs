@@ -39,7 +39,11 @@ namespace UnityEngine
 		public Texture2D() { }
 		public Texture2D(int w, int h) { width = w; height = h; }
 		public Texture2D(int w, int h, TextureFormat f, bool mip) : this(w, h) { }
+		Color[] pixels;
 		public bool LoadImage(byte[] data) { return data != null && data.Length > 8; }
+		public Color[] GetPixels() { return pixels ?? new Color[width * height]; }
+		public Color[] GetPixels(int mip) { return GetPixels(); }
+		public void SetPixels(Color[] colors) { pixels = colors; }
 		public byte[] EncodeToPNG() { return (byte[])BlankPng.Clone(); }
 		public void ReadPixels(Rect r, int x, int y) { }
 		public void Apply() { }
@@ -113,6 +117,10 @@ namespace UnityEngine
 		public void Play(string state) { CurrentState = state; }
 		public void Play(string state, int layer) { Play(state); }
 		public void Play(string state, int layer, float t) { Play(state); }
+		public void CrossFade(string state, float duration) { Play(state); }
+		public void CrossFadeInFixedTime(string state, float duration) { Play(state); }
+		public void CrossFadeInFixedTime(string state, float duration, int layer) { Play(state); }
+		public void CrossFadeInFixedTime(string state, float duration, int layer, float fixedTime) { Play(state); }
 		public void SetTrigger(string n) { parameters[n] = true; CurrentState = n; }
 		public void ResetTrigger(string n) { parameters.Remove(n); }
 		public void SetBool(string n, bool v) { parameters[n] = v; }
@@ -158,7 +166,20 @@ namespace UnityEngine
 		public bool IsAlive() { return isPlaying; }
 	}
 
-	public class Collider : Component { public bool enabled { get; set; } = true; public bool isTrigger { get; set; } }
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+		/// <summary>No physics: a ray hits a collider whose object lies within half a unit of the ray's line.</summary>
+		public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+		{
+			var d = transform.position - ray.origin;
+			var along = Vector3.Dot(d, ray.direction.normalized);
+			hit = new RaycastHit { point = ray.origin + ray.direction.normalized * along, distance = along, collider = this };
+			return enabled && along >= 0 && along <= maxDistance && (d - ray.direction.normalized * along).magnitude <= 0.5f;
+		}
+	}
+	public struct RaycastHit { public Vector3 point; public float distance; public Collider collider; public Transform transform { get { return collider != null ? collider.transform : null; } } }
 	public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
 	public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; }
 	public class Collider2D : Behaviour { }

@@ -40,6 +40,7 @@ namespace UnityEngine
 			objects.Clear(); coroutines.Clear(); timers.Clear(); doomed.Clear(); Errors.Clear();
 			pendingScene = null; pendingOp = null; QuitRequested = false; ActiveScene = "";
 			Time.Reset(); Input.Clear(); PlayerPrefs.Reload(); Resources.Clear(); Application.Clear();
+			Social.Clear(); GooglePlayGames.PlayGamesPlatform.Clear(); Facebook.Unity.FB.Clear(); UTNotifications.Manager.Clear(); SocialConnector.SocialConnector.Clear();
 		}
 
 		public static void LoadScene(string name)

@@ -39,6 +39,7 @@ namespace UnityEngine
 		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+		public static T Instantiate<T>(T original, Transform parent, bool worldSpace) where T : Object { return (T)Instantiate((Object)original, parent, worldSpace); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
@@ -55,6 +56,14 @@ namespace UnityEngine
 			return original is Component ? copy.GetComponent(original.GetType()) : (Object)copy;
 		}
 		public static Object Instantiate(Object original) { return Instantiate(original, (Transform)null); }
+		public static Object Instantiate(Object original, Transform parent, bool worldSpace)
+		{
+			var o = Instantiate(original, parent);
+			var src = original as GameObject ?? (original as Component)?.gameObject;
+			var go = o as GameObject ?? (o as Component)?.gameObject;
+			if (worldSpace && src != null && go != null) { go.transform.position = src.transform.position; go.transform.rotation = src.transform.rotation; }
+			return o;
+		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }

@@ -100,7 +100,17 @@ namespace UnityEngine
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = value; } }
 		public Vector2 anchorMin { get; set; }
 		public Vector2 anchorMax { get; set; }
-		public Vector2 pivot { get; set; }
+		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 		public Rect rect { get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); } }
+		public Vector2 offsetMin
+		{
+			get { return anchoredPosition - new Vector2(sizeDelta.x * pivot.x, sizeDelta.y * pivot.y); }
+			set { var d = value - offsetMin; sizeDelta -= d; anchoredPosition += new Vector2(d.x * (1 - pivot.x), d.y * (1 - pivot.y)); }
+		}
+		public Vector2 offsetMax
+		{
+			get { return anchoredPosition + new Vector2(sizeDelta.x * (1 - pivot.x), sizeDelta.y * (1 - pivot.y)); }
+			set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += new Vector2(d.x * pivot.x, d.y * pivot.y); }
+		}
 	}
 }
