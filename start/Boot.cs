@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 /// <summary>The start program's scenes: each builder makes the root objects that the game expects
 /// a scene to hold (what the scene asset would), and nothing that the game makes itself.</summary>
@@ -22,12 +23,24 @@ public static class Boot
 		Engine.LoadScene(scene);
 	}
 
-	/// <summary>Starts the game and runs the frame loop until the lobby is up.</summary>
+	/// <summary>Starts the game and runs the frame loop until the lobby is up, tapping through the
+	/// first launch's intro as a player would.</summary>
 	public static void ToLobby()
 	{
 		Start();
-		if (!Engine.RunUntil(() => Engine.ActiveScene == "MainScene" && UI_Lobby.inst != null && UI_Lobby.inst.gameObject.activeInHierarchy, 60 * 60))
-			throw new Exception("the lobby did not open");
+		ThroughIntro();
+	}
+
+	/// <summary>Runs the loop until the lobby is up, tapping through the intro where it plays.</summary>
+	public static void ThroughIntro()
+	{
+		Func<bool> lobby = () => Engine.ActiveScene == "MainScene" && UI_Lobby.inst != null && UI_Lobby.inst.gameObject.activeInHierarchy;
+		for (int taps = 0; !lobby() && taps < 10; taps++)
+		{
+			Engine.RunUntil(() => lobby() || (ObjectManager.inst != null && ObjectManager.inst.introMgr.gameObject.activeInHierarchy), 60 * 30);
+			if (!lobby() && ObjectManager.inst != null && ObjectManager.inst.introMgr.gameObject.activeInHierarchy) { ObjectManager.inst.introMgr.OnClickBackground(); Engine.RunFrames(30); }
+		}
+		if (!lobby()) throw new Exception("the lobby did not open");
 		Engine.RunFrames(30);
 	}
 
@@ -38,6 +51,21 @@ public static class Boot
 		go.SetActive(false);
 		if (parent != null) go.transform.SetParent(parent, false);
 		return go.AddComponent<T>();
+	}
+
+	/// <summary>Fills an array or list field with n blank scene objects (children named after it), as the scene's would be.</summary>
+	static void Items(Component owner, string field, int n)
+	{
+		var f = owner.GetType().GetField(field);
+		var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+		var list = (System.Collections.IList)(f.FieldType.IsArray ? Array.CreateInstance(type, n) : Activator.CreateInstance(f.FieldType));
+		for (int i = 0; i < n; i++)
+		{
+			var go = Child(owner.transform, field + i);
+			object item = type == typeof(GameObject) ? (object)go : type == typeof(Transform) ? go.transform : go.AddComponent(type);
+			if (f.FieldType.IsArray) list[i] = item; else list.Add(item);
+		}
+		f.SetValue(owner, list);
 	}
 
 	static GameObject Child(Transform parent, string name)
@@ -56,6 +84,7 @@ public static class Boot
 	static void TitleScene()
 	{
 		UIRoot();
+		Make<ADManager2>("ADManager2").gameObject.SetActive(true);
 		var gm = Make<GameManager>("GameManager");
 		gm.isAssetBundle = false;
 		gm.gameObject.SetActive(true);
@@ -68,12 +97,24 @@ public static class Boot
 		Make<BackProcess>("BackProcess").gameObject.SetActive(true);
 		Make<ADManager2>("ADManager2").gameObject.SetActive(true);
 		Make<TutorialManager2>("TutorialManager2").gameObject.SetActive(true);
+		Make<GameController>("GameController").gameObject.SetActive(true);
+		Make<TouchController>("TouchController").gameObject.SetActive(true);
 		var om = Make<ObjectManager>("ObjectManager");
-		var inGame = om.InGame_Panel;
-		Child(inGame, "Lobby");
-		Child(inGame, "InGame");
-		om.UI_Panel = Make<Panel_UI>("UI_Panel", om.transform).transform;
-		om.Lobby = Make<UI_Lobby>("Lobby", om.transform).gameObject;
+		Child(om.InGame_Panel, "Lobby");
+		Child(om.InGame_Panel, "InGame");
+		var panel = om.UI_Panel.gameObject.AddComponent<Panel_UI>();
+		foreach (var f in new[] { "GaugeList", "FX_GaugeList", "GaugeFGList", "CntGaugeObjects", "CntGaugeSprites" }) Items(panel, f, CommonInfo.MAX_COLON_NUM);
+		var lobby = om.Lobby.AddComponent<UI_Lobby>();
+		Items(lobby, "Sprite_Colons", CommonInfo.MAX_COLON_NUM + 1);
+		Items(lobby, "FX_Colons", CommonInfo.MAX_COLON_NUM + 1);
+		Items(lobby, "missionIcon", 3);
+		Object.DestroyImmediate(om.introMgr.gameObject);
+		var intro = om.introMgr = Make<IntroManager>("Intro");
+		Items(intro, "animator", 3);
+		Items(intro, "uiDesc", 4);
+		intro.blindSet = new[] { 600, 400, 200, 0 };
+		intro.blindSpeed = 400;
+		intro.scrollSpeed = 800;
 		om.gameObject.SetActive(true);
 	}
 }

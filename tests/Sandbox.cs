@@ -15,13 +15,31 @@ public static class Sandbox
 		return dir;
 	}
 
-	/// <summary>Runs body in a fresh domain on the given data folder (a new one when null).</summary>
-	public static void Run(Action body, string dataFolder = null)
+	/// <summary>Runs body in a fresh domain on the given data folder (a new one when null); what
+	/// the body passes to Result comes back.</summary>
+	public static object Run(Action body, string dataFolder = null, object input = null)
 	{
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataFolder ?? NewDataFolder());
 		var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory };
 		var domain = AppDomain.CreateDomain("game-" + Guid.NewGuid().ToString("N"), null, setup);
-		try { domain.DoCallBack(new CrossAppDomainDelegate(body)); }
+		try
+		{
+			domain.SetData("input", input);
+			domain.SetData("body", body);
+			domain.DoCallBack(Invoke);
+			var error = (string)domain.GetData("error");
+			if (error != null) throw new Exception(error);
+			return domain.GetData("result");
+		}
 		finally { AppDomain.Unload(domain); }
 	}
+
+	static void Invoke()
+	{
+		try { ((Action)AppDomain.CurrentDomain.GetData("body"))(); }
+		catch (Exception e) { AppDomain.CurrentDomain.SetData("error", e + "\nlogged errors:\n" + string.Join("\n", UnityEngine.Engine.Errors)); }
+	}
+
+	public static object Input { get { return AppDomain.CurrentDomain.GetData("input"); } }
+	public static void Result(object value) { AppDomain.CurrentDomain.SetData("result", value); }
 }

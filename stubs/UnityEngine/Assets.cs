@@ -197,15 +197,17 @@ namespace UnityEngine
 	public class Rigidbody2D : Component { public Vector2 velocity { get; set; } public bool isKinematic { get; set; } }
 	public class Collision { public GameObject gameObject { get; set; } }
 
+	/// <summary>No Java VM: calls do nothing; an object-typed answer is another such object, others the default.</summary>
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
+		static T Answer<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default(T); }
 		public void Call(string method, params object[] args) { }
-		public T Call<T>(string method, params object[] args) { return default(T); }
-		public T Get<T>(string field) { return default(T); }
-		public T GetStatic<T>(string field) { return default(T); }
+		public T Call<T>(string method, params object[] args) { return Answer<T>(); }
+		public T Get<T>(string field) { return Answer<T>(); }
+		public T GetStatic<T>(string field) { return Answer<T>(); }
 		public void CallStatic(string method, params object[] args) { }
-		public T CallStatic<T>(string method, params object[] args) { return default(T); }
+		public T CallStatic<T>(string method, params object[] args) { return Answer<T>(); }
 		public void Dispose() { }
 	}
 	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }

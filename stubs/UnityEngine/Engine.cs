@@ -239,7 +239,7 @@ namespace UnityEngine
 					if (t == typeof(string)) v = "";
 					else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
 					else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
-					else if (owner != null && !f.IsDefined(typeof(HideInInspector), true) && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)))
+					else if (owner != null && (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)))
 					{
 						if (t.IsAbstract && t != typeof(Component)) continue;
 						var go = NewChild(owner.gameObject, f.Name);
