@@ -4,8 +4,18 @@ using Object = UnityEngine.Object;
 
 /// <summary>The start program's scenes: each builder makes the root objects that the game expects
 /// a scene to hold (what the scene asset would), and nothing that the game makes itself.</summary>
-public static class Boot
+public static partial class Boot
 {
+	// Each area of the game wires the scene objects its jobs pass through in a file of its own.
+	static partial void RegisterMore();
+	static partial void WireRound(ObjectManager om);
+	static partial void WireLobby(ObjectManager om);
+	static partial void WireShop(ObjectManager om);
+	static partial void WireCloset(ObjectManager om);
+	static partial void WireStage(ObjectManager om);
+	static partial void WireOptions(ObjectManager om);
+	static partial void WireServices(ObjectManager om);
+
 	/// <summary>Registers the scene builders and the prefab names whose class differs.</summary>
 	public static void RegisterScenes()
 	{
@@ -13,6 +23,7 @@ public static class Boot
 		Engine.PrefabClasses["Lobby_Popup_Btn_2"] = "Lobby_Popup_Two_Button";
 		Engine.RegisterScene("TitleScene", TitleScene);
 		Engine.RegisterScene("MainScene", MainScene);
+		RegisterMore();
 	}
 
 	/// <summary>A fresh player: registers the scenes and opens the given one (TitleScene by default).</summary>
@@ -45,7 +56,7 @@ public static class Boot
 	}
 
 	/// <summary>A scene object made inactive, so its fields can be set before Awake, as a scene's are.</summary>
-	static T Make<T>(string name, Transform parent = null) where T : Component
+	internal static T Make<T>(string name, Transform parent = null) where T : Component
 	{
 		var go = new GameObject(name);
 		go.SetActive(false);
@@ -54,7 +65,7 @@ public static class Boot
 	}
 
 	/// <summary>Fills an array or list field with n blank scene objects (children named after it), as the scene's would be.</summary>
-	static void Items(Component owner, string field, int n)
+	internal static void Items(Component owner, string field, int n)
 	{
 		var f = owner.GetType().GetField(field);
 		var type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
@@ -68,7 +79,7 @@ public static class Boot
 		f.SetValue(owner, list);
 	}
 
-	static GameObject Child(Transform parent, string name)
+	internal static GameObject Child(Transform parent, string name)
 	{
 		var go = new GameObject(name);
 		go.transform.SetParent(parent, false);
@@ -115,6 +126,13 @@ public static class Boot
 		intro.blindSet = new[] { 600, 400, 200, 0 };
 		intro.blindSpeed = 400;
 		intro.scrollSpeed = 800;
+		WireRound(om);
+		WireLobby(om);
+		WireShop(om);
+		WireCloset(om);
+		WireStage(om);
+		WireOptions(om);
+		WireServices(om);
 		om.gameObject.SetActive(true);
 	}
 }

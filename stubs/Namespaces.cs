@@ -1,1 +1,0 @@
-// Namespaces src names that no stand-in fills yet (placeholder until each stand-in lands).
