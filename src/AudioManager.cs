@@ -365,11 +365,6 @@ public class AudioManager : EventSingleton<AudioManager>
 					mInfo.mAudioSource.Play();
 				}               
 			}
-			if (IsPlayingBGM) 
-			{
-                mInfo.mCoroutine = null;
-                mInfo.mAudioSource.Play();
-            }
         }
     }
 

@@ -332,6 +332,7 @@ public class BGManager : EventSingleton<BGManager>
 
     IEnumerator SpeedUp()
     {
+        int touch = _CurTouch; // earlier touches' speed-ups still run: only the last touch's ends the round
         if (speed < _DestSpeed)
         {
             while (_SpeedUp > 0)
@@ -369,7 +370,7 @@ public class BGManager : EventSingleton<BGManager>
         }
 
         yield return new WaitForSeconds(MonoSingleton<CustomData>.Instance.SpeedDelay);
-        if (_CurTouch >= _MaxTouch)
+        if (touch >= _MaxTouch)
         {
             yield return new WaitForSeconds(0.5f);
 

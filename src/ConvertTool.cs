@@ -64,9 +64,9 @@ public class ConvertTool : MonoSingleton<ConvertTool>
     public string ConvertWeight(double _data)
     {
         Recur_Count = 0;
+        string _ConvertData = RecursiveWeightData(_data);
 
-        // Delegates to ConvertGold, so the result carries Gold_List suffixes.
-        return ConvertGold(_data);
+        return _ConvertData + Weight_List[Recur_Count];
     }
     #endregion
 

@@ -39,6 +39,7 @@ public class Grid_InteriorMenu : GameEventHandler
 		{
 			case GameEventType.Select_InteriorSlot:
 			{
+				ge.ReadEnum<InteriorType>(); ge.ReadInt();
 				m_bonus = ge.ReadFloat();
 				
 				ResetUI();

@@ -562,7 +562,7 @@ public class InGame_Result : UIMaster
 					NJUtil.SendGameEvent(GameEventType.Gold_Effect, null, add);
                 }
 
-                double value = DataManager.GetData.commonInfo.lastCoin;
+                double value = RewardCoin;
                 Label_Gold.text = MonoSingleton<ConvertTool>.Instance.ConvertGold((double)value);
             }
         }

@@ -301,7 +301,6 @@ public class Lobby_Popup_AD_Reward : UIMaster {
         Sprite_Button.SetActive(true);
 
         Label_Button_Name.transform.localPosition = new Vector3(24, 0, 0);
-        Label_Button_Name.text = MonoSingleton<TableManager>.Instance.GetCaption("cp_ok");
 
         Label_Deadly.text = MonoSingleton<TableManager>.Instance.GetCaption("cp_insane_ingame");
 

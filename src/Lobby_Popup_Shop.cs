@@ -97,6 +97,8 @@ public class Lobby_Popup_Shop : UIMaster
         {
             NJUtil.SendGameEvent(GameEventType.PlaySound, null, new object[] { "get_item" } );
         }
+        else
+            NJUtil.SendGameEvent(GameEventType.ShowAlertMessage, null, MonoSingleton<TableManager>.Instance.GetCaption("error_0001"));
     }
 
     public void OnClickButton_BuyNoAds()

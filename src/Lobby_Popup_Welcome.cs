@@ -47,7 +47,7 @@ public class Lobby_Popup_Welcome : UIMaster
 
     void Update()
 	{
-		if(Input.GetKeyDown(KeyCode.Escape))
+		if(Input.GetKeyDown(KeyCode.Escape) && Panel_Center.activeSelf)
 		{
 			OnClickButton_OK();
 		}

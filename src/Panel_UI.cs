@@ -277,6 +277,7 @@ public class Panel_UI : UIMaster
                 break;
 
             case GameEventType.Touched:
+                if (Label_Start.gameObject.activeSelf) NJUtil.SendGameEvent(GameEventType.LobbyToIngame);
                 break;
 
             case GameEventType.GameEnd:

@@ -635,11 +635,12 @@ public class PaymentManager : MonoSingleton<PaymentManager>, IStoreListener
 
 
 
-			NJUtil.SendGameEvent(GameEventType.InAppPurchased_Success, null, productId, localPrice);
+			if (nodeElem != null)
+				NJUtil.SendGameEvent(GameEventType.InAppPurchased_Success, null, productId, localPrice);
 
 
 
-			OnPurchasedComplete(true, productId, localPrice);
+			OnPurchasedComplete(nodeElem != null, productId, localPrice);
 
 		}
 
@@ -687,7 +688,8 @@ public class PaymentManager : MonoSingleton<PaymentManager>, IStoreListener
 
 		//구독 실패 시 구입 시작때 받아 놓은 인증이 있다면 권한을 취소해 준다.
 
-		SubscriptionCancel();
+		if (product.definition.type == ProductType.Subscription)
+			SubscriptionCancel();
 
 
 

@@ -108,6 +108,8 @@ public class Popup_AD : UIMaster
 
     void OnPurchasedComplete(bool isSuccess, string product, float price)
     {
+        if (product != NJUtil.GetINAPPCode(MonoSingleton<PaymentManager>.Instance.GetSubscription()))
+            return;
         PaymentManager.OnPurchasedComplete -= OnPurchasedComplete;
 
         if (isSuccess)
@@ -119,5 +121,7 @@ public class Popup_AD : UIMaster
 
             OnClickButton_Close();
         }
+        else
+            NJUtil.SendGameEvent(GameEventType.ShowAlertMessage, null, MonoSingleton<TableManager>.Instance.GetCaption("error_0001"));
     }
 }

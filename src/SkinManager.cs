@@ -95,6 +95,13 @@ public class SkinManager : EventSingleton<SkinManager>
 
 
 
+	public void OnClickButton_Close()
+	{
+		NJUtil.SendGameEvent(GameEventType.Close_Skin);
+	}
+
+
+
 	void CreateSkinItem(SkinType type)
 
 	{
@@ -108,7 +115,7 @@ public class SkinManager : EventSingleton<SkinManager>
 
 
 		// Scroll 초기화 
-		SpringPanel.Begin(ScrollView.GetComponent<SpringPanel>().gameObject, Vector3.zero, 8f);
+		SpringPanel.Begin(ScrollView, Vector3.zero, 8f);
 
 
 

@@ -53,6 +53,7 @@ public class StageMap : UIMaster
         RegisterGameEvent(GameEventType.View_UnityAd);
         RegisterGameEvent(GameEventType.Update_Coin);
         RegisterGameEvent(GameEventType.ChangeCity);
+        RegisterGameEvent(GameEventType.Close_UI);
 
         float currentAspectRatio = (float)Screen.width / (float)Screen.height;
 

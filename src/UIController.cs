@@ -1,5 +1,5 @@
 /*
- * Popup flags and the open UI objects: View_UI loads Prefabs/<PrefabName> once, puts the copy under
+ * Popup flags and the open UI objects: View_UI loads Prefabs/<PrefabName> once, puts the copy (named as it) under
  * the given parent and shows it; later calls show the same copy; Close_UI hides it (popups set
  * themselves up in OnEnable and tidy up in OnDisable). ObjectManager drives it from the events.
  */
@@ -24,6 +24,7 @@ public static class UIController
         if (ui == null)
         {
             ui = Object.Instantiate(MonoSingleton<AssetBundleManager>.Instance.Load_Prefab(_name), _parent);
+            ui.name = _name.ToString();
             uiObjects[_name] = ui;
         }
         ui.SetActive(true);

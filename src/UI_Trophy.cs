@@ -95,7 +95,7 @@ public class UI_Trophy : MonoBehaviour{
 
     public void UpdateRank_Service_Android(string boardID)
     {
-        DebugPanel.inst.AddLog("UpdateRank ANDROID");
+        DebugPanel.Log("UpdateRank ANDROID");
         try
         {
             // After a recorded service failure no request is made, and the trophy keeps its last
@@ -111,10 +111,10 @@ public class UI_Trophy : MonoBehaviour{
             {
                 if (!succ)
                 {
-                    DebugPanel.inst.AddLog("Login fail");
+                    DebugPanel.Log("Login fail");
                     return;
                 }
-                DebugPanel.inst.AddLog("Login succ");
+                DebugPanel.Log("Login succ");
                 // Asks the public all-time board for one row centred on the local player; the
                 // player's own value and rank are read from data.PlayerScore.
                 GooglePlayGames.PlayGamesPlatform.Instance.LoadScores(
@@ -125,8 +125,8 @@ public class UI_Trophy : MonoBehaviour{
                     GooglePlayGames.BasicApi.LeaderboardTimeSpan.AllTime,
                     (data) =>
                     {
-                        DebugPanel.inst.AddLog("LoadScores !!");
-                        DebugPanel.inst.AddLog(
+                        DebugPanel.Log("LoadScores !!");
+                        DebugPanel.Log(
                             SBuild.New()
                             .Add("Valid:{0} ", data.Valid)
                             .Add("Id:{0} ", data.Id)
@@ -146,7 +146,7 @@ public class UI_Trophy : MonoBehaviour{
         }
         catch (System.Exception e)
         {
-            DebugPanel.inst.AddLog(e.ToString());
+            DebugPanel.Log(e.ToString());
         }
     }
 

@@ -92,9 +92,6 @@ public class UserData
 					City_Trophy_List.Add(categoryList[i].index, 0);
 				}
 
-				//임무 초기 데이타 세팅
-				SettingNewMission();
-
 				//획득한 오브젝트 리스트에 저장하기
 				TableContext_Mission.Reward_Node _Background = MonoSingleton<TableManager>.Instance.mission_table.reward_list.Find(item => item.type == InteriorType.Background && item.name == 1);
 				TableContext_Mission.Reward_Node _Desk = MonoSingleton<TableManager>.Instance.mission_table.reward_list.Find(item => item.type == InteriorType.Desk && item.name == 1);
@@ -113,6 +110,9 @@ public class UserData
 				haveInteriorList.Add(_Background);
 				haveInteriorList.Add(_Desk);
 				haveInteriorList.Add(_Pc);
+
+				//임무 초기 데이타 세팅
+				SettingNewMission();
 			}
 
 
@@ -1600,6 +1600,8 @@ public class UserData
 			if (missionRewardItem != null)
 			{
 				haveInteriorList.Add(missionRewardItem);
+				NJUtil.SendGameEvent(GameEventType.ClearMission);
+				NGUITools.AddChild(ObjectManager.inst.UI_Panel.gameObject, Resources.Load("Prefabs/InteriorEffect") as GameObject);
 			}
 			else if (missionRewardGold != null)
 			{
@@ -1619,7 +1621,7 @@ public class UserData
 		{
 			if (Dic_curInterior.ContainsKey(_Type))
 			{
-				if (Dic_curInterior[_Type] == _data)
+				if (Dic_curInterior[_Type] == _data || (_data != null && Dic_curInterior[_Type] != null && Dic_curInterior[_Type].image == _data.image))
 				{
 					if (_Type > InteriorType.Pc)
 					{
@@ -1649,7 +1651,7 @@ public class UserData
 		public bool CheckGetInterior(TableContext_Mission.Reward_Node _data)
 		{
 			bool isOwned = false;
-			if (haveInteriorList.Find(item => item.name == _data.name) != null)
+			if (haveInteriorList.Find(item => item.image == _data.image) != null)
 			{
 				isOwned = true;
 			}

@@ -45,7 +45,7 @@ public static partial class Boot
 	/// <summary>Runs the loop until the lobby is up, tapping through the intro where it plays.</summary>
 	public static void ThroughIntro()
 	{
-		Func<bool> lobby = () => Engine.ActiveScene == "MainScene" && UI_Lobby.inst != null && UI_Lobby.inst.gameObject.activeInHierarchy;
+		Func<bool> lobby = () => Engine.ActiveScene == "MainScene" && UI_Lobby.inst != null && UI_Lobby.inst.gameObject.activeInHierarchy && ObjectManager.inst.hasIntro;
 		for (int taps = 0; !lobby() && taps < 10; taps++)
 		{
 			Engine.RunUntil(() => lobby() || (ObjectManager.inst != null && ObjectManager.inst.introMgr.gameObject.activeInHierarchy), 60 * 30);

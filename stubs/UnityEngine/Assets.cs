@@ -87,14 +87,16 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; }
 		public float time { get; set; }
-		public bool isPlaying { get; private set; }
+		bool playing; float end;
+		/// <summary>A clip that does not loop ends after its length (real time).</summary>
+		public bool isPlaying { get { return playing && (loop || Time.realtimeSinceStartup < end); } }
 		/// <summary>Clips played one-shot, newest last (no sound output).</summary>
 		public readonly List<AudioClip> OneShots = new List<AudioClip>();
-		public void Play() { isPlaying = clip != null; }
+		public void Play() { playing = clip != null; if (playing) end = Time.realtimeSinceStartup + clip.length; }
 		public void Play(ulong delay) { Play(); }
-		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void UnPause() { isPlaying = clip != null; }
+		public void Stop() { playing = false; }
+		public void Pause() { playing = false; }
+		public void UnPause() { playing = clip != null; }
 		public void PlayOneShot(AudioClip c) { OneShots.Add(c); }
 		public void PlayOneShot(AudioClip c, float v) { OneShots.Add(c); }
 	}

@@ -373,7 +373,7 @@ namespace UnityEngine
 				if (!more) { if (co.stack.Count > 0) co.stack.Pop(); continue; }
 				var w = e.Current;
 				var nested = w as IEnumerator;
-				if (nested != null) { co.stack.Push(nested); continue; }
+				if (nested != null && !(w is CustomYieldInstruction)) { co.stack.Push(nested); continue; }
 				var s = w as WaitForSeconds; if (s != null) s.until = Time.time + s.seconds;
 				co.wait = w;
 				return;

@@ -123,7 +123,16 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
-			if (type == typeof(Transform)) return transform;
+			if (type.IsInstanceOfType(transform)) return transform;
+			if (typeof(Transform).IsAssignableFrom(type))
+			{
+				// A RectTransform takes the Transform's place, as in Unity.
+				var t = (Transform)Activator.CreateInstance(type);
+				Attach(t);
+				t.Replace(transform);
+				components.Remove(transform);
+				return transform = t;
+			}
 			var c = (Component)Activator.CreateInstance(type);
 			Attach(c);
 			Engine.Added(c);

@@ -30,6 +30,15 @@ namespace UnityEngine
 			if (worldPositionStays) position = pos;
 			Engine.Reparented(gameObject, was);
 		}
+		internal void Replace(Transform old)
+		{
+			localPosition = old.localPosition; localRotation = old.localRotation; localScale = old.localScale;
+			_parent = old._parent;
+			if (_parent != null) _parent.children[_parent.children.IndexOf(old)] = this;
+			foreach (var c in old.children) { c._parent = this; children.Add(c); }
+			old.children.Clear();
+			old.destroyed = true;
+		}
 		public Transform root { get { var t = this; while (t._parent != null) t = t._parent; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }

@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Notes = UTNotifications.Manager;
+using FB = Facebook.Unity.FB;
+
+/// <summary>J23 sound, J24 local notifications, J25 Facebook, J26 debug tools.</summary>
+public class ServicesTests
+{
+	static AudioSource[] Channels { get { return EventSingleton<AudioManager>.Instance.GetComponents<AudioSource>(); } }
+	static AudioSource[] Playing(string clip) { return Channels.Skip(1).Where(c => c.isPlaying && c.clip.name == clip).ToArray(); }
+	static void Sound(string name) { NJUtil.SendGameEvent(GameEventType.PlaySound, null, name); }
+	static UserData.CommonInfo Info { get { return DataManager.GetData.commonInfo; } }
+	/// <summary>A scene object of the debug scene, made inactive so its scene-set fields can be set before Awake.</summary>
+	static T Make<T>(string name) where T : Component { var go = new GameObject(name); go.SetActive(false); return go.AddComponent<T>(); }
+
+	[Fact]
+	public void SoundPlaysEachNamedClipOnAFreeChannelAndTheMusicSwitchIsKept()
+	{
+		var folder = Sandbox.NewDataFolder();
+		Sandbox.Run(() =>
+		{
+			Boot.ToLobby();
+			var ch = Channels;
+			Assert.Equal(31, ch.Length);
+			Assert.True(ch[0].isPlaying && ch[0].loop);
+			Assert.Equal("bgm_lobby", ch[0].clip.name);
+			Engine.RunSeconds(1.1f);
+			Sound("btn_ok");
+			Sound("btn_ok");
+			Assert.Equal(new[] { ch[1], ch[2] }, Playing("btn_ok"));
+			Assert.False(ch[1].loop);
+			Engine.RunSeconds(1.1f);
+			Assert.Empty(Playing("btn_ok"));
+			Sound("coins");
+			Assert.Equal(new[] { ch[1] }, Playing("coins"));
+			EventSingleton<AudioManager>.Instance.IsPlayingBGM = false;
+			Assert.False(ch[0].isPlaying);
+			Engine.Quit();
+		}, folder);
+		Sandbox.Run(() =>
+		{
+			Boot.ToLobby();
+			var music = Channels[0];
+			Assert.Equal("bgm_lobby", music.clip.name);
+			Assert.False(music.isPlaying);
+			EventSingleton<AudioManager>.Instance.IsPlayingBGM = true;
+			Assert.True(music.isPlaying);
+			Assert.Empty(Engine.Errors);
+		}, folder);
+	}
+
+	[Fact]
+	public void EffectsStopByNameOrAllAndUnknownNamesPlayNothing()
+	{
+		Sandbox.Run(() =>
+		{
+			Boot.ToLobby();
+			Sound("no_such_clip");
+			Sound("coins");
+			Sound("get_item");
+			Assert.Equal(2, Channels.Skip(1).Count(c => c.isPlaying));
+			NJUtil.SendGameEvent(GameEventType.StopSound, null, "coins");
+			Assert.Empty(Playing("coins"));
+			Assert.Single(Playing("get_item"));
+			NJUtil.SendGameEvent(GameEventType.StopSound_ALL);
+			Assert.True(Channels.All(c => !c.isPlaying));
+			Assert.Empty(Engine.Errors);
+		});
+	}
+
+	[Fact]
+	public void PauseSchedulesTheComeBackNotificationAndResumeClearsIt()
+	{
+		Sandbox.Run(() =>
+		{
+			Boot.ToLobby();
+			Assert.Empty(Notes.Instance.Scheduled);
+			Engine.Pause(true);
+			Engine.Pause(true);
+			var n = Notes.Instance.Scheduled.Single();
+			var table = MonoSingleton<TableManager>.Instance;
+			Assert.Equal(table.GetCaption("cp_push_title_001"), n.title);
+			Assert.Equal(table.GetCaption("cp_push_sub_001"), n.text);
+			Assert.InRange((n.triggerDateTime - DateTime.Now).TotalHours, 5.99, 6.01);
+			Engine.Pause(false);
+			Assert.Empty(Notes.Instance.Scheduled);
+			Assert.Equal(0, Notes.Instance.Badge);
+			Assert.Empty(Engine.Errors);
+		});
+	}
+
+	[Fact]
+	public void FacebookActivatesOnEachResumeLogsInAndLogsTheWatchedAd()
+	{
+		Sandbox.Run(() =>
+		{
+			Boot.ToLobby();
+			Assert.False(FB.IsInitialized);
+			Engine.Pause(true);
+			Engine.Pause(false);
+			Assert.True(FB.IsInitialized);
+			Assert.Equal(2, FB.Activations);
+			Engine.Pause(true);
+			Engine.Pause(false);
+			Assert.Equal(3, FB.Activations);
+			MonoSingleton<FaceBookManager>.Instance.facebookLogin();
+			Assert.True(FB.IsLoggedIn);
+			Assert.Equal(new[] { "public_profile" }, Facebook.Unity.AccessToken.CurrentAccessToken.Permissions);
+			UI_Lobby.inst.OnClickButton_AddPoop();
+			UIController.GetUIObject(PrefabName.Lobby_Popup_AD_Reward).GetComponent<Lobby_Popup_AD_Reward>().OnClickButton_Watch();
+			Assert.Equal(new[] { "Add pills" }, FB.LoggedEvents);
+			Assert.Empty(Engine.Errors);
+		});
+	}
+
+	/// <summary>The debug scene's console: a panel whose rows come from a placeholder row prefab.</summary>
+	static DebugPanel Console()
+	{
+		var panel = Make<DebugPanel>("DebugPanel");
+		panel.bundleVersionCode = 7;
+		panel.viewHeight = 40;
+		panel.gameObject.SetActive(true);
+		Engine.RunFrames(1);
+		return panel;
+	}
+	static string[] Rows(DebugPanel p) { return Enumerable.Range(0, p.uiContent.childCount).Select(i => p.uiContent.GetChild(i).GetComponent<DebugItem>().uiText.text).ToArray(); }
+
+	[Fact]
+	public void DebugConsoleShowsRowsTogglesScrollsAndTheTestersReportThere()
+	{
+		Sandbox.Run(() =>
+		{
+			Boot.ToLobby();
+			var panel = Console();
+			Assert.Equal("bundle:7", panel.uiBuildTime.text);
+			DebugPanel.Log("row {0}", 2);
+			Engine.RunFrames(2);
+			Assert.Equal(new[] { "---- Start ----", "row 2" }, Rows(panel));
+			Assert.Equal(panel.contentHeight, panel.uiContent.anchoredPosition.y);
+			Make<BtnDebug>("BtnDebug").OnClick();
+			Assert.False(panel.uiScrollView.activeSelf || panel.uiDescObject.activeSelf);
+			Input.PressKey(KeyCode.I);
+			Engine.RunFrames(1);
+			Assert.True(panel.uiScrollView.activeSelf);
+			var y = panel.uiContent.anchoredPosition.y;
+			Input.PressKey(KeyCode.U);
+			Engine.RunFrames(1);
+			Assert.Equal(y - 50, panel.uiContent.anchoredPosition.y);
+
+			var gpgs = Make<GPGS_Tester>("GPGS_Tester");
+			gpgs.gameObject.SetActive(true);
+			gpgs.OnLogin();
+			gpgs.OnScore();
+			Engine.RunFrames(1);
+			gpgs.OnCheck();
+			Assert.Equal(new[] { "Res Login: True--", "UpdateLeaderBoardScore: 1232", "Score: True--", "OnCheck", "UpdateRank ANDROID", "Login succ", "LoadScores !!" }, Rows(panel).Skip(2).Take(7));
+			Assert.Contains("Score:1232", Rows(panel).Last());
+
+			var service = Make<ServiceGPGS>("ServiceGPGS");
+			service.gameObject.SetActive(true);
+			service.OnLogin();
+			Assert.True(ServiceGPGS.IsAuthenticated);
+			service.OnLogin();
+			Assert.Equal("이미 로그인 되었습니다.", service.text02.text);
+			service.OnShowAchievementUI();
+			Assert.Equal("ShowAchievement - Show", service.text01.text);
+			service.OnLogout();
+			Assert.Equal("GPGS SignOut", service.text01.text);
+			Assert.False(ServiceGPGS.IsAuthenticated);
+
+			var log = new List<string>();
+			Application.logMessageReceived += (m, s, t) => log.Add(m);
+			var admob = Make<AdmobTester>("AdmobTester");
+			admob.gameObject.SetActive(true);
+			Engine.RunFrames(1);
+			admob.OnInit();
+			admob.OnShowBanner();
+			admob.OnShowInterstitial();
+			Assert.True(admob.admob.IsInterstitialLoaded());
+			Assert.Equal(new[] { "banner", "banner", "banner", "interstitial" }, log.Where(m => m.StartsWith("AdMob")).Select(m => m.Split(' ')[1]));
+			Assert.EndsWith("shown at Bottom", log.Last(m => m.Contains("banner")));
+			Assert.Empty(Engine.Errors);
+		});
+	}
+
+	[Fact]
+	public void DebugFlagsSetOnTheGameManagerActWhenTheSaveIsRead()
+	{
+		var folder = Sandbox.NewDataFolder();
+		Sandbox.Run(() =>
+		{
+			Boot.Start();
+			var gm = EventSingleton<GameManager>.Instance;
+			gm.FREEFOOD = gm.is100Food = gm.addStartItem = gm.setNoADS = true;
+			Boot.ThroughIntro();
+			Assert.True(Info.coin >= 100000000f);
+			Assert.Contains(Info.haveInteriorList, i => i.type == InteriorType.DeskObject && i.name == 1);
+			Assert.True(Info.isPurchasedNoADS);
+			var coin = Info.coin;
+			var food = Info.GET_curCityFood();
+			UI_Lobby.inst.OnClickButton_FoodDown();
+			UI_Lobby.inst.OnClickButton_Food();
+			Assert.Equal(food + 500, Info.GET_curCityFood());
+			Assert.Equal(coin, Info.coin);
+			Engine.Quit();
+			var saved = PlayerPrefs.GetString(PlayerPrefsKey.UserData.ToString());
+			Assert.DoesNotContain("\"coin\"", saved);
+			Assert.Contains("\"coin\"", NJUtil.DecryptString(saved, DataManager.GetPW()));
+		}, folder);
+		Sandbox.Run(() =>
+		{
+			Application.platform = RuntimePlatform.LinuxEditor; // no store at the title: the save is first read in MainScene
+			Boot.Start();
+			EventSingleton<GameManager>.Instance.getAllItemCity = true;
+			Boot.ThroughIntro();
+			Assert.Equal(200000000d, Info.coin);
+			Assert.Equal(MonoSingleton<TableManager>.Instance.mission_table.reward_list.Count, Info.haveInteriorList.Select(i => i.image).Distinct().Count());
+			Assert.Empty(Engine.Errors);
+		}, folder);
+	}
+
+	[Fact]
+	public void TutorialCheatTapsGiveEverythingThenAutoRunThenWipeAndQuit()
+	{
+		Sandbox.Run(() =>
+		{
+			Boot.ToLobby();
+			var tuto = TutorialManager2.Instance;
+			for (int i = 0; i < 5; i++) tuto.OnCheat();
+			Assert.Equal(200000000d, Info.coin);
+			Assert.False(EventSingleton<GameManager>.Instance.isAutoInsane);
+			for (int i = 0; i < 5; i++) tuto.OnCheat();
+			Assert.True(EventSingleton<GameManager>.Instance.isAutoInsane);
+			for (int i = 0; i < 10; i++) tuto.OnCheat();
+			Assert.True(Engine.QuitRequested);
+			Assert.False(NJUtil.PlayerPrefs_HasKey(PlayerPrefsKey.BGM_Status));
+			Assert.Empty(Engine.Errors);
+		});
+	}
+}
