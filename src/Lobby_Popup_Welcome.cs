@@ -28,6 +28,7 @@ public class Lobby_Popup_Welcome : UIMaster
 
 	public void OnEnable()
 	{
+		RegisterGameEvent(GameEventType.Close_UI);
 		SetUI();
 	}
     public void OnDisable()
@@ -42,7 +43,8 @@ public class Lobby_Popup_Welcome : UIMaster
 
     public override void HandleGameEvent(GameEvent ge)
     {
-        
+        if (ge.event_type == GameEventType.Close_UI && ge.ReadEnum<PrefabName>() == default(PrefabName))
+            GoldTakeAndCloseUI();
     }
 
     void Update()

@@ -358,6 +358,7 @@ public class Panel_UI : UIMaster
         aniInGame.enabled = true;
         aniInGame.CrossFadeInFixedTime("ingame_endgame_faded_in", 0, 0);
         aniInGame.CrossFadeInFixedTime("ingame_score_default", 0, 4);
+        uiBonus.SetActive(false);
         Label_Start.gameObject.SetActive(true);
         Label_Fail.gameObject.SetActive(false);
         Label_Success.gameObject.SetActive(false);
@@ -723,6 +724,7 @@ public class Panel_UI : UIMaster
         float sec = (EventSingleton<Player>.Instance.m_DieType == 1) ? 2f : 2f;
 
         yield return new WaitForSeconds(sec);
+        StartCoroutine(CaptureScreenShotStatic.Capture("ScreenShot.png", OnScreenSuccess));
         NJUtil.SendGameEvent(GameEventType.View_UI, null, PrefabName.InGame_Popup_LostPoop);
     }
 

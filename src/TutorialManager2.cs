@@ -355,6 +355,8 @@ public class TutorialManager2 : MonoBehaviour
     #region Lobby Focus & Release
     public void FOCUS_LOBBY()
     {
+        if (nowStep.value == STEP.GROUP_TUTO && IsAllClear())
+            nowStep.Next();
         if (nowStep.value == STEP.COMPLETE)
             return;
 

@@ -432,7 +432,7 @@ public class UserData
 					bool isOwned = false;
 					for (int j = 0; j < GetSkinList.Count; j++)
 					{
-						if (GetSkinList[j] == itemNode)
+						if (GetSkinList[j].skin_index == itemNode.skin_index)
 						{
 							isOwned = true;
 						}

@@ -23,6 +23,22 @@ public static partial class Boot
 		player.gameObject.AddComponent<TweenScale>().enabled = false;
 		om.UI_Panel.GetComponent<Panel_UI>().uiBonus.SetActive(false);
 		Camera.main.gameObject.AddComponent<TweenPosition>().enabled = false;
+		player.gameObject.AddComponent<BoxCollider>().isTrigger = true; // NPCs' triggers check the player's tag
 		player.gameObject.SetActive(true);
+
+		// The NPCs on the road: CharacterImages holds the NPC (Character, its body) and its shadow; a few are recycled by NextNpcLoad.
+		var npc = (GameObject)Resources.Load("Prefabs/CharacterImages");
+		var body = Child(npc.transform, "Character");
+		Child(npc.transform, "Shadow");
+		body.AddComponent<Animator>();
+		body.AddComponent<Rigidbody>();
+		body.AddComponent<BoxCollider>().isTrigger = true;
+		var chara = body.AddComponent<Character>();
+		chara.Parent_Character = npc.transform;
+		var gauge = Child(chara.UI_Character, "Gauge").transform;
+		Child(gauge, "Bar"); Child(gauge, "Frame");
+		var npcs = Make<CharacterManager>("CharacterManager");
+		npcs.maxNPCNum = 3;
+		npcs.gameObject.SetActive(true);
 	}
 }

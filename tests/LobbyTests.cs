@@ -128,6 +128,11 @@ public class LobbyTests
 			Engine.RunSeconds(2);
 			Assert.InRange(Info.coin - coin, 2000, 2000 + 35);
 			Assert.Null(Popup<Lobby_Popup_Welcome>(PrefabName.Lobby_Popup_Welcome));
+			away();
+			coin = Info.coin;
+			UI_Lobby.inst.OnClickButton_Option();   // a lobby button under the popup collects and closes it as its OK does
+			Engine.RunSeconds(2);
+			Assert.True(Info.coin - coin >= 2000 && !EventSingleton<TouchController>.Instance.isWelcome && Popup<Lobby_Popup_Welcome>(PrefabName.Lobby_Popup_Welcome) == null);
 			w = away();
 			coin = Info.coin;
 			w.OnClickButton_Double();

@@ -5,7 +5,7 @@ using Xunit;
 
 
 /// <summary>J19 a round, J20 result, J21 reward box, J22 lost poop, J4 pause; then the grading and clear/fail rules.</summary>
-public class RoundTests
+public partial class RoundTests
 {
 	static UserData.CommonInfo C { get { return DataManager.GetData.commonInfo; } }
 	static Player P { get { return EventSingleton<Player>.Instance; } }

@@ -212,7 +212,6 @@ public class ServicesTests
 		}, folder);
 		Sandbox.Run(() =>
 		{
-			Application.platform = RuntimePlatform.LinuxEditor; // no store at the title: the save is first read in MainScene
 			Boot.Start();
 			EventSingleton<GameManager>.Instance.getAllItemCity = true;
 			Boot.ThroughIntro();

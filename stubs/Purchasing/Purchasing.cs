@@ -1,5 +1,5 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): initialises with the products the builder
-// registered, each priced by its registration order ($0.99, $1.99, ...), no network. Every purchase
+// Stand-in for Unity IAP (UnityEngine.Purchasing): initialises, on a later frame as a store answers, with
+// the products the builder registered, each priced by its registration order ($0.99, $1.99, ...), no network. Every purchase
 // answers unpaid (OnPurchaseFailed, PaymentDeclined) and receipts are empty. Only test code can set
 // the internal UnityPurchasing.Paid switch; then purchases go through ProcessPurchase with a
 // receipt, and restores replay the non-consumables bought while it was on.
@@ -100,7 +100,8 @@ namespace UnityEngine.Purchasing
 		internal static readonly Dictionary<string, string> Bought = new Dictionary<string, string>();
 		static int transactions;
 
-		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
+		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder) { Engine.Later(0, () => Answer(listener, builder)); }
+		static void Answer(IStoreListener listener, ConfigurationBuilder builder)
 		{
 			if (builder.products.Count == 0) { listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable); return; }
 			var products = builder.products.Select((d, i) => new Product
