@@ -13,25 +13,10 @@ public class RewardBoxTests
 
 	static bool CallOpen() { var ui = UIController.GetUIObject(PrefabName.InGame_Popup_ImportCall); return ui != null && ui.activeSelf; }
 
-	static void ToLobby()
-	{
-		PlayerPrefs.SetString("nowStep", "COMPLETE");
-		foreach (var k in new[] { "tapPlayThree", "tapPlayContinue", "tapPlayFishing" }) PlayerPrefs.SetInt(k, 1);
-		PlayerPrefs.Save();
-		Boot.ToLobby();
-	}
-
-	static void StartRound()
-	{
-		Input.Click(Vector3.zero);
-		Engine.RunFrames(1);
-		UI_Lobby.inst.AnimationEnd_Start();
-	}
-
 	/// <summary>A round of insane taps to the toilet, until the result has counted its coins.</summary>
 	static void ClearRound()
 	{
-		StartRound();
+		RoundTests.StartRound();
 		for (int i = 0; i < C.GET_CityColon(); i++)
 		{
 			Assert.True(Engine.RunUntil(() => P.inLoop && P.m_currentState == Player.PlayerState.Ready && P.TouchGauge.value >= 0.95f, 60 * 20));
@@ -62,13 +47,13 @@ public class RewardBoxTests
 		var folder = Sandbox.NewDataFolder();
 		Sandbox.Run(() =>
 		{
-			ToLobby();
+			RoundTests.ToLobby();
 			foreach (var s in MonoSingleton<TableManager>.Instance.item_table.item_list.Where(s => s.skin_index < 302006)) C.Take_Skin(s);
 			Engine.Quit();
 		}, folder);
 		Sandbox.Run(() =>
 		{
-			ToLobby();
+			RoundTests.ToLobby();
 			Assert.Equal(5, C.GetSkinList.Count);
 			// INCOME2 (the stage map's x2): the ad starts the double income and the call counts it down.
 			UI_Lobby.inst.OnClickButton_Stage();
@@ -139,9 +124,9 @@ public class RewardBoxTests
 	{
 		Sandbox.Run(() =>
 		{
-			ToLobby();
+			RoundTests.ToLobby();
 			C.UpdateCityFood(20);
-			StartRound();
+			RoundTests.StartRound();
 			Assert.True(Engine.RunUntil(() => UIController.GetUIObject(PrefabName.InGame_Popup_LostPoop) != null, 60 * 30));
 			UIController.GetUIObject(PrefabName.InGame_Popup_LostPoop).GetComponent<InGame_Popup_LostPoop>().OnClickButton_Close();
 			Assert.True(Engine.RunUntil(() => InGame_Result.inst.btn_Like.gameObject.activeSelf, 60 * 20));

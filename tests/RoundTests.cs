@@ -11,7 +11,7 @@ public partial class RoundTests
 	static Player P { get { return EventSingleton<Player>.Instance; } }
 
 	/// <summary>A player past the tutorial, in the lobby.</summary>
-	static void ToLobby()
+	internal static void ToLobby()
 	{
 		PlayerPrefs.SetString("nowStep", "COMPLETE");
 		foreach (var k in new[] { "tapPlayThree", "tapPlayContinue", "tapPlayFishing" }) PlayerPrefs.SetInt(k, 1);
@@ -20,7 +20,7 @@ public partial class RoundTests
 	}
 
 	/// <summary>Taps the lobby, plays the start clip's end, and runs the countdown until the first gauge fills.</summary>
-	static void StartRound()
+	internal static void StartRound()
 	{
 		Input.Click(Vector3.zero);
 		Engine.RunFrames(1);
