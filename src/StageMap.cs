@@ -157,6 +157,7 @@ public class StageMap : UIMaster
 
                     if (target_prefabName.Equals(PrefabName.StageMap))
                     {
+                        EventSingleton<GameManager>.Instance.isStage = false;
                         if (MonoSingleton<StageManager>.Instance.isPopup)
                         {
                             NJUtil.SendGameEvent(GameEventType.Close_UI, null, PrefabName.InGame_Popup_ImportCall);

@@ -47,6 +47,7 @@ public class StageTests
 			map.OnClickButton_Close();
 			Assert.False(Open(PrefabName.StageMap));
 			Assert.False(Open(PrefabName.InGame_Popup_ImportCall));
+			Assert.False(EventSingleton<GameManager>.Instance.isStage);
 			OpenMap();
 			Spot(101).OnClick_Button();
 			Assert.Equal(101, Info.curcityIndex);
