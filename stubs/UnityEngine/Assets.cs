@@ -16,17 +16,12 @@ namespace UnityEngine
 	}
 	public class AudioClip : Object { public float length { get; set; } = 1f; public int samples { get; set; } }
 	public class Font : Object { }
-	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
 	public class Material : Object
 	{
 		public Material() { }
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { color = source.color; shader = source.shader; mainTexture = source.mainTexture; }
-		public Shader shader { get; set; }
 		public Color color { get; set; } = Color.white;
 		public Texture mainTexture { get; set; }
 		public int renderQueue { get; set; }
-		public void SetColor(string n, Color c) { color = c; }
 		public void SetFloat(string n, float v) { }
 	}
 	public class Texture : Object { public virtual int width { get; set; } = 1; public virtual int height { get; set; } = 1; public FilterMode filterMode { get; set; } }
@@ -44,12 +39,9 @@ namespace UnityEngine
 		public Color[] GetPixels() { return pixels ?? new Color[width * height]; }
 		public Color[] GetPixels(int mip) { return GetPixels(); }
 		public void SetPixels(Color[] colors) { pixels = colors; }
-		public byte[] EncodeToPNG() { return (byte[])BlankPng.Clone(); }
-		public void ReadPixels(Rect r, int x, int y) { }
 		public void Apply() { }
 	}
 	public class Sprite : Object { public Texture2D texture { get; set; } public Rect rect { get; set; } }
-	public class RenderTexture : Texture { public RenderTexture(int w, int h, int d) { width = w; height = h; } public static RenderTexture active { get; set; } }
 
 	public class Camera : Behaviour
 	{
@@ -66,13 +58,8 @@ namespace UnityEngine
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
-		public RenderTexture targetTexture { get; set; }
-		public void Render() { }
 		Vector3 Scale { get { return new Vector3(orthographicSize * aspect / (Screen.width / 2f), orthographicSize / (Screen.height / 2f), 1); } }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return transform.position + Vector3.Scale(p - new Vector3(Screen.width / 2f, Screen.height / 2f, 0), Scale); }
-		public Vector3 WorldToScreenPoint(Vector3 p) { var s = Scale; var d = p - transform.position; return new Vector3(d.x / s.x + Screen.width / 2f, d.y / s.y + Screen.height / 2f, d.z); }
-		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(p), transform.forward); }
 	}
 	public struct Ray { public Vector3 origin, direction; public Ray(Vector3 o, Vector3 d) { origin = o; direction = d; } }
@@ -91,14 +78,10 @@ namespace UnityEngine
 		/// <summary>A clip that does not loop ends after its length (real time).</summary>
 		public bool isPlaying { get { return playing && (loop || Time.realtimeSinceStartup < end); } }
 		/// <summary>Clips played one-shot, newest last (no sound output).</summary>
-		public readonly List<AudioClip> OneShots = new List<AudioClip>();
 		public void Play() { playing = clip != null; if (playing) end = Time.realtimeSinceStartup + clip.length; }
 		public void Play(ulong delay) { Play(); }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
-		public void UnPause() { playing = clip != null; }
-		public void PlayOneShot(AudioClip c) { OneShots.Add(c); }
-		public void PlayOneShot(AudioClip c, float v) { OneShots.Add(c); }
 	}
 
 	public class RuntimeAnimatorController : Object { }
@@ -119,20 +102,11 @@ namespace UnityEngine
 		public void Play(string state) { CurrentState = state; }
 		public void Play(string state, int layer) { Play(state); }
 		public void Play(string state, int layer, float t) { Play(state); }
-		public void CrossFade(string state, float duration) { Play(state); }
 		public void CrossFadeInFixedTime(string state, float duration) { Play(state); }
 		public void CrossFadeInFixedTime(string state, float duration, int layer) { Play(state); }
 		public void CrossFadeInFixedTime(string state, float duration, int layer, float fixedTime) { Play(state); }
-		public void SetTrigger(string n) { parameters[n] = true; CurrentState = n; }
-		public void ResetTrigger(string n) { parameters.Remove(n); }
-		public void SetBool(string n, bool v) { parameters[n] = v; }
-		public void SetInteger(string n, int v) { parameters[n] = v; }
 		public void SetFloat(string n, float v) { parameters[n] = v; }
-		public bool GetBool(string n) { object v; return parameters.TryGetValue(n, out v) && (bool)v; }
-		public int GetInteger(string n) { object v; return parameters.TryGetValue(n, out v) ? (int)v : 0; }
 		public float GetFloat(string n) { object v; return parameters.TryGetValue(n, out v) ? (float)v : 0f; }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = CurrentState, time = 1f }; }
-		public void Rebind() { }
 	}
 	public class Animation : Behaviour
 	{
@@ -151,9 +125,6 @@ namespace UnityEngine
 		public int sortingOrder { get; set; }
 		public string sortingLayerName { get; set; }
 	}
-	public class SpriteRenderer : Renderer { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; public bool flipX { get; set; } }
-	public class MeshRenderer : Renderer { }
-	public class ParticleSystemRenderer : Renderer { }
 
 	public class ParticleSystem : Component
 	{
@@ -164,8 +135,6 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 		public void Stop(bool children) { Stop(); }
 		public void Clear() { }
-		public void Simulate(float t) { }
-		public bool IsAlive() { return isPlaying; }
 	}
 
 	public class Collider : Component
@@ -183,9 +152,6 @@ namespace UnityEngine
 	}
 	public struct RaycastHit { public Vector3 point; public float distance; public Collider collider; public Transform transform { get { return collider != null ? collider.transform : null; } } }
 	public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
-	public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; }
-	public class Collider2D : Behaviour { }
-	public class BoxCollider2D : Collider2D { public Vector2 size { get; set; } }
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
@@ -193,11 +159,7 @@ namespace UnityEngine
 		public bool useGravity { get; set; } = true;
 		public float mass { get; set; } = 1f;
 		public void AddForce(Vector3 f) { velocity += f / mass; }
-		public void AddForce(Vector3 f, ForceMode m) { AddForce(f); }
 	}
-	public enum ForceMode { Force, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-	public class Rigidbody2D : Component { public Vector2 velocity { get; set; } public bool isKinematic { get; set; } }
-	public class Collision { public GameObject gameObject { get; set; } }
 
 	/// <summary>No Java VM: calls do nothing; an object-typed answer is another such object, others the default.</summary>
 	public class AndroidJavaObject : IDisposable
@@ -208,8 +170,6 @@ namespace UnityEngine
 		public T Call<T>(string method, params object[] args) { return Answer<T>(); }
 		public T Get<T>(string field) { return Answer<T>(); }
 		public T GetStatic<T>(string field) { return Answer<T>(); }
-		public void CallStatic(string method, params object[] args) { }
-		public T CallStatic<T>(string method, params object[] args) { return Answer<T>(); }
 		public void Dispose() { }
 	}
 	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }

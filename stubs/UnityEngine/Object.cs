@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal bool destroyed;
 		string _name;
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public HideFlags hideFlags { get; set; }
 		public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
@@ -80,7 +79,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class GameObject : Object
@@ -179,7 +177,6 @@ namespace UnityEngine
 			}
 			return placeholder ? GetComponent<T>() : default(T);
 		}
-		public T[] GetComponentsInParent<T>() { var l = new List<T>(); for (var t = transform; t != null; t = t.parent) l.AddRange(t.gameObject.GetComponents<T>()); return l.ToArray(); }
 
 		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
@@ -190,14 +187,6 @@ namespace UnityEngine
 			foreach (var c in components.ToArray())
 				if (c is MonoBehaviour) any |= Engine.Call(c, method, value);
 			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver!");
-		}
-		public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.DontRequireReceiver); }
-		public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, SendMessageOptions.DontRequireReceiver); }
-		public void BroadcastMessage(string method, object value, SendMessageOptions options)
-		{
-			if (!activeInHierarchy) return;
-			SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
-			foreach (var child in transform.children.ToArray()) child.gameObject.BroadcastMessage(method, value, options);
 		}
 
 		public static GameObject Find(string name)
@@ -215,9 +204,6 @@ namespace UnityEngine
 			}
 			return Engine.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return Engine.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.AllObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
 	}
 
 	public class Component : Object
@@ -235,13 +221,10 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-		public T[] GetComponentsInParent<T>() { return gameObject.GetComponentsInParent<T>(); }
 		public bool CompareTag(string t) { return gameObject.CompareTag(t); }
 		public void SendMessage(string method) { gameObject.SendMessage(method); }
 		public void SendMessage(string method, object value) { gameObject.SendMessage(method, value); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { gameObject.SendMessage(method, value, options); }
-		public void BroadcastMessage(string method) { gameObject.BroadcastMessage(method); }
-		public void BroadcastMessage(string method, object value) { gameObject.BroadcastMessage(method, value); }
 	}
 
 	public class Behaviour : Component
@@ -263,8 +246,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; }
-		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -287,10 +268,5 @@ namespace UnityEngine
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
 	}
 }

@@ -47,13 +47,9 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		public static string version { get; set; } = "1.0.0";
-		public static string identifier { get; set; } = "com.game.app";
-		public static string productName { get; set; } = "Game";
-		public static string unityVersion { get { return "2017.4.0f1"; } }
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int targetFrameRate { get; set; } = 60;
-		public static bool runInBackground { get; set; }
 		/// <summary>The folder the environment variable UNITY_PERSISTENT_DATA_PATH names, else one under the user's data.</summary>
 		public static string persistentDataPath
 		{
@@ -65,9 +61,6 @@ namespace UnityEngine
 				return p;
 			}
 		}
-		public static string temporaryCachePath { get { return persistentDataPath; } }
-		public static string dataPath { get { return Resources.Root; } }
-		public static string streamingAssetsPath { get { return Path.Combine(Resources.Root, "StreamingAssets"); } }
 		/// <summary>Addresses handed to OpenURL, newest last: nothing opens.</summary>
 		public static readonly List<string> OpenedURLs = new List<string>();
 		public static void OpenURL(string url) { OpenedURLs.Add(url); Debug.Log("OpenURL: " + url); }
@@ -95,9 +88,6 @@ namespace UnityEngine
 		public static void LogException(Exception e) { Engine.Errors.Add(e.ToString()); Write(e, LogType.Exception); }
 		public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
 		public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-		public static void Break() { }
 		static void Write(object m, LogType t)
 		{
 			Console.WriteLine((t == LogType.Log ? "" : t + ": ") + m);
@@ -178,8 +168,6 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static readonly List<Touch> touchList = new List<Touch>();
 		public static Vector3 mousePosition { get; set; }
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static Vector3 acceleration { get; set; }
 		/// <summary>The key counts as pressed down during the next frame, then released.</summary>
 		public static void PressKey(KeyCode key) { down.Add(key); held.Add(key); }
 		/// <summary>A click (or tap, on the mouse path) at the given screen point during the next frame.</summary>
@@ -194,17 +182,10 @@ namespace UnityEngine
 		}
 		internal static void Clear() { down.Clear(); held.Clear(); up.Clear(); touchList.Clear(); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key) && !held.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
-		public static bool anyKey { get { return held.Count > 0; } }
 		public static int touchCount { get { return touchList.Count; } }
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
-		public static float GetAxis(string name) { return 0f; }
 	}
 
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
@@ -213,23 +194,16 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static float dpi { get; set; } = 320;
 		public static bool fullScreen { get; set; } = true;
 		public static int sleepTimeout { get; set; }
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
-	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
 	public static class SystemInfo
 	{
 		public static string deviceUniqueIdentifier { get { return "local-device-0001"; } }
-		public static string deviceModel { get { return "Mono"; } }
-		public static string deviceName { get { return Environment.MachineName; } }
-		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		public static int systemMemorySize { get { return 4096; } }
 	}
 
 	public static class Handheld { public static int Vibrations; public static void Vibrate() { Vibrations++; } }
@@ -311,21 +285,13 @@ namespace UnityEngine
 		}
 		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path).OfType<T>().ToArray(); }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
-		public static void UnloadAsset(Object o) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
 	public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
-	public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int l) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } public RequireComponent(Type t, Type t2) { } }
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-	public sealed class ExecuteInEditMode : Attribute { }
-	public sealed class DisallowMultipleComponent : Attribute { }
-	public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
-	public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 }

@@ -44,10 +44,6 @@ namespace UnityEngine
 		public Transform GetChild(int index) { return children[index]; }
 		public int GetSiblingIndex() { return _parent == null ? 0 : _parent.children.IndexOf(this); }
 		public void SetSiblingIndex(int i) { if (_parent == null) return; _parent.children.Remove(this); _parent.children.Insert(Mathf.Clamp(i, 0, _parent.children.Count), this); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
 		public Transform Find(string path)
 		{
 			var t = this;
@@ -58,7 +54,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) { return Find(path); }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public Quaternion rotation
@@ -85,9 +80,7 @@ namespace UnityEngine
 			var v = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Matrix4x4 worldToLocalMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale).inverse; } }
-		public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
 
 		public void Translate(Vector3 v) { Translate(v, Space.Self); }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
@@ -99,18 +92,14 @@ namespace UnityEngine
 			var q = Quaternion.Euler(euler);
 			if (space == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
 		}
-		public void LookAt(Vector3 target) { }
-		public void LookAt(Transform target) { }
 	}
 
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta { get; set; }
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = value; } }
-		public Vector2 anchorMin { get; set; }
-		public Vector2 anchorMax { get; set; }
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 		public Rect rect { get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); } }
+		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 offsetMin
 		{
 			get { return anchoredPosition - new Vector2(sizeDelta.x * pivot.x, sizeDelta.y * pivot.y); }
