@@ -64,8 +64,6 @@ namespace Spine
 			return last.next = new TrackEntry { Animation = animationName, Loop = loop, delay = delay > 0 ? delay : Duration };
 		}
 		public void ClearTrack(int trackIndex) { if (trackIndex < Tracks.Count) Tracks.Items[trackIndex] = null; }
-		/// <summary>Raises a keyed event on the track as the animation's data would (tests call it where the animation would).</summary>
-		public void FireEvent(int trackIndex, string name) { Event?.Invoke(this, trackIndex, new Spine.Event(name)); }
 
 		static int Cycles(float time) { return (int)(time / Duration + 1e-3f); }
 		public void Update(float delta)
