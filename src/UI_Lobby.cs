@@ -180,7 +180,7 @@ public class UI_Lobby : UIMaster
     void Update()
     {
         cityindex = DataManager.GetData.commonInfo.curcityIndex;
-        curindex = MonoSingleton<TableManager>.Instance.city_table.city.IndexOf(DataManager.GetData.commonInfo.GetCurrCityTable());
+        curindex = MonoSingleton<TableManager>.Instance.city_table.city.FindIndex(item => item.city_index == cityindex);
 
         if (isBuyFood)
         {

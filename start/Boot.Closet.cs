@@ -35,7 +35,7 @@ public static partial class Boot
 			if (t != InteriorType.Background) Items(room, "Fx_" + t + "List", n);
 		}
 		room.gameObject.SetActive(true);
-		if (om.Window.GetComponents<Window>().Length == 0) om.Window.AddComponent<Window>();
+		om.Window.AddComponent<Window>();
 
 		// The interior screen: InteriorManager and a menu button per interior type.
 		om.Interior.AddComponent<InteriorManager>();
