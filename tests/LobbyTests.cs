@@ -7,11 +7,6 @@ using Xunit;
 public class LobbyTests
 {
 	static UserData.CommonInfo Info { get { return DataManager.GetData.commonInfo; } }
-	static T Popup<T>(PrefabName name) where T : Component
-	{
-		var go = UIController.GetUIObject(name);
-		return go != null && go.activeInHierarchy ? go.GetComponent<T>() : null;
-	}
 
 	[Fact]
 	public void HudShowsPillsCoinsIncomeCostsAndMultiplierAndIncomeAccrues()
@@ -68,11 +63,11 @@ public class LobbyTests
 			var food = Info.GET_curCityFood();
 			Assert.Equal(103, food);
 			Assert.Equal(coin - 2 - 2 * (102 * 103 / 2 - 3), Info.coin);
-			var ad = Popup<Lobby_Popup_AD_Reward>(PrefabName.Lobby_Popup_AD_Reward);
+			var ad = Sandbox.Popup<Lobby_Popup_AD_Reward>(PrefabName.Lobby_Popup_AD_Reward);
 			Assert.True(ad.Pillx2Object.activeSelf);
 			ad.OnClickButton_Watch();
 			Assert.Equal(206, Info.GET_curCityFood());
-			Assert.Null(Popup<Lobby_Popup_AD_Reward>(PrefabName.Lobby_Popup_AD_Reward));
+			Assert.Null(Sandbox.Popup<Lobby_Popup_AD_Reward>(PrefabName.Lobby_Popup_AD_Reward));
 			l.OnClickButton_Food();
 			Engine.RunSeconds(10);
 			Assert.Equal(300, Info.GET_curCityFood());
@@ -117,7 +112,7 @@ public class LobbyTests
 				Info.GameEndTime = Info.GameEndTime.AddSeconds(-200);
 				Engine.Pause(false);
 				Engine.RunFrames(1);
-				return Popup<Lobby_Popup_Welcome>(PrefabName.Lobby_Popup_Welcome);
+				return Sandbox.Popup<Lobby_Popup_Welcome>(PrefabName.Lobby_Popup_Welcome);
 			};
 			var w = away();
 			Assert.Equal("2.00K", w.Label_Gold.text);
@@ -127,12 +122,12 @@ public class LobbyTests
 			Input.PressKey(KeyCode.Escape);
 			Engine.RunSeconds(2);
 			Assert.InRange(Info.coin - coin, 2000, 2000 + 35);
-			Assert.Null(Popup<Lobby_Popup_Welcome>(PrefabName.Lobby_Popup_Welcome));
+			Assert.Null(Sandbox.Popup<Lobby_Popup_Welcome>(PrefabName.Lobby_Popup_Welcome));
 			away();
 			coin = Info.coin;
 			UI_Lobby.inst.OnClickButton_Option();   // a lobby button under the popup collects and closes it as its OK does
 			Engine.RunSeconds(2);
-			Assert.True(Info.coin - coin >= 2000 && !EventSingleton<TouchController>.Instance.isWelcome && Popup<Lobby_Popup_Welcome>(PrefabName.Lobby_Popup_Welcome) == null);
+			Assert.True(Info.coin - coin >= 2000 && !EventSingleton<TouchController>.Instance.isWelcome && Sandbox.Popup<Lobby_Popup_Welcome>(PrefabName.Lobby_Popup_Welcome) == null);
 			w = away();
 			coin = Info.coin;
 			w.OnClickButton_Double();
@@ -151,7 +146,7 @@ public class LobbyTests
 			var l = UI_Lobby.inst;
 			Info.UpdateCoin(1000);
 			l.OnClickButton_AddPoop();
-			var ad = Popup<Lobby_Popup_AD_Reward>(PrefabName.Lobby_Popup_AD_Reward);
+			var ad = Sandbox.Popup<Lobby_Popup_AD_Reward>(PrefabName.Lobby_Popup_AD_Reward);
 			Assert.True(ad.Pill30Object.activeSelf);
 			Assert.Equal("Watch", ad.Label_Button_Name.text);
 			ad.OnClickButton_Watch();
@@ -160,13 +155,13 @@ public class LobbyTests
 			Assert.True(Info.isAddPoop);
 			Assert.False(l.Button_AddPoop.activeSelf);
 			l.OnClickButton_AddPoop();
-			Assert.Null(Popup<Lobby_Popup_AD_Reward>(PrefabName.Lobby_Popup_AD_Reward));
+			Assert.Null(Sandbox.Popup<Lobby_Popup_AD_Reward>(PrefabName.Lobby_Popup_AD_Reward));
 			NJUtil.SendGameEvent(GameEventType.View_UI, PrefabName.Lobby_Popup_Add_Poop);
-			var add = Popup<Lobby_Popup_Add_Poop>(PrefabName.Lobby_Popup_Add_Poop);
+			var add = Sandbox.Popup<Lobby_Popup_Add_Poop>(PrefabName.Lobby_Popup_Add_Poop);
 			Assert.Equal("+ 30G", add.label_poop.text);
 			add.OnClickButton_AD();
 			Assert.Equal(61, Info.GET_curCityFood());
-			Assert.Null(Popup<Lobby_Popup_Add_Poop>(PrefabName.Lobby_Popup_Add_Poop));
+			Assert.Null(Sandbox.Popup<Lobby_Popup_Add_Poop>(PrefabName.Lobby_Popup_Add_Poop));
 			for (int i = 0; i < 2; i++)
 			{
 				l.OnClickButton_Food();
@@ -175,7 +170,7 @@ public class LobbyTests
 				Assert.True(l.Drone_Object.activeSelf);
 				l.OnClickButton_Drone();
 				Assert.False(l.Drone_Object.activeSelf);
-				Popup<Lobby_Popup_AD_Reward>(PrefabName.Lobby_Popup_AD_Reward).OnClickButton_Watch();
+				Sandbox.Popup<Lobby_Popup_AD_Reward>(PrefabName.Lobby_Popup_AD_Reward).OnClickButton_Watch();
 			}
 			Assert.Equal(62 + 1 + 30, Info.GET_curCityFood());
 			Assert.InRange(Info.HalfCakeTime, 298, 300);
@@ -212,7 +207,7 @@ public class LobbyTests
 				NJUtil.SendGameEvent(GameEventType.ChangeAlarmPopup, null, types[alarm]);
 				Assert.False(l.BuffObject.activeSelf);
 				var food = Info.GET_curCityFood();
-				Popup<Lobby_Popup_AD_Reward>(PrefabName.Lobby_Popup_AD_Reward).OnClickButton_Watch();
+				Sandbox.Popup<Lobby_Popup_AD_Reward>(PrefabName.Lobby_Popup_AD_Reward).OnClickButton_Watch();
 				Assert.Equal(101, Info.curcityIndex);
 				if (alarm == AlarmAdsName.costume) Assert.Equal(1, Info.Get_CityCostume());
 				if (alarm == AlarmAdsName.tapmaster) Assert.Equal(1, Info.Get_CityDeadly());

@@ -13,6 +13,15 @@ public partial class RoundTests
 		return P.m_GaugeState;
 	}
 
+	/// <summary>A round whose every gauge is of the given type (the game's testGauge debug flag).</summary>
+	static void GaugeRound(Player.TYPE type)
+	{
+		ToLobby();
+		EventSingleton<GameManager>.Instance.testGauge = true;
+		EventSingleton<GameManager>.Instance.testGaugeType = type;
+		StartRound();
+	}
+
 	static int Kills { get { var d = DataManager.GetData.achievementInfo.achievementData; return d.ContainsKey(AchievementType.KILL) ? d[AchievementType.KILL].value1 : 0; } }
 
 	[Fact]
@@ -50,22 +59,14 @@ public partial class RoundTests
 	{
 		Sandbox.Run(() =>
 		{
-			ToLobby();
-			var gm = EventSingleton<GameManager>.Instance;
-			gm.testGauge = true;
-			gm.testGaugeType = Player.TYPE.Continue;
-			StartRound();
+			GaugeRound(Player.TYPE.Continue);
 			Assert.Equal(GaugeState.INSANE, Taps(10, 0.3f));
 			Assert.Equal(GaugeState.PERFECT, Taps(9, 0.3f));
 			Assert.Empty(Engine.Errors);
 		});
 		Sandbox.Run(() =>
 		{
-			ToLobby();
-			var gm = EventSingleton<GameManager>.Instance;
-			gm.testGauge = true;
-			gm.testGaugeType = Player.TYPE.Fishing;
-			StartRound();
+			GaugeRound(Player.TYPE.Fishing);
 			Assert.Equal(GaugeState.INSANE, Taps(10, 0.9f));
 			Assert.Equal(GaugeState.GREAT, Taps(15, 0.9f));
 			Assert.Empty(Engine.Errors);

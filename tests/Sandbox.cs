@@ -40,6 +40,13 @@ public static class Sandbox
 		catch (Exception e) { AppDomain.CurrentDomain.SetData("error", e + "\nlogged errors:\n" + string.Join("\n", UnityEngine.Engine.Errors)); }
 	}
 
+	/// <summary>The open popup's component, or null while the popup is closed.</summary>
+	public static T Popup<T>(PrefabName name) where T : UnityEngine.Component
+	{
+		var ui = UIController.GetUIObject(name);
+		return ui != null && ui.activeInHierarchy ? ui.GetComponent<T>() : null;
+	}
+
 	public static object Input { get { return AppDomain.CurrentDomain.GetData("input"); } }
 	public static void Result(object value) { AppDomain.CurrentDomain.SetData("result", value); }
 }

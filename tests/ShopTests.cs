@@ -8,12 +8,7 @@ using Xunit;
 public class ShopTests
 {
 	static UserData.CommonInfo Info { get { return DataManager.GetData.commonInfo; } }
-	static T Open<T>(PrefabName name) where T : Component
-	{
-		var ui = UIController.GetUIObject(name);
-		return ui != null && ui.activeInHierarchy ? ui.GetComponent<T>() : null;
-	}
-	static string Alert() { var a = Open<Lobby_Popup_One_Button>(PrefabName.Lobby_Popup_Btn_1); return a == null ? null : a.Label_Description.text; }
+	static string Alert() { var a = Sandbox.Popup<Lobby_Popup_One_Button>(PrefabName.Lobby_Popup_Btn_1); return a == null ? null : a.Label_Description.text; }
 
 	[Fact]
 	public void UnpaidPurchasesFromTheShopGrantNothingAndShowTheFailure()
@@ -22,9 +17,9 @@ public class ShopTests
 		{
 			Boot.ToLobby();
 			UI_Lobby.inst.OnClickButton_Option();
-			Open<Lobby_Popup_Option>(PrefabName.Lobby_Popup_Option).OnClickButton_NoAds();
-			var shop = Open<Lobby_Popup_Shop>(PrefabName.Lobby_Popup_Shop);
-			Assert.Null(Open<Lobby_Popup_Option>(PrefabName.Lobby_Popup_Option));
+			Sandbox.Popup<Lobby_Popup_Option>(PrefabName.Lobby_Popup_Option).OnClickButton_NoAds();
+			var shop = Sandbox.Popup<Lobby_Popup_Shop>(PrefabName.Lobby_Popup_Shop);
+			Assert.Null(Sandbox.Popup<Lobby_Popup_Option>(PrefabName.Lobby_Popup_Option));
 			Assert.Equal(new[] { "Shop", "20.00K", "USD 0.99", "USD 3.99", "USD 4.99" }, new[] { shop.Label_Title.text, shop.Label_Gold1.text, shop.Label_GoldPrice1.text, shop.Label_PackagePrice.text, shop.Label_NoAdPrice.text });
 			var coin = Info.coin;
 			shop.OnClickButton_BuyGold3();
@@ -33,10 +28,10 @@ public class ShopTests
 			shop.OnClickButton_BuyNoAds();
 			Engine.RunFrames(10);
 			Assert.Equal(new object[] { coin, false, false, false }, new object[] { Info.coin, Info.isPackage, Info.isPurchasedNoADS, Info.isSubscription });
-			Assert.Same(shop, Open<Lobby_Popup_Shop>(PrefabName.Lobby_Popup_Shop));
+			Assert.Same(shop, Sandbox.Popup<Lobby_Popup_Shop>(PrefabName.Lobby_Popup_Shop));
 			shop.OnClickButton_Close();
 			UI_Lobby.inst.OnClickButton_Shop();
-			Assert.Same(shop, Open<Lobby_Popup_Shop>(PrefabName.Lobby_Popup_Shop));
+			Assert.Same(shop, Sandbox.Popup<Lobby_Popup_Shop>(PrefabName.Lobby_Popup_Shop));
 			Assert.Empty(Engine.Errors);
 		});
 	}
@@ -48,7 +43,7 @@ public class ShopTests
 		{
 			Boot.ToLobby();
 			UI_Lobby.inst.OnClickButton_VIP();
-			var ad = Open<Popup_AD>(PrefabName.Popup_AD);
+			var ad = Sandbox.Popup<Popup_AD>(PrefabName.Popup_AD);
 			Assert.Equal("USD 5.99 / month", ad.Label_SubBuy.text);
 			Assert.True(ad.Button_Buy.activeSelf && EventSingleton<TouchController>.Instance.isMembership);
 			ad.OnClickButton_Buy();
@@ -57,14 +52,14 @@ public class ShopTests
 			ad.OnClickButton_Policy();
 			Assert.Single(Application.OpenedURLs);
 			ad.OnClickButton_Close();
-			Assert.Null(Open<Popup_AD>(PrefabName.Popup_AD));
+			Assert.Null(Sandbox.Popup<Popup_AD>(PrefabName.Popup_AD));
 			Assert.Null(UIController.GetUIObject(PrefabName.InGame_Result));
 			Assert.Empty(Engine.Errors);
 			EventSingleton<GameManager>.Instance.IsPlaying = true;
 			NJUtil.SendGameEvent(GameEventType.View_UI, null, PrefabName.Popup_AD);
 			Input.PressKey(KeyCode.Escape);
 			Engine.RunFrames(1);
-			Assert.Null(Open<Popup_AD>(PrefabName.Popup_AD));
+			Assert.Null(Sandbox.Popup<Popup_AD>(PrefabName.Popup_AD));
 			Assert.False(EventSingleton<TouchController>.Instance.isMembership);
 			Assert.NotNull(UIController.GetUIObject(PrefabName.InGame_Result));
 		});
@@ -80,7 +75,7 @@ public class ShopTests
 			Application.logMessageReceived += (m, s, t) => log.Add(m);
 			Boot.ToLobby();
 			UI_Lobby.inst.OnClickButton_Shop();
-			var shop = Open<Lobby_Popup_Shop>(PrefabName.Lobby_Popup_Shop);
+			var shop = Sandbox.Popup<Lobby_Popup_Shop>(PrefabName.Lobby_Popup_Shop);
 			var coin = Info.coin;
 			shop.OnClickButton_BuyGold1();
 			shop.OnClickButton_BuyGold2();
@@ -101,10 +96,10 @@ public class ShopTests
 			shop.OnClickButton_Close();
 			int income = Info.GET_PlusGoldValue();
 			UI_Lobby.inst.OnClickButton_VIP();
-			Open<Popup_AD>(PrefabName.Popup_AD).OnClickButton_Buy();
+			Sandbox.Popup<Popup_AD>(PrefabName.Popup_AD).OnClickButton_Buy();
 			Engine.RunFrames(2);
 			Assert.True(Info.isSubscription);
-			Assert.Null(Open<Popup_AD>(PrefabName.Popup_AD));
+			Assert.Null(Sandbox.Popup<Popup_AD>(PrefabName.Popup_AD));
 			Assert.Contains(Info.haveClothList, c => c.skin_index == 201003);
 			Assert.Contains(Info.GetSkinList, s => s.skin_index == 302089);
 			Assert.Equal(2 * income, Info.GET_PlusGoldValue());
@@ -139,13 +134,13 @@ public class ShopTests
 			UnityPurchasing.Paid = true;
 			Boot.ToLobby();
 			UI_Lobby.inst.OnClickButton_VIP();
-			var ad = Open<Popup_AD>(PrefabName.Popup_AD);
+			var ad = Sandbox.Popup<Popup_AD>(PrefabName.Popup_AD);
 			Application.isEditor = true;
 			ad.OnClickButton_Buy();
 			Application.isEditor = false;
 			ad.OnClickButton_Close();
 			UI_Lobby.inst.OnClickButton_Shop();
-			Open<Lobby_Popup_Shop>(PrefabName.Lobby_Popup_Shop).OnClickButton_BuyGold1();
+			Sandbox.Popup<Lobby_Popup_Shop>(PrefabName.Lobby_Popup_Shop).OnClickButton_BuyGold1();
 			Assert.False(Info.isSubscription);
 			var results = new List<bool>();
 			PaymentManager.OnPurchasedComplete += (ok, id, price) => results.Add(ok);
@@ -154,7 +149,7 @@ public class ShopTests
 			Assert.Equal(new[] { false }, results);
 			MonoSingleton<PaymentManager>.Instance.BuyProductID("vip_monthly");
 			UnityPurchasing.Paid = false;
-			Open<Lobby_Popup_Shop>(PrefabName.Lobby_Popup_Shop).OnClickButton_BuyGold1();
+			Sandbox.Popup<Lobby_Popup_Shop>(PrefabName.Lobby_Popup_Shop).OnClickButton_BuyGold1();
 			Assert.True(Info.isSubscription);
 			MonoSingleton<PaymentManager>.Instance.BuyProductID("vip_monthly");
 			Assert.False(Info.isSubscription);

@@ -6,7 +6,7 @@ using Xunit;
 public class StageTests
 {
 	static UserData.CommonInfo Info { get { return DataManager.GetData.commonInfo; } }
-	static bool Open(PrefabName p) { var ui = UIController.GetUIObject(p); return ui != null && ui.activeInHierarchy; }
+	static bool Open(PrefabName p) { return Sandbox.Popup<Transform>(p) != null; }
 
 	static StageMap OpenMap()
 	{
