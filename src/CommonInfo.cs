@@ -91,8 +91,8 @@ public class CommonInfo
     // 파일로 불러오기.
     public static Texture2D LoadPNG()
     {
-        // The file name is fixed, so every call reads the same screenshot file; ReadAllBytes
-        // throws if it is missing.
+        // The file name is fixed, so every call reads the same screenshot file; no texture
+        // while none was taken.
         string _ImageName = "ScreenShot.png";
 
         string _Path = _ImageName;
@@ -100,6 +100,7 @@ public class CommonInfo
         // 순수하게 Path 만 가져가면.. 올바르게 이미지 파일을 찾을 수 없다 해서 경로 가지고 옴.
         _Path = System.IO.Path.Combine(Application.persistentDataPath
                                               , _ImageName);
+        if (!System.IO.File.Exists(_Path)) return null;
 
 
         // 위에 경로에서 파일 읽어옴.

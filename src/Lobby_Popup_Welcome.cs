@@ -105,7 +105,7 @@ public class Lobby_Popup_Welcome : UIMaster
 				count++;
 
 				NJUtil.SendGameEvent(GameEventType.PlaySound, null, new object[] { "coins" });
-				NJUtil.SendGameEvent(GameEventType.Gold_Effect, null, new object[] {  count<3 ? goldset : goldlast} );
+				NJUtil.SendGameEvent(GameEventType.Gold_Effect, null, new object[] {  count<4 ? goldset : goldlast} );
 			}
 		});
 		MDelay.Begin (BackProcess.inst.gameObject, 1f, () => {

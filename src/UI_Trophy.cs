@@ -206,7 +206,7 @@ public class UI_Trophy : MonoBehaviour{
 
     public void UpdateRank_Service()
     {
-        UpdateRank_Service_Android("YOUR_LEADERBOARD_ID");
+        UpdateRank_Service_Android("YOUR_HIGHSCORE_LEADERBOARD_ID");
     }
 
     public void OnClick()

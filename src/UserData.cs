@@ -51,6 +51,7 @@ public class UserData
 
 				ApplyDress = string.Empty;
 				ApplyEtc = string.Empty;
+				GameEndTime = NJUtil.GetTime();
 
 				//보유 도시 초기 데이타 세팅
 				List<TableContext_City.City_Node> cityList = MonoSingleton<TableManager>.Instance.city_table.city;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -105,34 +106,38 @@ public class LobbyTests
 		Sandbox.Run(() =>
 		{
 			Boot.ToLobby();
+			Assert.InRange(Info.GET_WelcomTimeSec(), 0, 60);   // a new save counts from when it was made
 			Info.UpdateCityHappyPoint(101, 100);
 			Func<Lobby_Popup_Welcome> away = () =>
 			{
 				Engine.Pause(true);
-				Info.GameEndTime = Info.GameEndTime.AddSeconds(-200);
+				Info.GameEndTime = Info.GameEndTime.AddSeconds(-201);
 				Engine.Pause(false);
 				Engine.RunFrames(1);
 				return Sandbox.Popup<Lobby_Popup_Welcome>(PrefabName.Lobby_Popup_Welcome);
 			};
+			var paid = new GameObject("paid").AddComponent<EventTests.Probe>();
+			paid.RegisterGameEvent(GameEventType.Gold_Effect);
 			var w = away();
-			Assert.Equal("2.00K", w.Label_Gold.text);
+			Assert.Equal("2.01K", w.Label_Gold.text);
 			var coin = Info.coin;
 			w.OnClickButton_OK();
 			Engine.RunFrames(40);
 			Input.PressKey(KeyCode.Escape);
 			Engine.RunSeconds(2);
-			Assert.InRange(Info.coin - coin, 2000, 2000 + 35);
+			Assert.Equal(2010, paid.got.OfType<int>().Sum());   // four payments add up to the gold shown
+			Assert.InRange(Info.coin - coin, 2010, 2010 + 35);
 			Assert.Null(Sandbox.Popup<Lobby_Popup_Welcome>(PrefabName.Lobby_Popup_Welcome));
 			away();
 			coin = Info.coin;
 			UI_Lobby.inst.OnClickButton_Option();   // a lobby button under the popup collects and closes it as its OK does
 			Engine.RunSeconds(2);
-			Assert.True(Info.coin - coin >= 2000 && !EventSingleton<TouchController>.Instance.isWelcome && Sandbox.Popup<Lobby_Popup_Welcome>(PrefabName.Lobby_Popup_Welcome) == null);
+			Assert.True(Info.coin - coin >= 2010 && !EventSingleton<TouchController>.Instance.isWelcome && Sandbox.Popup<Lobby_Popup_Welcome>(PrefabName.Lobby_Popup_Welcome) == null);
 			w = away();
 			coin = Info.coin;
 			w.OnClickButton_Double();
 			Engine.RunSeconds(2);
-			Assert.InRange(Info.coin - coin, 4000, 4000 + 25);
+			Assert.InRange(Info.coin - coin, 4020, 4020 + 25);
 			Assert.Empty(Engine.Errors);
 		});
 	}

@@ -141,6 +141,9 @@ public class OptionsTests
 			info.UpdateLeaderBoard_HighScore();
 			info.UpdateLeaderBoard_HappyPoint();
 			Assert.Equal(2, UnityEngine.SocialPlatforms.Local.ReportedScores.Count);
+			UI_Trophy.inst.OnClick();   // the trophy shows the rank on the board the high score goes to
+			Assert.Equal("1", UI_Trophy.inst.uiNumber.text);
+			Assert.True(UI_Trophy.inst.uiTrophyCrown.activeSelf);
 			Assert.Empty(Engine.Errors);
 		});
 	}

@@ -40,10 +40,10 @@ public partial class RoundTests
 	static bool ResultShown() { return InGame_Result.inst != null && InGame_Result.inst.gameObject.activeInHierarchy; }
 
 	/// <summary>A round of insane taps to the toilet; the toilet clip ends it (GameEnd) and the result opens.</summary>
-	static void ClearRound()
+	static void ClearRound(float at = 0.95f)
 	{
 		StartRound();
-		for (int i = 0; i < C.GET_CityColon(); i++) Tap(0.95f);
+		for (int i = 0; i < C.GET_CityColon(); i++) Tap(at);
 		Assert.True(Engine.RunUntil(() => !P.gameObject.activeSelf, 60 * 20));
 		MonoSingleton<EventManager>.Instance.SendEvent_GameEnd();
 		Assert.True(Engine.RunUntil(ResultShown, 60 * 5));
@@ -106,7 +106,8 @@ public partial class RoundTests
 			ToLobby();
 			C.InGamePlayEndNum = 1;
 			C.UpdateCityFood(50);
-			ClearRound();
+			ClearRound(0.45f);   // good taps take no screenshot: the result opens without one
+			Assert.Null(InGame_Result.inst.Screen_Texture.mainTexture);
 			double coin = C.coin;
 			int won = C.lastCoin, before = C.curHappyPoint;
 			Assert.Equal(string.Format("{0:0,0}", C.lastScore), InGame_Result.inst.Label_Score.text);
