@@ -19,6 +19,10 @@ public static partial class Boot
 		Make<Icon_Equip>("Icon_Equip", om.Lobby.transform).gameObject.SetActive(true);
 		// The toilet scene a round ends on (BGManager adds Prefabs/BGObject) holds Toilet.
 		Engine.PrefabClasses["BGObject"] = "Toilet";
+		// ... with the reward box a round ends on: a tappable button (its collider) and its sprite.
+		var box = Child(((GameObject)Resources.Load("Prefabs/BGObject")).transform, "Button_Box");
+		box.AddComponent<BoxCollider>();
+		box.AddComponent<UISprite>();
 
 		// Mission popup: one reward icon per interior type, indexed by the type.
 		var mission = (GameObject)Resources.Load(NJUtil.GetPrefab_Path(PrefabName.Lobby_Popup_Mission));

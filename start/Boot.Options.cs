@@ -35,6 +35,7 @@ public static partial class Boot
 			var title = Child(language.transform, "Label_Title");
 			title.AddComponent<UILabel>();
 			title.AddComponent<UILabelLocal>().textID = "cp_language_select";
+			((GameObject)Resources.Load("Prefabs/Button_Language")).GetComponent<Grid_Language>().img_Select.SetActive(false);
 		}
 		// The lobby's trophy button; tier bounds as its header gives them.
 		var trophy = Make<UI_Trophy>("UI_Trophy", om.Lobby.transform);

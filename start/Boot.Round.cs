@@ -22,6 +22,7 @@ public static partial class Boot
 		player.tweenCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
 		player.gameObject.AddComponent<TweenScale>().enabled = false;
 		om.UI_Panel.GetComponent<Panel_UI>().uiBonus.SetActive(false);
+		om.GamePause.SetActive(false);
 		Camera.main.gameObject.AddComponent<TweenPosition>().enabled = false;
 		player.gameObject.AddComponent<BoxCollider>().isTrigger = true; // NPCs' triggers check the player's tag
 		player.gameObject.SetActive(true);

@@ -100,6 +100,7 @@ public static partial class Boot
 		gm.isAssetBundle = false;
 		gm.gameObject.SetActive(true);
 		Make<TitleManager>("TitleManager").gameObject.SetActive(true);
+		Make<FaceBookManager>("FaceBookManager").gameObject.SetActive(true);
 	}
 
 	static void MainScene()
@@ -115,10 +116,11 @@ public static partial class Boot
 		Child(om.InGame_Panel, "InGame");
 		var panel = om.UI_Panel.gameObject.AddComponent<Panel_UI>();
 		foreach (var f in new[] { "GaugeList", "FX_GaugeList", "GaugeFGList", "CntGaugeObjects", "CntGaugeSprites" }) Items(panel, f, CommonInfo.MAX_COLON_NUM);
+		panel.Tutorial_Intro.SetActive(false);   // shown by the intro's end only
 		var lobby = om.Lobby.AddComponent<UI_Lobby>();
 		Items(lobby, "Sprite_Colons", CommonInfo.MAX_COLON_NUM + 1);
 		Items(lobby, "FX_Colons", CommonInfo.MAX_COLON_NUM + 1);
-		Items(lobby, "missionIcon", 3);
+		Items(lobby, "missionIcon", (int)InteriorType.NONE + 1);   // 0 money, then one per interior type
 		Object.DestroyImmediate(om.introMgr.gameObject);
 		var intro = om.introMgr = Make<IntroManager>("Intro");
 		Items(intro, "animator", 3);

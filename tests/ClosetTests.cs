@@ -88,6 +88,8 @@ public class ClosetTests
 			Boot.ToLobby();
 			var first = Info.tmpMission;
 			var reward = Info.missionRewardItem;
+			Assert.Single(UI_Lobby.inst.missionIcon, i => i.gameObject.activeSelf);
+			Assert.True(UI_Lobby.inst.missionIcon[(int)reward.type + 1].gameObject.activeSelf);
 			var popup = OpenMissions();
 			Assert.Equal("0/1", popup.Label_Num.text);
 			Assert.NotEmpty(popup.Label_Description.text);

@@ -31,11 +31,13 @@ public class OptionsTests
 			var popup = UIController.GetUIObject(PrefabName.Lobby_Popup_Language);
 			var rows = popup.GetComponentsInChildren<Grid_Language>();
 			Assert.Equal(12, rows.Length);
+			Assert.Equal(DataManager.GetData.commonInfo.m_LangType, rows.Single(r => r.img_Select.activeSelf).m_Language);
 			Assert.Equal("Language", popup.GetComponentInChildren<UILabelLocal>().GetComponent<UILabel>().text);
 			rows.First(r => r.m_Language == SystemLanguage.Korean).OnClickButton();
 			Engine.RunFrames(2);
 			rows = popup.GetComponentsInChildren<Grid_Language>();
 			Assert.Equal(12, rows.Length);
+			Assert.Equal(SystemLanguage.Korean, rows.Single(r => r.img_Select.activeSelf).m_Language);
 			Assert.Equal("영어", rows.First(r => r.m_Language == SystemLanguage.English).Label_Language.text);
 			popup.GetComponent<Lobby_Popup_Language>().OnClickButton_Close();
 			UI_Lobby.inst.OnClickButton_Option();

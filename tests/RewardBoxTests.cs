@@ -14,7 +14,7 @@ public class RewardBoxTests
 	static bool CallOpen() { var ui = UIController.GetUIObject(PrefabName.InGame_Popup_ImportCall); return ui != null && ui.activeSelf; }
 
 	/// <summary>A round of insane taps to the toilet, until the result has counted its coins.</summary>
-	static void ClearRound()
+	internal static void ClearRound()
 	{
 		RoundTests.StartRound();
 		for (int i = 0; i < C.GET_CityColon(); i++)

@@ -189,6 +189,7 @@ public partial class RoundTests
 		Sandbox.Run(() =>
 		{
 			ToLobby();
+			Assert.False(ObjectManager.inst.GamePause.activeSelf);
 			StartRound();
 			Tap(0.95f);
 			Engine.RunFrames(30);

@@ -98,10 +98,10 @@ public class ServicesTests
 		Sandbox.Run(() =>
 		{
 			Boot.ToLobby();
-			Assert.False(FB.IsInitialized);
+			Assert.True(FB.IsInitialized);   // the title scene starts it with the game
+			Assert.Equal(1, FB.Activations);
 			Engine.Pause(true);
 			Engine.Pause(false);
-			Assert.True(FB.IsInitialized);
 			Assert.Equal(2, FB.Activations);
 			Engine.Pause(true);
 			Engine.Pause(false);

@@ -129,9 +129,17 @@ public class StageTests
 			at(TutorialManager2.STEP.PlayTouch2);
 			t.RELEASE_GUAGE(0.5f); t.RELEASE_GUAGE(0.5f); t.RELEASE_GUAGE(0.5f);
 			at(TutorialManager2.STEP.GiftTap);
-			t.RELEASE_Result();   // the gift box tap
+			RewardBoxTests.ClearRound();   // the toilet's gift box is raised over the result's gray panel
+			Engine.RunSeconds(1);
+			Assert.True(t.uiGiftTap.activeSelf && t.uiTutoPanelGray.activeSelf && InGame_Result.inst.transform.Find("Button_Box") != null);
+			MonoSingleton<EventManager>.Instance.OnClickButton_SkinBox();   // the gift box tap
+			Engine.RunFrames(1);
+			Assert.Null(InGame_Result.inst.transform.Find("Button_Box"));
 			at(TutorialManager2.STEP.LobbyCheese);
-			lobbyBack();
+			UIController.GetUIObject(PrefabName.InGame_Popup_ImportCall).GetComponent<InGame_Popup_ImportCall>().OnClickButton_Close();
+			Info.curMissionValue = 0;   // the round cleared the first mission: its tutorial is taken below
+			InGame_Result.inst.OnClickButton_PlayTouch();
+			Engine.RunSeconds(1.2f);
 			Assert.True(t.uiLobbyCheese.activeSelf);
 			lobby.OnClickButton_Food(); lobby.OnClickButton_FoodDown();
 			at(TutorialManager2.STEP.ResultCoin);
@@ -189,7 +197,7 @@ public class StageTests
 			Boot.Start();
 			bool intro = false;
 			Assert.True(Engine.RunUntil(() => { intro |= ObjectManager.inst != null && ObjectManager.inst.introMgr.gameObject.activeInHierarchy; return UI_Lobby.inst != null && UI_Lobby.inst.gameObject.activeInHierarchy; }));
-			Assert.False(intro);
+			Assert.False(intro || Panel_UI.inst.Tutorial_Intro.activeSelf);
 			Assert.Empty(Engine.Errors);
 		}, folder);
 	}
