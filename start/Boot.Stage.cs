@@ -12,6 +12,12 @@ public static partial class Boot
 		table.AddComponent<UITable>();
 		table.AddComponent<StageManager>();
 		map.tuto_Gray.SetActive(false);
+		// Each stage prefab holds its spot grid (SpotManager on a UIGrid) as its third child.
+		var stage = ((GameObject)Resources.Load("Prefabs/Stage")).GetComponent<Grid_Stage>().transform;
+		var spots = Child(stage, "SpotManager");
+		spots.AddComponent<UIGrid>();
+		spots.AddComponent<SpotManager>();
+		spots.transform.SetSiblingIndex(2);
 		// The map's offers open the important-call popup, whose watch button holds its ad icon first.
 		var watch = ((GameObject)Resources.Load(NJUtil.GetPrefab_Path(PrefabName.InGame_Popup_ImportCall))).GetComponent<InGame_Popup_ImportCall>().Button_Watch.transform;
 		if (watch.childCount == 0) Child(watch, "Icon_AD");

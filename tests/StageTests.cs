@@ -31,6 +31,9 @@ public class StageTests
 			var map = OpenMap();
 			Assert.Equal("StageMap", map.name);
 			Assert.Equal(new[] { 3, 2 }, MonoSingleton<StageManager>.Instance.StageList.Select(s => s.transform.GetChild(2).GetComponent<SpotManager>().SpotList.Count));
+			Assert.Equal("Harbor 1", Spot(201).Label_Stage_Num.text);   // category 2's spots wake and keep their cities
+			Assert.Equal("Harbor 2", Spot(202).Label_Stage_Num.text);
+			Assert.False(Spot(201).MyPosObject.activeSelf || Spot(201).Button_AD.activeSelf);
 			Assert.Equal("2", map.Label_Lv.text);
 			Assert.Equal("60/120", map.Label_HappyPoint.text);
 			Assert.Equal("500", map.Label_StageGold.text);
@@ -42,6 +45,10 @@ public class StageTests
 			Assert.Equal("2.00K", map.Label_StageGold.text);
 			MonoSingleton<StageManager>.Instance.StageList[0].GetComponent<Grid_Stage>().OnClickButton_BuyCloth();
 			Assert.True(Open(PrefabName.InGame_Popup_ImportCall));
+			Sandbox.Popup<InGame_Popup_ImportCall>(PrefabName.InGame_Popup_ImportCall).OnClickButton_AD();   // the dress for an ad
+			Engine.RunSeconds(1);
+			Assert.False(Info.CHECK_GET_Cloth(1));
+			Assert.True(Spot(103).gameObject.activeInHierarchy);   // its category's spots stay shown
 			map.OnClickButton_x2();
 			Assert.True(MonoSingleton<StageManager>.Instance.isPopup);
 			map.OnClickButton_Close();
