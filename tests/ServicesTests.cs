@@ -13,8 +13,6 @@ public class ServicesTests
 	static AudioSource[] Playing(string clip) { return Channels.Skip(1).Where(c => c.isPlaying && c.clip.name == clip).ToArray(); }
 	static void Sound(string name) { NJUtil.SendGameEvent(GameEventType.PlaySound, null, name); }
 	static UserData.CommonInfo Info { get { return DataManager.GetData.commonInfo; } }
-	/// <summary>A scene object of the debug scene, made inactive so its scene-set fields can be set before Awake.</summary>
-	static T Make<T>(string name) where T : Component { var go = new GameObject(name); go.SetActive(false); return go.AddComponent<T>(); }
 
 	[Fact]
 	public void SoundPlaysEachNamedClipOnAFreeChannelAndTheMusicSwitchIsKept()
@@ -116,16 +114,6 @@ public class ServicesTests
 		});
 	}
 
-	/// <summary>The debug scene's console: a panel whose rows come from a placeholder row prefab.</summary>
-	static DebugPanel Console()
-	{
-		var panel = Make<DebugPanel>("DebugPanel");
-		panel.bundleVersionCode = 7;
-		panel.viewHeight = 40;
-		panel.gameObject.SetActive(true);
-		Engine.RunFrames(1);
-		return panel;
-	}
 	static string[] Rows(DebugPanel p) { return Enumerable.Range(0, p.uiContent.childCount).Select(i => p.uiContent.GetChild(i).GetComponent<DebugItem>().uiText.text).ToArray(); }
 
 	[Fact]
@@ -134,13 +122,20 @@ public class ServicesTests
 		Sandbox.Run(() =>
 		{
 			Boot.ToLobby();
-			var panel = Console();
-			Assert.Equal("bundle:7", panel.uiBuildTime.text);
-			DebugPanel.Log("row {0}", 2);
+			UI_Lobby.inst.OnClickButton_Option();
+			var option = Sandbox.Popup<Lobby_Popup_Option>(PrefabName.Lobby_Popup_Option);
+			option.OnClickButton_Debug();
+			option.OnClickButton_Close();
+			var tools = TestLocationService.inst.baseObject;
+			var panel = tools.GetComponentInChildren<DebugPanel>();
+			Engine.RunFrames(1);
+			Assert.Equal("bundle:1", panel.uiBuildTime.text);
+			UI_Lobby.inst.OnClickButton_AddPoop();
+			Sandbox.Popup<Lobby_Popup_AD_Reward>(PrefabName.Lobby_Popup_AD_Reward).OnClickButton_Watch();
 			Engine.RunFrames(2);
-			Assert.Equal(new[] { "---- Start ----", "row 2" }, Rows(panel));
+			Assert.Equal(new[] { "---- Start ----", "## IncentivizedAd SHOW", "@@ display : show", "@@ network : show", "@@ display : incentivized_result_complete", "@@ network : incentivized_result_complete", "@@ display : hide", "@@ network : hide" }, Rows(panel));
 			Assert.Equal(panel.contentHeight, panel.uiContent.anchoredPosition.y);
-			Make<BtnDebug>("BtnDebug").OnClick();
+			tools.GetComponentInChildren<BtnDebug>().OnClick();
 			Assert.False(panel.uiScrollView.activeSelf || panel.uiDescObject.activeSelf);
 			Input.PressKey(KeyCode.I);
 			Engine.RunFrames(1);
@@ -150,17 +145,15 @@ public class ServicesTests
 			Engine.RunFrames(1);
 			Assert.Equal(y - 50, panel.uiContent.anchoredPosition.y);
 
-			var gpgs = Make<GPGS_Tester>("GPGS_Tester");
-			gpgs.gameObject.SetActive(true);
+			var gpgs = tools.GetComponentInChildren<GPGS_Tester>();
 			gpgs.OnLogin();
 			gpgs.OnScore();
 			Engine.RunFrames(1);
 			gpgs.OnCheck();
-			Assert.Equal(new[] { "Res Login: True--", "UpdateLeaderBoardScore: 1232", "Score: True--", "OnCheck", "UpdateRank ANDROID", "Login succ", "LoadScores !!" }, Rows(panel).Skip(2).Take(7));
+			Assert.Equal(new[] { "Res Login: True--", "UpdateLeaderBoardScore: 1232", "Score: True--", "OnCheck", "UpdateRank ANDROID", "Login succ", "LoadScores !!" }, Rows(panel).Skip(8).Take(7));
 			Assert.Contains("Score:1232", Rows(panel).Last());
 
-			var service = Make<ServiceGPGS>("ServiceGPGS");
-			service.gameObject.SetActive(true);
+			var service = tools.GetComponentInChildren<ServiceGPGS>();
 			service.OnLogin();
 			Assert.True(ServiceGPGS.IsAuthenticated);
 			service.OnLogin();
@@ -173,9 +166,7 @@ public class ServicesTests
 
 			var log = new List<string>();
 			Application.logMessageReceived += (m, s, t) => log.Add(m);
-			var admob = Make<AdmobTester>("AdmobTester");
-			admob.gameObject.SetActive(true);
-			Engine.RunFrames(1);
+			var admob = tools.GetComponentInChildren<AdmobTester>();
 			admob.OnInit();
 			admob.OnShowBanner();
 			admob.OnShowInterstitial();
