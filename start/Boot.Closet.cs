@@ -1,4 +1,5 @@
 using System.Linq;
+using Spine.Unity;
 using UnityEngine;
 
 /// <summary>Closet, missions and interiors: the skin popup's SkinManager, the lobby's dressed
@@ -15,14 +16,29 @@ public static partial class Boot
 		skins.HeadObject.AddComponent<UIGrid>();
 		skins.CostumeObject.AddComponent<UIGrid>();
 		skins.gameObject.SetActive(true);
-		Make<SpinePlayer>("SpinePlayer", om.Lobby.transform).gameObject.SetActive(true);
+		var spine = Make<SpinePlayer>("SpinePlayer", om.Lobby.transform);
 		Make<Icon_Equip>("Icon_Equip", om.Lobby.transform).gameObject.SetActive(true);
 		// The toilet scene a round ends on (BGManager adds Prefabs/BGObject) holds Toilet.
 		Engine.PrefabClasses["BGObject"] = "Toilet";
+		var toilet = ((GameObject)Resources.Load("Prefabs/BGObject")).GetComponent<Toilet>();
 		// ... with the reward box a round ends on: a tappable button (its collider) and its sprite.
-		var box = Child(((GameObject)Resources.Load("Prefabs/BGObject")).transform, "Button_Box");
+		var box = Child(toilet.transform, "Button_Box");
 		box.AddComponent<BoxCollider>();
 		box.AddComponent<UISprite>();
+		// Each character rig the player sees, in the lobby, the round and the toilet, wears the skin: PlayerSkin on its SkeletonAnimation.
+		var player = Object.FindObjectOfType<Player>();
+		foreach (var rig in new[] { spine.Player1, spine.Player2, player.PlayerSpine1, player.PlayerSpine2, toilet.Player1, toilet.Player2 })
+		{
+			rig.AddComponent<SkeletonAnimation>();
+			rig.AddComponent<PlayerSkin>();
+		}
+		// PaymentManager (kept from the title) clears the hair of the lobby's two rigs.
+		var payment = MonoSingleton<PaymentManager>.Instance;
+		Object.DestroyImmediate(payment.playerSkin1.gameObject);
+		Object.DestroyImmediate(payment.playerSkin2.gameObject);
+		payment.playerSkin1 = spine.Player1.GetComponent<PlayerSkin>();
+		payment.playerSkin2 = spine.Player2.GetComponent<PlayerSkin>();
+		spine.gameObject.SetActive(true);
 
 		// Mission popup: one reward icon per interior type, indexed by the type.
 		var mission = (GameObject)Resources.Load(NJUtil.GetPrefab_Path(PrefabName.Lobby_Popup_Mission));

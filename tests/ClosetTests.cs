@@ -40,10 +40,12 @@ public class ClosetTests
 			Assert.True(EventSingleton<Player>.Instance.PlayerSpine2.activeSelf);
 			Assert.True(One<SpinePlayer>().Player2.activeSelf);
 			Assert.True(One<Toilet>().Player2.activeSelf);
+			var rigs = new[] { One<SpinePlayer>().Player2, EventSingleton<Player>.Instance.PlayerSpine2, One<Toilet>().Player2 }.Select(r => r.GetComponent<PlayerSkin>()).ToArray();
+			Assert.All(rigs, s => Assert.Equal(tables.cloth_table.cloth_list[2].skin_name, s.GetComponent<Spine.Unity.SkeletonAnimation>().skeleton.Skin.Name));
 			heads[0].OnClick_Button();
 			Assert.Equal("Icon_Shop_Hat_001", Info.ApplyEtc);
 			Assert.True(One<Icon_Equip>().img_Hat.gameObject.activeSelf);
-			Assert.All(Object.FindObjectsOfType<PlayerSkin>(), s => Assert.Equal("Icon_Shop_Hat_001", s.img_HatSkin.spriteName));
+			Assert.All(rigs, s => Assert.True(s.img_HatSkin.enabled && s.img_HatSkin.spriteName == "Icon_Shop_Hat_001"));
 
 			heads.Last().OnClick_Button();
 			Assert.True(UI_Lobby.inst.uiSkinNeed.activeSelf);
