@@ -189,7 +189,7 @@ public class StageTests
 			Assert.True(t.IsAllClear());
 			lobbyBack();
 			at(TutorialManager2.STEP.COMPLETE);
-			Assert.DoesNotContain(new[] { t.uiNewBranch, t.uiMoveBranch, t.uiMission, t.uiMissionRew, t.uiOfficeDeco, t.uiGetDress, t.uiLobbyCheese, t.uiLobbyBattery }, u => u.activeSelf);
+			Assert.DoesNotContain(new[] { t.uiGiftTap, t.uiNewBranch, t.uiMoveBranch, t.uiMission, t.uiMissionRew, t.uiOfficeDeco, t.uiGetDress, t.uiLobbyCheese, t.uiLobbyBattery }, u => u.activeSelf);
 			Assert.Empty(Engine.Errors);
 		});
 	}
