@@ -7,7 +7,6 @@ using Xunit;
 public class RewardBoxTests
 {
 	static UserData.CommonInfo C { get { return DataManager.GetData.commonInfo; } }
-	static Player P { get { return EventSingleton<Player>.Instance; } }
 	static EventManager Events { get { return MonoSingleton<EventManager>.Instance; } }
 	static InGame_Popup_ImportCall Call { get { return UIController.GetUIObject(PrefabName.InGame_Popup_ImportCall).GetComponent<InGame_Popup_ImportCall>(); } }
 
@@ -16,16 +15,8 @@ public class RewardBoxTests
 	/// <summary>A round of insane taps to the toilet, until the result has counted its coins.</summary>
 	internal static void ClearRound()
 	{
-		RoundTests.StartRound();
-		for (int i = 0; i < C.GET_CityColon(); i++)
-		{
-			Assert.True(Engine.RunUntil(() => P.inLoop && P.m_currentState == Player.PlayerState.Ready && P.TouchGauge.value >= 0.95f, 60 * 20));
-			Input.Click(Vector3.zero);
-			Engine.RunFrames(1);
-		}
-		Assert.True(Engine.RunUntil(() => !P.gameObject.activeSelf, 60 * 20));
-		Events.SendEvent_GameEnd();
-		Assert.True(Engine.RunUntil(() => InGame_Result.inst != null && InGame_Result.inst.btn_Like.gameObject.activeInHierarchy, 60 * 30));
+		RoundTests.ClearRound();
+		Assert.True(Engine.RunUntil(() => InGame_Result.inst.btn_Like.gameObject.activeInHierarchy, 60 * 30));
 	}
 
 	/// <summary>Seeds the random draw so the reward box's next pick from its two-row list is the given row.</summary>

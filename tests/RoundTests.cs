@@ -40,7 +40,7 @@ public partial class RoundTests
 	static bool ResultShown() { return InGame_Result.inst != null && InGame_Result.inst.gameObject.activeInHierarchy; }
 
 	/// <summary>A round of insane taps to the toilet; the toilet clip ends it (GameEnd) and the result opens.</summary>
-	static void ClearRound(float at = 0.95f)
+	internal static void ClearRound(float at = 0.95f)
 	{
 		StartRound();
 		for (int i = 0; i < C.GET_CityColon(); i++) Tap(at);

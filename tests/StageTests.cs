@@ -143,7 +143,7 @@ public class StageTests
 			Engine.RunFrames(1);
 			Assert.Null(InGame_Result.inst.transform.Find("Button_Box"));
 			at(TutorialManager2.STEP.LobbyCheese);
-			UIController.GetUIObject(PrefabName.InGame_Popup_ImportCall).GetComponent<InGame_Popup_ImportCall>().OnClickButton_Close();
+			Sandbox.Popup<InGame_Popup_ImportCall>(PrefabName.InGame_Popup_ImportCall).OnClickButton_Close();
 			Info.curMissionValue = 0;   // the round cleared the first mission: its tutorial is taken below
 			InGame_Result.inst.OnClickButton_PlayTouch();
 			Engine.RunSeconds(1.2f);
