@@ -33,9 +33,11 @@ public class ADManager : MonoSingleton<ADManager>
 			return;
 		}
 
-		string gameID = AOS_UnityAdsID;
-		// The second argument turns on Unity Ads test mode.
-		Advertisement.Initialize(gameID, true);
+		string gameID = (Application.platform == RuntimePlatform.IPhonePlayer) ? IOS_UnityAdsID : AOS_UnityAdsID;
+		// The second argument turns on Unity Ads test mode, for development builds only.
+		Advertisement.Initialize(gameID, Debug.isDebugBuild);
+		AdmobManager.Instance.Init();
+		isInit_ADMob = true;
 	}
 
 	public void ViewBanner()
@@ -140,11 +142,16 @@ public class ADManager : MonoSingleton<ADManager>
 		UIController.isUnityAds = true;
 		// Replaces any earlier callback, so only the latest caller hears the result.
 		OnVideoFinished = callback;
-		// If the placement is not ready, nothing is shown and the stored callback is not called.
+		// If the placement is not ready, nothing is shown and the stored callback gets false.
 		if (Advertisement.IsReady("rewardedVideo"))
 		{
 			var options = new ShowOptions { resultCallback = HandleShowResult };
 			Advertisement.Show("rewardedVideo", options);
+		}
+		else
+		{
+			UIController.isUnityAds = false;
+			HandleShowResult(ShowResult.Failed);
 		}
 	}
 

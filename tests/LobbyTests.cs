@@ -245,6 +245,22 @@ public class LobbyTests
 			bool? paid = null;
 			ADManager2.Instance.ViewVideo(ok => paid = ok);
 			Assert.True(paid);
+			// the Unity Ads / AdMob front on an iPhone: a video asked before init answers false
+			Info.isSubscription = false;
+			Application.platform = RuntimePlatform.IPhonePlayer;
+			var log = new List<string>();
+			Application.logMessageReceived += (m, s, t) => log.Add(m);
+			var ads = MonoSingleton<ADManager>.Instance;
+			paid = null;
+			ads.ViewVideo(ok => paid = ok);
+			Assert.False(paid);
+			Assert.False(UIController.isUnityAds);
+			ads.Init_Admob();
+			ads.ViewBanner();
+			ads.ViewInterstitail();
+			Assert.Equal("Unity Ads: initialized 2672598", log[0]);
+			Assert.EndsWith("shown at Bottom", log.Last(m => m.StartsWith("AdMob: banner")));
+			Assert.StartsWith("AdMob: interstitial", log.Last());
 			Assert.Empty(Engine.Errors);
 		});
 	}
