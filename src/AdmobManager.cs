@@ -74,10 +74,10 @@ public class AdmobManager
 	{
 		isInit = true;
 
-		SetAdID();
-
 		bannerID = ANDROID_ADMOB_BANNER;
 		interstitialID = ANDROID_ADMOB_INTERSTITIAL;
+
+		SetAdID();
 
 		//배너 설정
 		banner = new BannerView(bannerID, AdSize.Banner, AdPosition.Bottom);

@@ -66,11 +66,10 @@ public class AdmobManagerTest
 
 
     public void Init() {
-        SetAdID();
-
         bannerID = ANDROID_ADMOB_BANNER;
         interstitialID = ANDROID_ADMOB_INTERSTITIAL;
-        
+
+        SetAdID();
 
         banner = new BannerView(bannerID, AdSize.Banner, AdPosition.Bottom);
         banner.LoadAd(adRequest);
@@ -90,8 +89,8 @@ public class AdmobManagerTest
     }
 
     /// <summary>
-    /// Picks IDs by platform; any other platform, such as the editor, leaves both fields as they
-    /// were.
+    /// Picks IDs by platform; any other platform, such as the editor, keeps the Android IDs Init
+    /// set first.
     /// </summary>
     private void SetAdID()
         {
@@ -178,7 +177,7 @@ public class AdmobManagerTest
 
     public void HideBicBanner()
     {
-        if(Application.isEditor)
+        if(Application.isEditor || null == big_banner)
             return;
 
         big_banner.Hide();

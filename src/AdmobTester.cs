@@ -48,7 +48,7 @@ public class AdmobTester : MonoBehaviour {
 
     public void OnIsInterstitialLoaded()
     {
-        admob.IsInterstitialLoaded();
+        OnMessage( "IsInterstitialLoaded " + admob.IsInterstitialLoaded() );
     }
 
     public void OnShowInterstitial()
@@ -58,7 +58,7 @@ public class AdmobTester : MonoBehaviour {
 
     public void OnIsRewardLoaded()
     {
-        admob.isRewardLoaded();
+        OnMessage( "isRewardLoaded " + admob.isRewardLoaded() );
     }
 
 

@@ -171,6 +171,7 @@ public class ServicesTests
 			admob.OnShowBanner();
 			admob.OnShowInterstitial();
 			Assert.True(admob.admob.IsInterstitialLoaded());
+			admob.admob.HideBicBanner();
 			Assert.Equal(new[] { "banner", "banner", "banner", "interstitial" }, log.Where(m => m.StartsWith("AdMob")).Select(m => m.Split(' ')[1]));
 			Assert.EndsWith("shown at Bottom", log.Last(m => m.Contains("banner")));
 			Assert.Empty(Engine.Errors);
