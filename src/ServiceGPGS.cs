@@ -33,6 +33,7 @@ public class ServiceGPGS : MonoBehaviour {
 
     bool gpgSystemInited = false;
     bool processingAuth = false;
+    Action<bool> pendingAuth = null;
 
     /// <summary>
     /// authenticated is restored from PlayerPrefs at initialisation, while authLogined only becomes
@@ -125,10 +126,11 @@ public class ServiceGPGS : MonoBehaviour {
     public void GPGS_Authenticate(Action<bool> fn = null )
     {
 
-        // Blocks overlapping sign-ins; the flag is cleared only inside the callback, so if it
-        // never fires, later calls return here.
-        if( processingAuth )
+        // Blocks overlapping sign-ins; a call made while one is pending gets that sign-in's result.
+        if( processingAuth ) {
+            pendingAuth += fn;
             return;
+        }
 
         processingAuth = true;
 
@@ -168,6 +170,9 @@ public class ServiceGPGS : MonoBehaviour {
             // ID is still stored.
             PlayerPrefs.SetInt( PROPAUTH, (authenticated)? 1: 0 );
             PlayerPrefs.Save();
+
+            fn += pendingAuth;
+            pendingAuth = null;
 
 			if( null != fn )
 				fn( success );
@@ -282,6 +287,8 @@ public class ServiceGPGS : MonoBehaviour {
         if(authLogined)
         {
             DebugLog("Google Play Game", "이미 로그인 되었습니다." );
+            if( null != fn )
+                fn( true );
             return;
         }
 
