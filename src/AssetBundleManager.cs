@@ -125,7 +125,7 @@ public class AssetBundleManager : MonoSingleton<AssetBundleManager>
         {
             yield return www.Send();
 
-            if (www.isNetworkError)
+            if (www.isNetworkError || www.isHttpError)
             {
                 is_Success = false;
             }

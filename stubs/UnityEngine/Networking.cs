@@ -25,6 +25,7 @@ namespace UnityEngine.Networking
 		public DownloadHandler downloadHandler { get; private set; }
 		public bool isDone { get; private set; }
 		public bool isNetworkError { get { return isDone; } }
+		public bool isHttpError { get { return false; } }
 		public string error { get { return isDone ? "no network" : null; } }
 		internal UnityWebRequest(string url, DownloadHandler handler) { this.url = url; downloadHandler = handler; }
 		public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, new DownloadHandler()); }
