@@ -991,17 +991,7 @@ public class UserData
 
 		public double CheckWelcomeGold()
 		{
-			double gold = GetAllCityGold() / 3600 * (int)GET_WelcomTimeSec();
-			TimeSpan income10Remain = DataManager.GetData.commonInfo.InCome10Time - NJUtil.GetTime();
-			TimeSpan income2Remain = DataManager.GetData.commonInfo.InCome2Time - NJUtil.GetTime();
-			if (income10Remain.TotalSeconds > 0d)
-			{
-				gold *= 10d;
-			}
-			if (income2Remain.TotalSeconds > 0d)
-			{
-				gold *= 2d;
-			}
+			double gold = (long)GetAllCityGold() * (int)GET_WelcomTimeSec() / 3600;
 			if (gold > MonoSingleton<TableManager>.Instance.position_table.position[CurPositionIndex].max_gold)
 			{
 				gold = MonoSingleton<TableManager>.Instance.position_table.position[CurPositionIndex].max_gold;

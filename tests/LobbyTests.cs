@@ -266,6 +266,11 @@ public class LobbyTests
 			Info.InCome10Time = Info.InCome2Time = NJUtil.GetTime();
 			Info.GameEndTime = NJUtil.GetTime().AddSeconds(-100);
 			Assert.Equal(1000, Info.CheckWelcomeGold());
+			Info.InCome2Time = NJUtil.GetTime().AddSeconds(60);
+			Assert.Equal(2000, Info.CheckWelcomeGold());   // the x2 boost counts once
+			Info.InCome2Time = NJUtil.GetTime();
+			Info.UpdateCityHappyPoint(101, 5);
+			Assert.Equal(1050, Info.CheckWelcomeGold());   // 37800 an hour is 10.5 a second
 			Info.GameEndTime = NJUtil.GetTime().AddDays(-2);
 			Assert.Equal(21600, Info.GET_WelcomTimeSec());
 			Assert.Equal(3000, Info.CheckWelcomeGold());
