@@ -70,7 +70,7 @@ public class Grid_Spot : GameEventHandler
 
     void Update()
     {
-        double _value = DataManager.GetData.commonInfo.GET_CityGold(cityindex) * DataManager.GetData.commonInfo.GET_PlusGoldValue();
+        double _value = DataManager.GetData.commonInfo.GET_CityGold(cityindex);
         Label_Gold_Num.text  = MonoSingleton<ConvertTool>.Instance.ConvertGold(_value) + "/H";
         Label_Happy_Num.text = DataManager.GetData.commonInfo.Get_cityHappyPoint(cityindex).ToString();
     }
@@ -89,7 +89,7 @@ public class Grid_Spot : GameEventHandler
         NJUtil.SetText(ref Label_disStage_Num, NJUtil.GetLevel(cityindex));
         Label_Lv.text           = DataManager.GetData.commonInfo.GetCityTable(cityindex).index.ToString();
 
-        double _getGold = DataManager.GetData.commonInfo.GET_CityGold(cityindex) * DataManager.GetData.commonInfo.GET_PlusGoldValue();
+        double _getGold = DataManager.GetData.commonInfo.GET_CityGold(cityindex);
         Label_Gold_Num.text     = MonoSingleton<ConvertTool>.Instance.ConvertGold(_getGold) + "/H";
         Label_Happy_Num.text    = _value.ToString();
 
@@ -229,13 +229,13 @@ public class Grid_Spot : GameEventHandler
                 {
                     Label_ADTime.text = string.Format("{0:D2}:{1:D2}", 0, this.BuffTime);
 
-                    StopCoroutine(BuffTimer());
-                    StartCoroutine(BuffTimer());
+                    StopCoroutine("BuffTimer");
+                    StartCoroutine("BuffTimer");
                 }
                 else
                 {
                     Label_ADTime.text = string.Empty;
-                    StopCoroutine(BuffTimer());
+                    StopCoroutine("BuffTimer");
                 }
 
                 break;
@@ -247,12 +247,12 @@ public class Grid_Spot : GameEventHandler
                 {
                     Label_ADTime.text = string.Format("{0:D2}:{1:D2}", 0, this.BuffTime);
 
-                    StopCoroutine(BuffTimer());
-                    StartCoroutine(BuffTimer());
+                    StopCoroutine("BuffTimer");
+                    StartCoroutine("BuffTimer");
                 }
                 else
                 {
-                    StopCoroutine(BuffTimer());
+                    StopCoroutine("BuffTimer");
                     Label_ADTime.text = string.Empty;
                 }
                 break;
@@ -263,12 +263,12 @@ public class Grid_Spot : GameEventHandler
                 {
                     Label_ADTime.text = string.Format("{0:D2}:{1:D2}", 0, this.BuffTime);
 
-                    StopCoroutine(BuffTimer());
-                    StartCoroutine(BuffTimer());
+                    StopCoroutine("BuffTimer");
+                    StartCoroutine("BuffTimer");
                 }
                 else
                 {
-                    StopCoroutine(BuffTimer());
+                    StopCoroutine("BuffTimer");
                     Label_ADTime.text = string.Empty;
                 }
                 break;
@@ -278,12 +278,12 @@ public class Grid_Spot : GameEventHandler
                 if (this.BuffTime > 0)
                 {
                     Label_ADTime.text = string.Format("{0:D2}:{1:D2}", 0, this.BuffTime);
-                    StopCoroutine(BuffTimer());
-                    StartCoroutine(BuffTimer());
+                    StopCoroutine("BuffTimer");
+                    StartCoroutine("BuffTimer");
                 }
                 else
                 {
-                    StopCoroutine(BuffTimer());
+                    StopCoroutine("BuffTimer");
                     Label_ADTime.text = string.Empty;
                 }
                 break;

@@ -72,9 +72,15 @@ public class StageTests
 			Boot.ToLobby();
 			Info.SettingAdReward();   // as ADBuff does at the alarm's fifth second
 			Info.AlarmTime = 5;
+			Info.UpdateCityHappyPoint(101, 100);
+			Info.InCome2Time = NJUtil.GetTime().AddSeconds(60);
 			OpenMap();
 			var spot = Spot(Info.AlarmCity);
 			Assert.True(spot.Button_AD.activeSelf);
+			NJUtil.SendGameEvent(GameEventType.ChangeCity);   // SetUI again: still one timer
+			Engine.RunSeconds(5.5f);
+			Assert.Equal("00:15", spot.Label_ADTime.text);
+			Assert.Equal("72.00K/H", Spot(101).Label_Gold_Num.text);   // the x2 boost counts once
 			spot.OnClick_Button();
 			Assert.True(Open(PrefabName.Lobby_Popup_AD_Reward));
 			Assert.True(MonoSingleton<StageManager>.Instance.isAlarm);
