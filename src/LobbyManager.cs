@@ -39,8 +39,8 @@ public class LobbyManager : GameEventHandler
                 AD_Object.SetActive(false);
                 break;
             case GameEventType.InGameReady:
-                StopCoroutine(MoveLobby());
-                StartCoroutine(MoveLobby());
+                StopCoroutine("MoveLobby");
+                StartCoroutine("MoveLobby");
                 break;
             case GameEventType.Close_UI:
                 PrefabName tmpPopup = ge.ReadEnum<PrefabName>();

@@ -233,6 +233,10 @@ public class StageMap : UIMaster
         {
             img_StageButton.spriteName = "Icon_Stage_here";
         }
+        else
+        {
+            img_StageButton.spriteName = "Icon_Stage";
+        }
 
 
         IncomeObject.SetActive(false);
@@ -249,7 +253,8 @@ public class StageMap : UIMaster
             string time = string.Format("{0:D2}H {1:D2}M {2:D2}S", hour, minute, second);
 
             NJUtil.SetText(ref Label_Income, time);
-            StartCoroutine(Timer());
+            StopCoroutine("Timer");
+            StartCoroutine("Timer");
 
             FX_x2.SetActive(false);
         }

@@ -153,7 +153,7 @@ public class UI_Lobby : UIMaster
         cityindex = DataManager.GetData.commonInfo.curcityIndex;
         MDelay.Begin(gameObject, 0.01f, delegate
         {
-            for (int i = 0; i < m_MaxHamburger; i++)
+            for (int i = Hamburger_List.Count; i < m_MaxHamburger; i++)
             {
                 var effect = NGUITools.AddChild(Ham_Pool.gameObject, Resources.Load("Prefabs/Sprite_Ico_ham") as GameObject);
                 Hamburger_List.Add(effect);
@@ -168,13 +168,13 @@ public class UI_Lobby : UIMaster
                 NJUtil.SendGameEvent(GameEventType.BuffObjectControll, null, true);
             }
 
-            StartCoroutine(UITimer());
+            StartCoroutine("UITimer");
         });
     }
 
     void OnDisable()
     {
-        StopCoroutine(UITimer());
+        StopCoroutine("UITimer");
     }
 
     void Update()
@@ -503,8 +503,8 @@ public class UI_Lobby : UIMaster
 
                             Label_DoubleFillTime.text = string.Format("{0:D2}:{1:D2}", min, sec);
 
-                            StopCoroutine(DoubleFillTimer());
-                            StartCoroutine(DoubleFillTimer());
+                            StopCoroutine("DoubleFillTimer");
+                            StartCoroutine("DoubleFillTimer");
                         }
                         else
                         {
@@ -649,7 +649,7 @@ public class UI_Lobby : UIMaster
         }
 
         missionDesc.text = 
-            DataManager.GetData.commonInfo.curMissionValue.ToString() + "/" + 
+            ConvertTool.Instance.ConvertGold(DataManager.GetData.commonInfo.curMissionValue) + "/" + 
             ConvertTool.Instance.ConvertGold(DataManager.GetData.commonInfo.clearMissionValue);
 
         bool checkFlg = DataManager.GetData.commonInfo.CheckMission();
@@ -700,10 +700,10 @@ public class UI_Lobby : UIMaster
 
                 Label_DoubleFillTime.text = string.Format("{0:D2}:{1:D2}", min, sec);
                
-                StopCoroutine(DoubleFillTimer());
+                StopCoroutine("DoubleFillTimer");
                 if (this.gameObject.activeInHierarchy)
                 {
-                    StartCoroutine(DoubleFillTimer());
+                    StartCoroutine("DoubleFillTimer");
                 }
             }
             else
@@ -858,6 +858,7 @@ public class UI_Lobby : UIMaster
         TutorialManager2.UseCheckRelease();
         StopEatSound();
         DataManager.GetData.commonInfo.DoubleFoodCount = 0 ;
+        m_BuyCount = 1;
         if (EventSingleton<TouchController>.Instance.isWelcome == true)
         {
             NJUtil.SendGameEvent(GameEventType.Close_UI);
@@ -1233,7 +1234,7 @@ public class UI_Lobby : UIMaster
         {
             yield return new WaitForSeconds(1f);
 
-            var tmp = DataManager.GetData.commonInfo.citiesBuff[cityindex] - NJUtil.GetTime();
+            var tmp = DataManager.GetData.commonInfo.citiesBuff.ContainsKey(cityindex) ? DataManager.GetData.commonInfo.citiesBuff[cityindex] - NJUtil.GetTime() : System.TimeSpan.Zero;
 
             if(tmp.TotalSeconds > 0)
             {
