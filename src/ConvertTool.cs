@@ -1,6 +1,7 @@
 /*
  * Formats large numbers by dividing by 1000 until below 1000, counting steps in Recur_Count, which
- * picks the suffix from Gold_List. Awake fills the suffix lists, so they are empty before then.
+ * picks the suffix from Gold_List (Weight_List for weights). Awake fills the suffix lists, so they
+ * are empty before then.
  */
 using System.Collections.Generic;
 using UnityEngine;

@@ -123,7 +123,7 @@ public class Lobby_Popup_Mission : UIMaster {
             Label_Num.text = string.Format("{0}/{1}", DataManager.GetData.commonInfo.curMissionValue, DataManager.GetData.commonInfo.clearMissionValue);
             if (mission.type == TableContext_Mission.Mission_Node.MissionType.getmoney)
             {
-                Label_Num.text = string.Format("{0}/{1}", DataManager.GetData.commonInfo.curMissionValue, MonoSingleton<ConvertTool>.Instance.ConvertGold(DataManager.GetData.commonInfo.clearMissionValue));
+                Label_Num.text = string.Format("{0}/{1}", MonoSingleton<ConvertTool>.Instance.ConvertGold(DataManager.GetData.commonInfo.curMissionValue), MonoSingleton<ConvertTool>.Instance.ConvertGold(DataManager.GetData.commonInfo.clearMissionValue));
             }
 
             float rate = (float)DataManager.GetData.commonInfo.curMissionValue / (float)DataManager.GetData.commonInfo.clearMissionValue;

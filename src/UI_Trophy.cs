@@ -126,6 +126,8 @@ public class UI_Trophy : MonoBehaviour{
                     (data) =>
                     {
                         DebugPanel.Log("LoadScores !!");
+                        if (data.PlayerScore == null)
+                            return;
                         DebugPanel.Log(
                             SBuild.New()
                             .Add("Valid:{0} ", data.Valid)
