@@ -136,7 +136,7 @@ public class AudioManager : EventSingleton<AudioManager>
 		}
 		get
 		{
-			return NJUtil.PlayerPrefs_Get (PlayerPrefsKey.SFX_Status, true);
+			return NJUtil.PlayerPrefs_Get (PlayerPrefsKey.SFX_Status, IsPlayingBGM);
 		}
 	}
 
@@ -353,7 +353,7 @@ public class AudioManager : EventSingleton<AudioManager>
         }
         else
         {
-			if (IsPlayingBGM) 
+			if (IsPlayingSFX) 
 			{
 				if(mInfo.mBasicSoundInfo.mSoundData.roop == 1)
 				{
@@ -375,9 +375,6 @@ public class AudioManager : EventSingleton<AudioManager>
         float delay = 0;
         _info.mAudioSource.Play();
         yield return new WaitForSecondsRealtime(delay);
-        _info.mAudioSource.Stop();
-
-        instanceAudioSource[sourceListIndex].mCoroutine = StartCoroutine(LoopSound(sourceListIndex));
     }
 
     private void StopSound(string sound_name)
@@ -404,8 +401,8 @@ public class AudioManager : EventSingleton<AudioManager>
                         StopCoroutine(instanceAudioSource[i].mCoroutine);
                         instanceAudioSource[i].mCoroutine = null;
                     }
+                    break;
                 }
-                break;
             }
         }
     }

@@ -108,6 +108,7 @@ public class Lobby_Popup_Option : UIMaster
     {
         bool isSound = EventSingleton<AudioManager>.Instance.IsPlayingBGM;
         EventSingleton<AudioManager>.Instance.IsPlayingBGM = !isSound;
+        EventSingleton<AudioManager>.Instance.IsPlayingSFX = !isSound;
 
         if (EventSingleton<AudioManager>.Instance.IsPlayingBGM)
         {

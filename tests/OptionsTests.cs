@@ -21,6 +21,7 @@ public class OptionsTests
 			Assert.True(option.gameObject.activeInHierarchy);
 			option.OnClickButton_Sound();
 			Assert.False(Music.isPlaying);
+			Assert.False(EventSingleton<AudioManager>.Instance.IsPlayingSFX);
 			Assert.True(option.img_SoundOff.gameObject.activeSelf);
 			option.OnClickButton_Sound();
 			Assert.True(Music.isPlaying);

@@ -36,6 +36,8 @@ public class ServicesTests
 			Assert.Equal(new[] { ch[1] }, Playing("coins"));
 			EventSingleton<AudioManager>.Instance.IsPlayingBGM = false;
 			Assert.False(ch[0].isPlaying);
+			Sound("btn_ok");   // effects keep their own switch
+			Assert.Single(Playing("btn_ok"));
 			Engine.Quit();
 		}, folder);
 		Sandbox.Run(() =>
@@ -46,6 +48,9 @@ public class ServicesTests
 			Assert.False(music.isPlaying);
 			EventSingleton<AudioManager>.Instance.IsPlayingBGM = true;
 			Assert.True(music.isPlaying);
+			EventSingleton<AudioManager>.Instance.IsPlayingSFX = false;
+			Sound("btn_ok");
+			Assert.Empty(Playing("btn_ok"));
 			Assert.Empty(Engine.Errors);
 		}, folder);
 	}
@@ -65,6 +70,11 @@ public class ServicesTests
 			Assert.Single(Playing("get_item"));
 			NJUtil.SendGameEvent(GameEventType.StopSound_ALL);
 			Assert.True(Channels.All(c => !c.isPlaying));
+			Sound("coins"); Engine.RunSeconds(0.5f);
+			Sound("coins"); Engine.RunSeconds(0.6f);
+			Assert.Single(Playing("coins"));   // the first has ended, the second plays
+			NJUtil.SendGameEvent(GameEventType.StopSound, null, "coins");
+			Assert.Empty(Playing("coins"));
 			Assert.Empty(Engine.Errors);
 		});
 	}
