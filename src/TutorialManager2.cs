@@ -115,6 +115,7 @@ public class TutorialManager2 : MonoBehaviour
     public GameObject uiResultLabelRight;
 
     public GameObject popObject; // 뒷면 팝업 아이콘(필수)
+    List<UIWidget> popWidgets = new List<UIWidget>();
 
 
     #endregion
@@ -223,6 +224,7 @@ public class TutorialManager2 : MonoBehaviour
             if(widget[i].depth < 1000)
             {
                 widget[i].depth += 1000;
+                popWidgets.Add(widget[i]);
             }
         }
 
@@ -289,7 +291,7 @@ public class TutorialManager2 : MonoBehaviour
         UIWidget[] widget = icon.GetComponentsInChildren<UIWidget>();
         for (int i = 0; i < widget.Length; i++)
         {
-            if (widget[i].depth > 1000) 
+            if (popWidgets.Remove(widget[i])) 
             {
                 widget[i].depth -= 1000;
             }

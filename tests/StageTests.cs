@@ -145,10 +145,12 @@ public class StageTests
 			at(TutorialManager2.STEP.LobbyCheese);
 			Sandbox.Popup<InGame_Popup_ImportCall>(PrefabName.InGame_Popup_ImportCall).OnClickButton_Close();
 			Info.curMissionValue = 0;   // the round cleared the first mission: its tutorial is taken below
+			var low = t.uiCheeseIcon.AddComponent<UISprite>(); var high = t.uiCheeseIcon.AddComponent<UILabel>(); high.depth = 1500;
 			InGame_Result.inst.OnClickButton_PlayTouch();
 			Engine.RunSeconds(1.2f);
-			Assert.True(t.uiLobbyCheese.activeSelf);
+			Assert.True(t.uiLobbyCheese.activeSelf && low.depth == 1000);
 			lobby.OnClickButton_Food(); lobby.OnClickButton_FoodDown();
+			Assert.Equal(new[] { 0, 1500 }, new[] { low.depth, high.depth });   // the popped icon's widgets are back at their depths
 			at(TutorialManager2.STEP.ResultCoin);
 			NJUtil.SendGameEvent(GameEventType.GameClear);
 			t.FOCUS_Result(); Engine.RunSeconds(1);
