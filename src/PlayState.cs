@@ -39,6 +39,6 @@ public struct PlayState
             value = true;
             return true;
         } 
-        return true;
+        return false;
     }
 }

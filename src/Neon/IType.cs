@@ -307,7 +307,7 @@ namespace Neon
 			{
 				return string.Empty;
 			}
-			return text.Substring(li, ri - li);
+			return text.Substring(li + 1, ri - li - 1);
 		}
 
 		public static string Loc(int X)

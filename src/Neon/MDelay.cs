@@ -39,7 +39,7 @@ namespace Neon
 		{
 			var	m = obj.GetComponent<MDelay>();
 			if(m){
-				if(exec){
+				if(exec && m.onAction != null){
 					m.onAction();
 				}
 				UnityEngine.Object.Destroy(m);

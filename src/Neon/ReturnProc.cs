@@ -22,7 +22,7 @@ namespace Neon
 		public void Add(Action fn)
 		{
 			if(proc == null){
-				proc = new Queue<Action>();
+				System.Threading.Interlocked.CompareExchange(ref proc, new Queue<Action>(), null);
 			}
 			lock (((ICollection)proc).SyncRoot) {
 				proc.Enqueue(fn);
@@ -32,7 +32,7 @@ namespace Neon
 		public void AddOnce(Action fn)
 		{
 			if(proc == null){
-				proc = new Queue<Action>();
+				System.Threading.Interlocked.CompareExchange(ref proc, new Queue<Action>(), null);
 			}
 			lock (((ICollection)proc).SyncRoot) {
 				if(proc.Contains(fn) == false){
