@@ -372,9 +372,12 @@ public class AudioManager : EventSingleton<AudioManager>
     {
         AudioSourceInfo _info = instanceAudioSource[sourceListIndex];
 
-        float delay = 0;
+        float delay = _info.mAudioSource.clip.length;
         _info.mAudioSource.Play();
         yield return new WaitForSecondsRealtime(delay);
+        _info.mAudioSource.Stop();
+
+        instanceAudioSource[sourceListIndex].mCoroutine = StartCoroutine(LoopSound(sourceListIndex));
     }
 
     private void StopSound(string sound_name)
