@@ -136,7 +136,7 @@ public class AudioManager : EventSingleton<AudioManager>
 		}
 		get
 		{
-			return NJUtil.PlayerPrefs_Get (PlayerPrefsKey.SFX_Status, true);
+			return NJUtil.PlayerPrefs_Get (PlayerPrefsKey.SFX_Status, IsPlayingBGM);
 		}
 	}
 
@@ -353,7 +353,7 @@ public class AudioManager : EventSingleton<AudioManager>
         }
         else
         {
-			if (IsPlayingBGM) 
+			if (IsPlayingSFX) 
 			{
 				if(mInfo.mBasicSoundInfo.mSoundData.roop == 1)
 				{
@@ -372,7 +372,7 @@ public class AudioManager : EventSingleton<AudioManager>
     {
         AudioSourceInfo _info = instanceAudioSource[sourceListIndex];
 
-        float delay = 0;
+        float delay = _info.mAudioSource.clip.length;
         _info.mAudioSource.Play();
         yield return new WaitForSecondsRealtime(delay);
         _info.mAudioSource.Stop();
@@ -404,8 +404,8 @@ public class AudioManager : EventSingleton<AudioManager>
                         StopCoroutine(instanceAudioSource[i].mCoroutine);
                         instanceAudioSource[i].mCoroutine = null;
                     }
+                    break;
                 }
-                break;
             }
         }
     }
