@@ -57,6 +57,7 @@ public class BGManager : EventSingleton<BGManager>
         RegisterGameEvent(GameEventType.InGameActive, null);
         RegisterGameEvent(GameEventType.LobbyActive, null);
         RegisterGameEvent(GameEventType.InGameReady, null);
+        RegisterGameEvent(GameEventType.Reset_Character, null);
 
 
         CreateBG();
@@ -98,7 +99,7 @@ public class BGManager : EventSingleton<BGManager>
                 }
             case GameEventType.RushEnd:
                 {
-                    StopCoroutine(SpeedUp());
+                    StopCoroutine("SpeedUp");
                     break;
                 }
             case GameEventType.GameClear:
@@ -169,6 +170,7 @@ public class BGManager : EventSingleton<BGManager>
         _CurTouch = 0;
         _MaxTouch = DataManager.GetData.commonInfo.citiesColon[a];
         m_Score = 0;
+        ScreenShotType = 0;
     }
 
     void CreateBG()
@@ -327,15 +329,15 @@ public class BGManager : EventSingleton<BGManager>
                 }
         }
         NJUtil.SendGameEvent(GameEventType.RushStart);
-        StartCoroutine(SpeedUp());
+        StartCoroutine("SpeedUp");
     }
 
     IEnumerator SpeedUp()
     {
-        int touch = _CurTouch; // earlier touches' speed-ups still run: only the last touch's ends the round
+        int touch = _CurTouch; // a later touch takes over the speed, and only the last touch's ends the round
         if (speed < _DestSpeed)
         {
-            while (_SpeedUp > 0)
+            while (_SpeedUp > 0 && touch == _CurTouch)
             {
                 yield return new WaitForEndOfFrame();
                 speed += _SpeedUp * Time.deltaTime;
@@ -348,7 +350,7 @@ public class BGManager : EventSingleton<BGManager>
         }
         else
         {
-            while (_SpeedDown < 0)
+            while (_SpeedDown < 0 && touch == _CurTouch)
             {
                 yield return new WaitForEndOfFrame();
                 speed += _SpeedDown * Time.deltaTime;

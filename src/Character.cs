@@ -105,18 +105,18 @@ public class Character : GameEventHandler
         transform.localScale = new Vector3(2.1f, 2.1f, 1f);
 
         transform.localPosition = new Vector3(0, 0, 0);
-        transform.localRotation = new Quaternion(0, 0, 0, 0);
+        transform.localRotation = Quaternion.identity;
 
 
         UI_Character.localScale = new Vector3(1, 1, 1);
         UI_Character.localPosition = new Vector3(0, 0, 0);
-        UI_Character.localRotation = new Quaternion(0, 0, 0, 0);
+        UI_Character.localRotation = Quaternion.identity;
 
         transform.GetChild(0).transform.localPosition = new Vector3(0, -110f, 0);
-        transform.GetChild(0).transform.localRotation = new Quaternion(0, 0, 0, 0);
+        transform.GetChild(0).transform.localRotation = Quaternion.identity;
 
         transform.GetChild(1).localPosition = new Vector3(0, -115, 0);
-        transform.GetChild(1).localRotation = new Quaternion(0, 0, 0, 0);
+        transform.GetChild(1).localRotation = Quaternion.identity;
 
         UI_Character.GetChild(0).GetChild(0).gameObject.SetActive(true);
         UI_Character.GetChild(0).GetChild(1).gameObject.SetActive(true);
@@ -323,6 +323,7 @@ public class Character : GameEventHandler
             _SpineAni.state.SetAnimation(0, _path, _loop);
             _SpineAni.skeleton.SetToSetupPose();
             _SpineAni.gameObject.SetActive(true);
+            _SpineAni.state.Complete -= OnComplete;
             _SpineAni.state.Complete += OnComplete;
         }catch
         {

@@ -118,7 +118,7 @@ public class CharacterManager : EventSingleton<CharacterManager>
                 npcs[npcs.Count - 1].transform.localPosition = new Vector3(rnd, 0, 0);
                 npcs[npcs.Count - 1].transform.GetChild(0).localScale = new Vector3(1, 1, 1);
                 npcs[npcs.Count - 1].transform.GetChild(0).localPosition = new Vector3(0, 0, 0);
-                npcs[npcs.Count - 1].transform.GetChild(0).localRotation = new Quaternion(0, 0, 0, 0);
+                npcs[npcs.Count - 1].transform.GetChild(0).localRotation = Quaternion.identity;
                 npcs[npcs.Count - 1].transform.GetChild(1).localScale = new Vector3(1, 1, 1);
                 npcs[npcs.Count - 1].transform.GetChild(1).localPosition = new Vector3(0, 0, 0);
                 npcs[npcs.Count - 1].transform.name = string.Format("NPC{0}", npcs[npcs.Count - 1].transform.GetChild(0).GetComponent<Character>().charaType);
@@ -140,13 +140,14 @@ public class CharacterManager : EventSingleton<CharacterManager>
             npcs[i].transform.localPosition = new Vector3(rnd, 0, 0);
             npcs[i].transform.GetChild(0).localScale = new Vector3(1, 1, 1);
             npcs[i].transform.GetChild(0).localPosition = new Vector3(0, 0, 0);
-            npcs[i].transform.GetChild(0).localRotation = new Quaternion(0, 0, 0, 0);
+            npcs[i].transform.GetChild(0).localRotation = Quaternion.identity;
             npcs[i].transform.GetChild(1).localScale = new Vector3(1, 1, 1);
             npcs[i].transform.GetChild(1).localPosition = new Vector3(0, 0, 0);
             npcs[i].transform.name = string.Format("NPC{0}", i + 1);
 
             npcs[i].gameObject.SetActive(false);
         }
+        currentNPCIndex = maxNPCNum - 1;
     }
 
     public void NextNpcLoad()
@@ -158,11 +159,11 @@ public class CharacterManager : EventSingleton<CharacterManager>
         npcs[_index1].transform.localScale = new Vector3(1, 1, 1);
         float rnd = UnityEngine.Random.Range(_CharaDisMin, _CharaDisMax);
         npcs[_index1].transform.localPosition = new Vector3(npcs[_index].transform.localPosition.x + rnd, 0, 0);
-        npcs[_index1].transform.localRotation = new Quaternion(0, 0, 0, 0);
+        npcs[_index1].transform.localRotation = Quaternion.identity;
         npcs[_index1].transform.GetChild(0).localPosition = new Vector3(0, 0, 0);
-        npcs[_index1].transform.GetChild(0).localRotation = new Quaternion(0, 0, 0, 0);
+        npcs[_index1].transform.GetChild(0).localRotation = Quaternion.identity;
         npcs[_index1].transform.GetChild(1).localPosition = new Vector3(0, 0, 0);
-        npcs[_index1].transform.GetChild(1).localRotation = new Quaternion(0, 0, 0, 0);
+        npcs[_index1].transform.GetChild(1).localRotation = Quaternion.identity;
 
         npcs[_index1].transform.GetChild(0).gameObject.SetActive(true);
         npcs[_index1].transform.GetChild(1).gameObject.SetActive(true);
@@ -183,6 +184,6 @@ public class CharacterManager : EventSingleton<CharacterManager>
 
     public GameObject GetCurrentNPC()
     {
-        return npcs[_npcKillCount];
+        return npcs[(currentNPCIndex + 1) % currentNPCNum];
     }
 }

@@ -21,6 +21,8 @@ public class FixTransform : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		transform.localPosition = vtPos;
+		if (trans == TRANS.Pos) transform.localPosition = vtPos;
+		else if (trans == TRANS.Rot) transform.localEulerAngles = vtRot;
+		else transform.localScale = vtScl;
 	}
 }

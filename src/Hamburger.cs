@@ -21,7 +21,7 @@ public class Hamburger : MonoBehaviour
 	private void OnEnable()
 	{
 		transform.localPosition = new Vector3(0, 0, 0);
-		transform.localRotation = new Quaternion(0, 0, 0, 0);
+		transform.localRotation = Quaternion.identity;
 		transform.localScale = new Vector3(1, 1, 1);
 
 		if (rotate)

@@ -138,7 +138,7 @@ public class Panel_UI : UIMaster
 
         if (uiScore.activeInHierarchy && (!uiBonus.activeSelf))
         {
-            Label_Score.text = EventSingleton<BGManager>.Instance.m_ScoreInt.ToString("0,0");
+            Label_Score.text = EventSingleton<BGManager>.Instance.m_ScoreInt.ToString("#,0");
         }
     }
 
@@ -381,7 +381,7 @@ public class Panel_UI : UIMaster
         while (true)
         {
             Label_Best.text = MonoSingleton<TableManager>.Instance.GetCaption("rank_001");
-            string txtscore = DataManager.GetData.commonInfo.highScore == 0 ? "0" : string.Format("{0:0,0}", DataManager.GetData.commonInfo.highScore);
+            string txtscore = DataManager.GetData.commonInfo.highScore == 0 ? "0" : string.Format("{0:#,0}", DataManager.GetData.commonInfo.highScore);
             Label_BestScore.text = txtscore;
             yield return new WaitForSecondsRealtime(5f);
 
@@ -476,7 +476,7 @@ public class Panel_UI : UIMaster
         uiBonus.SetActive(expect_bonus > 0f);
         Label_Bonus.text = string.Format("{0:0.0}%", expect_bonus);
         Label_BonusTxt.text = MonoSingleton<TableManager>.Instance.GetCaption("cp_bonus");
-        Label_ScoreBonus.text = bonusScore.ToString("0,0");
+        Label_ScoreBonus.text = bonusScore.ToString("#,0");
 
         aniInGame.CrossFadeInFixedTime("ingame_score_bonus", 0, 4);
     }

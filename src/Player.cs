@@ -864,6 +864,7 @@ public class Player : EventSingleton<Player>
         _SpineAni.state.SetAnimation( 0, _path, _loop );
         _SpineAni.skeleton.SetToSetupPose();
         _SpineAni.gameObject.SetActive(true);
+        _SpineAni.state.Complete -= OnComplete;
         _SpineAni.state.Complete += OnComplete;
     }
 
@@ -1119,8 +1120,7 @@ public class Player : EventSingleton<Player>
         uiCenterBattery.spriteName = typeSpriteName2[0];
 
         // 게이지 속도 구하기
-        float fixedTime = Time.fixedDeltaTime;
-        float sec10 = fixedTime / curCityGauge[ currTouch ].time;
+        float sec10 = 1f / curCityGauge[ currTouch ].time; // per second
         float p = 0f;
 
         int cnt_limit = 0;
@@ -1135,7 +1135,7 @@ public class Player : EventSingleton<Player>
         yield return new WaitForSeconds(preDelay);
         while( true ) {
             inLoop = true;
-            p += sec10;
+            p += sec10 * Time.deltaTime;
             TouchGauge.value = p;
 
             // ---------------------튜토리얼 부분 예외처리--------------------- //
@@ -1198,8 +1198,7 @@ public class Player : EventSingleton<Player>
         uiCenterBattery.spriteName = typeSpriteName2[1];
 
         // 게이지 속도 구하기
-        float fixedTime = Time.fixedDeltaTime;
-        float sec10 = fixedTime / curCityGauge[ currTouch ].type2_time;
+        float sec10 = 1f / curCityGauge[ currTouch ].type2_time; // per second
         float p = 0f;
 
         InitShowGauge();
@@ -1220,7 +1219,7 @@ public class Player : EventSingleton<Player>
                 yield return new WaitForEndOfFrame();
                 continue;
             }
-            p += sec10;
+            p += sec10 * Time.deltaTime;
             TouchGauge.value = p;
 
             if (p <= 1) {
@@ -1267,8 +1266,7 @@ public class Player : EventSingleton<Player>
         labFill01.gameObject.SetActive(true);
 
         // 게이지 속도 구하기
-        float fixedTime = Time.fixedDeltaTime;
-        float sec10 = fixedTime / curCityGauge[ currTouch ].type3_time;
+        float sec10 = 1f / curCityGauge[ currTouch ].type3_time; // per second
         float p = 0f;
 
         InitShowGauge();
@@ -1289,7 +1287,7 @@ public class Player : EventSingleton<Player>
                 yield return new WaitForEndOfFrame();
                 continue;
             }
-            p += sec10;
+            p += sec10 * Time.deltaTime;
             TouchGauge.value = p;
 
             if (p <= 1) {
@@ -1344,8 +1342,7 @@ public class Player : EventSingleton<Player>
         labFill02.gameObject.SetActive(true);
 
         // 게이지 속도 구하기
-        float fixedTime = Time.fixedDeltaTime;
-        float sec10 = fixedTime / curCityGauge[ currTouch ].type4_time;
+        float sec10 = 1f / curCityGauge[ currTouch ].type4_time; // per second
         float pout = 0f;
 
         InitShowGauge();
@@ -1370,7 +1367,7 @@ public class Player : EventSingleton<Player>
             if( spGaugeFillLevel < 0 ) spGaugeFillLevel = 0;
             spGaugeFill.fillAmount = spGaugeFillLevel;
 
-            pout += sec10;
+            pout += sec10 * Time.deltaTime;
             TouchGauge.value = pout;
             
             if (pout <= 1) {

@@ -22,6 +22,14 @@ public partial class RoundTests
 		StartRound();
 	}
 
+	/// <summary>How many times the player's rig runs its completion handler per animation end.</summary>
+	static int CompleteHandlers()
+	{
+		var state = P.PlayerSpine1.GetComponent<Spine.Unity.SkeletonAnimation>().state;
+		var d = (System.Delegate)typeof(Spine.AnimationState).GetField("Complete", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(state);
+		return d.GetInvocationList().Count(h => h.Method.Name == "OnComplete");
+	}
+
 	static int Kills { get { var d = DataManager.GetData.achievementInfo.achievementData; return d.ContainsKey(AchievementType.KILL) ? d[AchievementType.KILL].value1 : 0; } }
 
 	[Fact]
@@ -48,6 +56,8 @@ public partial class RoundTests
 			Assert.True(first.gameObject.activeInHierarchy);
 			Assert.Equal(CharaState.Ready, first.State);
 			Assert.True(first.Parent_Character.localPosition.x > npcs[2].Parent_Character.localPosition.x);
+			Assert.Equal(Quaternion.identity, first.Parent_Character.localRotation);
+			Assert.Same(npcs[1].Parent_Character.gameObject, EventSingleton<CharacterManager>.Instance.GetCurrentNPC());
 			first.SendMessage("OnTriggerEnter", P.GetComponent<Collider>());
 			Assert.Equal(2, Kills);
 			Assert.Empty(Engine.Errors);
@@ -89,6 +99,7 @@ public partial class RoundTests
 			Tap(0.95f);
 			Engine.RunFrames(60);
 			Assert.True(BGManager.Instance.m_Score > 0);
+			Assert.Equal(1, CompleteHandlers());   // the lobby, ready and run animations add it once
 			Assert.Empty(Engine.Errors);
 		});
 	}
