@@ -39,7 +39,7 @@ public class InGame_Popup_LostPoop : UIMaster
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape)) {
+        if (Input.GetKeyDown(KeyCode.Escape) && buttonSave.enabled) { // not while the save ad is answering
             OnClickButton_Close();
         }
     }

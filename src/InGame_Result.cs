@@ -218,8 +218,8 @@ public class InGame_Result : UIMaster
 
         cityindex = DataManager.GetData.commonInfo.curcityIndex;
 
-        Label_Score.text = string.Format ("{0:0,0}", DataManager.GetData.commonInfo.lastScore);
-        Label_BestScore.text = string.Format ("{0:0,0}", DataManager.GetData.commonInfo.highScore);
+        Label_Score.text = string.Format ("{0:#,0}", DataManager.GetData.commonInfo.lastScore);
+        Label_BestScore.text = string.Format ("{0:#,0}", DataManager.GetData.commonInfo.highScore);
 
         double value = DataManager.GetData.commonInfo.GET_curCityFood () * DataManager.GetData.commonInfo.GetCityTable (cityindex).numtoton;
 

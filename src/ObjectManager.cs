@@ -27,6 +27,7 @@ public class ObjectManager : EventSingleton<ObjectManager>
 
     int SubGold;
     float curTime;
+    long cityGold;   // hourly city gold earned but not yet paid, in 3600ths of a coin
     public PlayState hasIntro;
     public IntroManager introMgr;
     
@@ -203,15 +204,15 @@ public class ObjectManager : EventSingleton<ObjectManager>
                 string tmpBigProduct = ge.ReadString();
                 BigToolTip.GetComponentInChildren<UILabel>().text =
                     MonoSingleton<TableManager>.Instance.GetCaption(tmpBigProduct);
-                StopCoroutine(BigToolTipAction());
-                StartCoroutine(BigToolTipAction());
+                StopCoroutine("BigToolTipAction");
+                StartCoroutine("BigToolTipAction");
                 break;
             case GameEventType.SmallTooltip:
                 string tmpSmallProduct = ge.ReadString();
                 SmallToolTip.GetComponentInChildren<UILabel>().text =
                     MonoSingleton<TableManager>.Instance.GetCaption(tmpSmallProduct);
-                StopCoroutine(SmallToolTipAction());
-                StartCoroutine(SmallToolTipAction());
+                StopCoroutine("SmallToolTipAction");
+                StartCoroutine("SmallToolTipAction");
                 break;
             default:
                 break;
@@ -309,9 +310,11 @@ public class ObjectManager : EventSingleton<ObjectManager>
         curTime += Time.fixedDeltaTime;
         if (curTime >= 1f)
         {
-            if (DataManager.GetData.commonInfo.GetAllCityGold() / 3600 > 0)
+            cityGold += DataManager.GetData.commonInfo.GetAllCityGold();
+            if (cityGold / 3600 > 0)
             {
-                int tmp = DataManager.GetData.commonInfo.GetAllCityGold() / 3600;
+                int tmp = (int)(cityGold / 3600);
+                cityGold %= 3600;
                 DataManager.GetData.commonInfo.UpdateCoin(tmp);
             }
 

@@ -92,8 +92,11 @@ public class RewardBoxTests
 			Call.OnClickButton_AD();
 			Assert.False(CallOpen());
 			Assert.Equal(MonoSingleton<ConvertTool>.Instance.ConvertGold(reward), InGame_Result.inst.Label_Gold.text);
+			// The count-in shows what is left of the reward: half of it after the first step.
+			Assert.True(Engine.RunUntil(() => InGame_Result.inst.Label_Gold.text != MonoSingleton<ConvertTool>.Instance.ConvertGold(reward), 60));
+			Assert.Equal(MonoSingleton<ConvertTool>.Instance.ConvertGold(reward - reward / 2), InGame_Result.inst.Label_Gold.text);
 			Engine.RunSeconds(4);
-			Assert.Equal(coin + reward, C.coin);
+			Assert.InRange(C.coin, coin + reward, coin + reward + C.GetAllCityGold() * 4 / 3600 + 1);   // and the city income of those seconds
 			InGame_Result.inst.OnClickButton_PlayTouch();
 			Engine.RunFrames(2);
 
