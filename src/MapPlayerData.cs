@@ -41,6 +41,7 @@ public class MapPlayerData : MonoSingleton<MapPlayerData>
     public void ResetDistance()
     {
         TotalTime = 0;
+        Total_Distance = 0;
     }
     public void ApplySlow()
     {

@@ -63,11 +63,11 @@ public class TileAction : GameEventHandler
             case ResourceName.Ingame_tile_05:
                 m_Time++;
 
-                if (m_Time == Mathf.RoundToInt(MonoSingleton<TileData>.Instance.Tile_ONOFF_Speed * 60))
+                if (m_Time == Mathf.RoundToInt(MonoSingleton<TileData>.Instance.Tile_ONOFF_Speed / Time.fixedDeltaTime))
                 {
                     gameObject.transform.GetChild(0).gameObject.SetActive(false);
                 }
-                else if (m_Time == Mathf.RoundToInt((MonoSingleton<TileData>.Instance.Tile_ONOFF_Speed * 60) + (MonoSingleton<TileData>.Instance.Tile_ONOFF_Delay * 60)))
+                else if (m_Time == Mathf.RoundToInt((MonoSingleton<TileData>.Instance.Tile_ONOFF_Speed / Time.fixedDeltaTime) + (MonoSingleton<TileData>.Instance.Tile_ONOFF_Delay / Time.fixedDeltaTime)))
                 {
                     gameObject.transform.GetChild(0).gameObject.SetActive(true);
                     m_Time = 0;
