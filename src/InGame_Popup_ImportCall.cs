@@ -228,8 +228,8 @@ public class InGame_Popup_ImportCall : UIMaster
                 UIController.isResultBox = true;
 
                 NJUtil.SetText(ref Label_Title, TableManager.Instance.GetCaption("cp_importantcall")); //Important call
-                Label_Description_b.text = string.Empty; // the gold and its percentage below say it
-                Label_Description_s.text = string.Empty;
+                NJUtil.SetText(ref Label_Description_b, TableManager.Instance.GetCaption("cp_5_income")); // Earn 5x Gold Earn 5x Gold Earn 5x Gold
+                NJUtil.SetText(ref Label_Description_s, TableManager.Instance.GetCaption("cp_for_30_min")); // For 30 minutes. For 30 minutes. For 30 minutes.
                 NJUtil.SetText(ref Label_Watch, TableManager.Instance.GetCaption("cp_watch"));
 
                 NJUtil.SetText(ref Label_Gold2_Gold, ConvertTool.Instance.ConvertGold(Mathf.RoundToInt(DataManager.GetData.commonInfo.SaveCoin * fValue)));
