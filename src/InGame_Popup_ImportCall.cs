@@ -56,7 +56,7 @@ public class InGame_Popup_ImportCall : UIMaster
 
     public void OnDisable()
     {
-        StopCoroutine(Timer());
+        StopCoroutine("Timer");
         UIController.isResultBox = false;
     }
 
@@ -185,7 +185,7 @@ public class InGame_Popup_ImportCall : UIMaster
 
                     if (this.gameObject.activeInHierarchy)
                     {
-                        StartCoroutine(Timer());
+                        StartCoroutine("Timer");
                     }
                 }
                 break;
@@ -217,7 +217,7 @@ public class InGame_Popup_ImportCall : UIMaster
 
                     if (this.gameObject.activeInHierarchy)
                     {
-                        StartCoroutine(Timer());
+                        StartCoroutine("Timer");
                     }
                 }
                 break;
@@ -396,6 +396,7 @@ public class InGame_Popup_ImportCall : UIMaster
 
     public void OnClickButton_Close()
     {
+        if (CallType == ImportantCallType.LEVEL_UP) UIController.isLevelUp = false;
         NJUtil.SendGameEvent(GameEventType.Close_UI, null, PrefabName.InGame_Popup_ImportCall);
     }
 
