@@ -45,6 +45,7 @@ public class RewardBoxTests
 		Sandbox.Run(() =>
 		{
 			RoundTests.ToLobby();
+			C.GameEndTime = C.GameEndTime.AddMinutes(-1);   // back after a minute: the first return to the lobby offers the welcome gold
 			Assert.Equal(5, C.GetSkinList.Count);
 			// INCOME2 (the stage map's x2): the ad starts the double income and the call counts it down.
 			UI_Lobby.inst.OnClickButton_Stage();
@@ -79,6 +80,9 @@ public class RewardBoxTests
 			Call.OnClickButton_AD();
 			InGame_Result.inst.OnClickButton_PlayTouch();
 			Engine.RunFrames(2);
+			Sandbox.Popup<Lobby_Popup_Welcome>(PrefabName.Lobby_Popup_Welcome).OnClickButton_OK();
+			Engine.RunSeconds(2);
+			Sandbox.Popup<Popup_AD>(PrefabName.Popup_AD).OnClickButton_Close();   // the membership offer that follows it
 
 			// DOUBLE_REWARD: later rounds draw from the reward table; the ad adds (value - 1) times the round's coins.
 			ClearRound();
