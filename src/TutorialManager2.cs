@@ -4,7 +4,6 @@ using System.Text;
 
 using UnityEngine;
 using UnityEngine.UI;
-using NeonFramework;
 
 using Neon;
 
