@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J10 missions, J11 closet and J12 interiors, booted through the start's builders.</summary>
+/// <summary>Missions, the closet and the interiors, booted through the start's builders.</summary>
 public class ClosetTests
 {
 	static UserData.CommonInfo Info { get { return DataManager.GetData.commonInfo; } }

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J3 welcome back, J5 HUD, J6 buying pills, J7 the gauge, J8 ad offers, and the economy rules they rest on.</summary>
+/// <summary>Welcome back, the HUD, buying pills, the gauge, the ad offers, and the economy rules they rest on.</summary>
 public class LobbyTests
 {
 	static UserData.CommonInfo Info { get { return DataManager.GetData.commonInfo; } }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J14 options and language, J15 quit and rate, J17 leaderboard and achievements, J27 map tool.</summary>
+/// <summary>Options and language, quit and rate, leaderboard and achievements, the map tool.</summary>
 public class OptionsTests
 {
 	static T Open<T>(PrefabName name) where T : Component { return UIController.GetUIObject(name).GetComponent<T>(); }

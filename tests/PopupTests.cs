@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 4's jobs from the start program: the popup opener, the tap path, the alert.</summary>
+/// <summary>The popup opener, the tap path and the alert, from the start program.</summary>
 public class PopupTests
 {
 	public class TouchProbe : GameEventHandler

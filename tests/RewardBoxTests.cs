@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J21's important-call states and their ad grants; J22's lost-poop path on a fresh install.</summary>
+/// <summary>The reward box's important-call states and their ad grants; the lost-poop path on a fresh install.</summary>
 public class RewardBoxTests
 {
 	static UserData.CommonInfo C { get { return DataManager.GetData.commonInfo; } }

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 
-/// <summary>J19 a round, J20 result, J21 reward box, J22 lost poop, J4 pause; then the grading and clear/fail rules.</summary>
+/// <summary>A round, its result, the reward box, the lost poop and the pause; then the grading and clear/fail rules.</summary>
 public partial class RoundTests
 {
 	static UserData.CommonInfo C { get { return DataManager.GetData.commonInfo; } }

@@ -6,7 +6,7 @@ using Xunit;
 using Notes = UTNotifications.Manager;
 using FB = Facebook.Unity.FB;
 
-/// <summary>J23 sound, J24 local notifications, J25 Facebook, J26 debug tools.</summary>
+/// <summary>Sound, local notifications, Facebook, the debug tools.</summary>
 public class ServicesTests
 {
 	static AudioSource[] Channels { get { return EventSingleton<AudioManager>.Instance.GetComponents<AudioSource>(); } }

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>J9 shop and VIP membership on the store stand-in: unpaid for the game; paid only where a test sets it.</summary>
+/// <summary>The shop and VIP membership on the store stand-in: unpaid for the game; paid only where a test sets it.</summary>
 public class ShopTests
 {
 	static UserData.CommonInfo Info { get { return DataManager.GetData.commonInfo; } }

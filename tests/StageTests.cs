@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J13 stage map, J16 promotion and cross-promotion, J18 tutorial, J1's later start; then the city rules.</summary>
+/// <summary>The stage map, promotion and cross-promotion, the tutorial, a later start; then the city rules.</summary>
 public class StageTests
 {
 	static UserData.CommonInfo Info { get { return DataManager.GetData.commonInfo; } }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J1 start and J2 save and load, booted through the start's builders.</summary>
+/// <summary>The start, and save and load, booted through the start's builders.</summary>
 public class StartTests
 {
 	[Fact]
