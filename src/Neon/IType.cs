@@ -167,26 +167,26 @@ namespace Neon
 		// r: 0.0~1.0 , g : 0.0~1.0, b : 0.0~1.0
 		public static float[] HSVFromRGB(float _r, float _g, float _b)
 		{
-			float max = _r < _g ? _r : _g;
-			max = max < _b ? max : _b;
-			float min = _r > _g ? _r : _g;
-			min = min > _b ? min : _b;
+			float min = _r < _g ? _r : _g;
+			min = min < _b ? min : _b;
+			float max = _r > _g ? _r : _g;
+			max = max > _b ? max : _b;
 
-			float _v = min;
-			float delta = min - max;
-			if (min <= 0 || delta <= 0)
+			float _v = max;
+			float delta = max - min;
+			if (max <= 0 || delta <= 0)
 			{
 				return new float[] { 0, 0, _v };
 			}
 
-			float _s = delta / min;
+			float _s = delta / max;
 			float _h;
 
-			if (_r >= min)                           // > is bogus, just keeps compilor happy
+			if (_r >= max)                           // > is bogus, just keeps compilor happy
 			{
 				_h = (_g - _b) / delta;        // between yellow & magenta
 			}
-			else if (_g >= min)
+			else if (_g >= max)
 			{
 				_h = 2 + (_b - _r) / delta;  // between cyan & yellow
 			}
