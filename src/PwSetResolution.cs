@@ -29,24 +29,24 @@ public class PwSetResolution : MonoBehaviour
 		{
 			case ResolutionType.resolution_16v9: break;
 			case ResolutionType.resolution_16v10:
-				float w = 2.8444445f;
-				returnValue = new Vector3(w, w, w);
+				float scale16v10 = 2.8444445f;
+				returnValue = new Vector3(scale16v10, scale16v10, scale16v10);
 				break;
 			case ResolutionType.resolution_4v3:
-				float c = 2.3703704f;
-				returnValue = new Vector3(c, c, c);
+				float scale4v3 = 2.3703704f;
+				returnValue = new Vector3(scale4v3, scale4v3, scale4v3);
 				break;
 			case ResolutionType.resolution_18_5v9:
-				float s = 3.65432099f;
-				returnValue = new Vector3(s, s, s);
+				float scale18_5v9 = 3.65432099f;
+				returnValue = new Vector3(scale18_5v9, scale18_5v9, scale18_5v9);
 				break;
 			case ResolutionType.resolution_18v9:
-				float a = 3.5555556f;
-				returnValue = new Vector3(a, a, a);
+				float scale18v9 = 3.5555556f;
+				returnValue = new Vector3(scale18v9, scale18v9, scale18v9);
 				break;
 			case ResolutionType.resolution_19_5v9:
-				float d = 3.85185194f;
-				returnValue = new Vector3(d, d, d);
+				float scale19_5v9 = 3.85185194f;
+				returnValue = new Vector3(scale19_5v9, scale19_5v9, scale19_5v9);
 				break;
 		}
 
