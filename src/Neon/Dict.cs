@@ -29,7 +29,7 @@ namespace Neon
 			if(ContainsKey(key)){
 				return this[key];
 			}
-			return (T)default(T);
+			return default(T);
 		}
 		
 		//!< ねじり出し
@@ -39,7 +39,7 @@ namespace Neon
 				val = this[key];
 				return true;	//!< データあった
 			}
-			val = (T)default(T);
+			val = default(T);
 			return false;
 		}
 	}

@@ -62,7 +62,7 @@ namespace Neon
 				Action fn = null;
 				lock (((ICollection)proc).SyncRoot) {
 					if( proc.Count > 0 ){
-						fn = (Action)proc.Dequeue();
+						fn = proc.Dequeue();
 					}
 				}
 				if(fn == null){
