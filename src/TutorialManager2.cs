@@ -39,10 +39,10 @@ public class TutorialManager2 : MonoBehaviour
         public PlayStep(string n)
         {
             name = n;
-            string a = PlayerPrefs.GetString(name, STEP.PlayStart.ToString());
+            string savedStep = PlayerPrefs.GetString(name, STEP.PlayStart.ToString());
             try
             {
-                st = (STEP)Enum.Parse(typeof(STEP), a);
+                st = (STEP)Enum.Parse(typeof(STEP), savedStep);
             }
             catch
             {

@@ -38,8 +38,8 @@ namespace Neon
 	    }
 	    public bool CheckElapsed(float t)
 	    {
-	        float now = PlayTime.time - tm;
-	        if (now >= t)
+	        float elapsed = PlayTime.time - tm;
+	        if (elapsed >= t)
 	        {
 	            this.SetNow(0);
 	            return true;
