@@ -208,9 +208,7 @@ public class CommonInfo
 
         // Cubic Bernstein form: t = 0 gives p0, t = 1 gives p3 and t = 0.5 gives (p0 + 3p1 + 3p2 +
         // p3) / 8; t is not clamped, so values outside 0 to 1 extrapolate past the ends.
-        Vector3 _TempVector = _OneMinusTCube * p0 + 3f * _OneMinusTSquare * t * p1 + 3f * _OneMinusT * _TSquare * p2 + _TCube * p3;
-
-        return _TempVector;
+        return _OneMinusTCube * p0 + 3f * _OneMinusTSquare * t * p1 + 3f * _OneMinusT * _TSquare * p2 + _TCube * p3;
     }
     #endregion
 

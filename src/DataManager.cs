@@ -228,9 +228,7 @@ public static class DataManager
             // class to json string
             string json = Newtonsoft.Json.JsonConvert.SerializeObject(gameData);
             // json 문자열 암호화 
-            string enString = NJUtil.EncryptString(json, uuid);
-
-            return enString;
+            return NJUtil.EncryptString(json, uuid);
         }
 
         return null;
@@ -240,9 +238,7 @@ public static class DataManager
     {
         if (st_data[_index].key == null || st_data[_index].data == null)
         {
-            st_CloudData st = new st_CloudData(null, null);
-
-            return st;
+            return new st_CloudData(null, null);
         }
 
 

@@ -2135,8 +2135,7 @@ public class UserData
 			{
 				get
 				{
-					int value = 0;
-					return value;
+					return 0;
 				}
 			}
 			public int GetGoal
