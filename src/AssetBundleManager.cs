@@ -24,7 +24,7 @@ public class AssetBundleManager : MonoSingleton<AssetBundleManager>
     public Dictionary<PrefabName, UnityEngine.Object> prefabDict = new Dictionary<PrefabName,UnityEngine.Object>();
     public Dictionary<SystemLanguage, Font> fontDict = new Dictionary<SystemLanguage, Font>();
 
-    public static Action<bool> OnCompleteAssetBundle = delegate (bool a) { };
+    public static Action<bool> OnCompleteAssetBundle = delegate (bool isSuccess) { };
     string currentDomain = string.Empty;
     string currentPlatform = string.Empty;
 

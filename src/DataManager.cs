@@ -105,8 +105,8 @@ public static class DataManager
         if (EventSingleton<GameManager>.Instance.addStartItem)
         {
             //블랜더
-            var obj = MonoSingleton<TableManager>.Instance.mission_table.reward_list.Find(item => item.type == InteriorType.DeskObject && item.name == 1);
-            DataManager.GetData.commonInfo.haveInteriorList.Add(obj);
+            var blender = MonoSingleton<TableManager>.Instance.mission_table.reward_list.Find(item => item.type == InteriorType.DeskObject && item.name == 1);
+            DataManager.GetData.commonInfo.haveInteriorList.Add(blender);
             //모자
             DataManager.GetData.commonInfo.Take_Cloth(MonoSingleton<TableManager>.Instance.cloth_table.cloth_list[ 3 ] );
             //돈
@@ -156,12 +156,12 @@ public static class DataManager
 
         foreach (TableContext_Mission.Reward_Node node in MonoSingleton<TableManager>.Instance.mission_table.reward_list) 
         {
-            var obj = GetData.commonInfo.haveInteriorList.Find(
+            var owned = GetData.commonInfo.haveInteriorList.Find(
                 item => (item.image == node.image));
 
         
 
-            if((obj == null) || (obj.image != node.image)) {
+            if((owned == null) || (owned.image != node.image)) {
 
                 GetData.commonInfo.haveInteriorList.Add(node);
             }
