@@ -68,7 +68,7 @@ public class UserData
 				{
 					int index = MonoSingleton<TableManager>.Instance.city_table.city[i].city_index;
 					UpdateCityHappyPoint(index, 0);
-					UpdateCityColon(index, 4);
+					UpdateCityColon(index, global::CommonInfo.MIN_COLON_NUM);
 					UpdateCityFood(index, 1);
 					Update_CityBuff(index, NJUtil.GetTime());
 					Update_CityCostume(index, 0);
@@ -396,7 +396,7 @@ public class UserData
 			{
 				int index = MonoSingleton<TableManager>.Instance.city_table.city[i].city_index;
 				UpdateCityHappyPoint(index, 0);
-				UpdateCityColon(index, 4);
+				UpdateCityColon(index, global::CommonInfo.MIN_COLON_NUM);
 				UpdateCityFood(index, 1);
 			}
 
@@ -786,7 +786,7 @@ public class UserData
 			{
 				return citiesColon[curcityIndex];
 			}
-			return 4;
+			return global::CommonInfo.MIN_COLON_NUM;
 		}
 
 		public void UpdateCityFood(int _cityindex, int _data)
