@@ -105,8 +105,8 @@ public static class DataManager
         if (EventSingleton<GameManager>.Instance.addStartItem)
         {
             //블랜더
-            var obj = MonoSingleton<TableManager>.Instance.mission_table.reward_list.Find(item => item.type == InteriorType.DeskObject && item.name == 1);
-            DataManager.GetData.commonInfo.haveInteriorList.Add(obj);
+            var blender = MonoSingleton<TableManager>.Instance.mission_table.reward_list.Find(item => item.type == InteriorType.DeskObject && item.name == 1);
+            DataManager.GetData.commonInfo.haveInteriorList.Add(blender);
             //모자
             DataManager.GetData.commonInfo.Take_Cloth(MonoSingleton<TableManager>.Instance.cloth_table.cloth_list[ 3 ] );
             //돈
@@ -156,12 +156,12 @@ public static class DataManager
 
         foreach (TableContext_Mission.Reward_Node node in MonoSingleton<TableManager>.Instance.mission_table.reward_list) 
         {
-            var obj = GetData.commonInfo.haveInteriorList.Find(
+            var owned = GetData.commonInfo.haveInteriorList.Find(
                 item => (item.image == node.image));
 
         
 
-            if((obj == null) || (obj.image != node.image)) {
+            if((owned == null) || (owned.image != node.image)) {
 
                 GetData.commonInfo.haveInteriorList.Add(node);
             }
@@ -228,9 +228,7 @@ public static class DataManager
             // class to json string
             string json = Newtonsoft.Json.JsonConvert.SerializeObject(gameData);
             // json 문자열 암호화 
-            string enString = NJUtil.EncryptString(json, uuid);
-
-            return enString;
+            return NJUtil.EncryptString(json, uuid);
         }
 
         return null;
@@ -240,9 +238,7 @@ public static class DataManager
     {
         if (st_data[_index].key == null || st_data[_index].data == null)
         {
-            st_CloudData st = new st_CloudData(null, null);
-
-            return st;
+            return new st_CloudData(null, null);
         }
 
 
