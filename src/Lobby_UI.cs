@@ -13,7 +13,7 @@ public class Lobby_UI : MonoBehaviour {
     }
 
     public void AnimationEnd_Start() {
-        NJUtil.SendGameEvent(GameEventType.InGameReady, (Action)null);
+        NJUtil.SendGameEvent(GameEventType.InGameReady, null);
     }
 
     #region Mono

@@ -122,7 +122,7 @@ public class PlayerSkin : GameEventHandler
                 {
                     UIAtlas ui = MonoSingleton<SkinController>.Instance.LoadAtlas(_atlasName);
 
-                    if ((bool)ui)
+                    if (ui)
                     {
                         string SetSkinName = DataManager.GetData.commonInfo.ApplyEtc;
 
@@ -144,7 +144,7 @@ public class PlayerSkin : GameEventHandler
                 {
                     UIAtlas ui = MonoSingleton<SkinController>.Instance.LoadAtlas(_atlasName);
 
-                    if ((bool)ui)
+                    if (ui)
                     {
                         string SetSkinName = DataManager.GetData.commonInfo.ApplyEtc;
 
@@ -167,7 +167,7 @@ public class PlayerSkin : GameEventHandler
                 {
                     UIAtlas ui = MonoSingleton<SkinController>.Instance.LoadAtlas(_atlasName);
 
-                    if ((bool)ui)
+                    if (ui)
                     {
                         string SetSkinName = DataManager.GetData.commonInfo.ApplyEtc;
 
@@ -189,7 +189,7 @@ public class PlayerSkin : GameEventHandler
                 {
                     UIAtlas ui = MonoSingleton<SkinController>.Instance.LoadAtlas(_atlasName);
 
-                    if ((bool)ui)
+                    if (ui)
                     {
                         string SetSkinName = DataManager.GetData.commonInfo.ApplyEtc;
 

@@ -188,7 +188,7 @@ public class StageMap : UIMaster
 
         Label_HappyPoint.text = string.Format("{0}/{1}", DataManager.GetData.commonInfo.curHappyPoint, happypointmax);
 
-        Bar_HappyPoint.Set((float)((float)DataManager.GetData.commonInfo.curHappyPoint / (float)happypointmax), true);
+        Bar_HappyPoint.Set((float)DataManager.GetData.commonInfo.curHappyPoint / (float)happypointmax, true);
 
         double goldNum = DataManager.GetData.commonInfo.coin;
 

@@ -869,7 +869,7 @@ public class UI_Lobby : UIMaster
         if (DataManager.GetData.commonInfo.HalfCakeTime > 0)
         {
             Gold /= 2;
-            Gold = Mathf.RoundToInt((float)Gold);
+            Gold = Mathf.RoundToInt(Gold);
         }
         if (Gold > DataManager.GetData.commonInfo.coin)
         {
@@ -905,7 +905,7 @@ public class UI_Lobby : UIMaster
         if (DataManager.GetData.commonInfo.HalfCakeTime > 0)
         {
             Gold /= 2;
-            Gold = Mathf.RoundToInt((float)Gold);
+            Gold = Mathf.RoundToInt(Gold);
         }
         if (Gold > DataManager.GetData.commonInfo.coin)
         {
@@ -945,7 +945,7 @@ public class UI_Lobby : UIMaster
         if (DataManager.GetData.commonInfo.HalfCakeTime > 0)
         {
             Gold /= 2;
-            Gold = Mathf.RoundToInt((float)Gold);
+            Gold = Mathf.RoundToInt(Gold);
         }
         if (Gold > DataManager.GetData.commonInfo.coin)
         {
