@@ -78,7 +78,7 @@ public class Grid_SkinItem : GameEventHandler
             bNewItem = true;
         }
 
-        bool bUseItem   = (int)m_SkinType == 0 ? DataManager.GetData.commonInfo.ApplyDress.Equals(SpriteName) : DataManager.GetData.commonInfo.ApplyEtc.Equals(SpriteName);
+        bool bUseItem   = m_SkinType == PlayerSkinType.DRESS ? DataManager.GetData.commonInfo.ApplyDress.Equals(SpriteName) : DataManager.GetData.commonInfo.ApplyEtc.Equals(SpriteName);
 
         this.norItem.SetActive(true);
         this.newItem.SetActive( bNewItem );
@@ -177,7 +177,7 @@ public class Grid_SkinItem : GameEventHandler
         NJUtil.SendGameEvent(GameEventType.PlaySound, null, "set_cloth");
 
 
-        if ((int)m_SkinType == 0)
+        if (m_SkinType == PlayerSkinType.DRESS)
         {
             if (DataManager.GetData.commonInfo.ApplyDress.Equals(SpriteName) == false)
             {

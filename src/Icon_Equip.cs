@@ -37,9 +37,9 @@ public class Icon_Equip : GameEventHandler
 			case GameEventType.Change_Skin:
 			{
 				PlayerSkinType _changeType = ge.ReadEnum<PlayerSkinType>();
-				// A zero skin type leaves the icon untouched, and the remaining fields are not
+				// A dress change leaves the icon untouched, and the remaining fields are not
 				// read.
-				if (_changeType != 0)
+				if (_changeType != PlayerSkinType.DRESS)
 				{
 					img_Hair.gameObject.SetActive(false);
 					img_Hat.gameObject.SetActive(false);

@@ -557,7 +557,7 @@ public class UI_Lobby : UIMaster
         Label_PoopNum.text = ConvertTool.Instance.ConvertWeight(Hamburger_Num);
 
 
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < CommonInfo.MAX_COLON_NUM; i++)
         {
             Sprite_Colons[i].gameObject.SetActive(false);
 
@@ -1057,7 +1057,7 @@ public class UI_Lobby : UIMaster
         {
             DataManager.GetData.commonInfo.citiesColon[cityindex] = CommonInfo.MAX_COLON_NUM; //넘어갔으면 최대치로 고정
             btn_Colon.gameObject.SetActive(false); //최대값인 경우 비활성화
-            DataManager.GetData.achievementInfo.UpdateData(MonoSingleton<TableManager>.Instance.achievement_table.achievement_list, AchievementType.MAXBOOST, 9);
+            DataManager.GetData.achievementInfo.UpdateData(MonoSingleton<TableManager>.Instance.achievement_table.achievement_list, AchievementType.MAXBOOST, CommonInfo.MAX_COLON_NUM);
         }
 
         Sprite_Colons[DataManager.GetData.commonInfo.citiesColon[cityindex] - 1].gameObject.SetActive(true);
