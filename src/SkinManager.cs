@@ -153,17 +153,17 @@ public class SkinManager : EventSingleton<SkinManager>
 
 				//신상 여부
 
-				bool isNew = false;
+				bool isOwned = false;
 
 
 
 				if (SortDressList[i].SortID > 1000000)
 
-					isNew = true;
+					isOwned = true;
 
 
 
-				SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.DRESS, atlas, icon, isNew);
+				SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.DRESS, atlas, icon, isOwned);
 
 			}
 
@@ -183,13 +183,13 @@ public class SkinManager : EventSingleton<SkinManager>
 
 				//신상 여부
 
-				bool isNew = false;
+				bool isOwned = false;
 
 
 
 				if (SortSkinList[i].SortID > 1000000)
 
-					isNew = true;
+					isOwned = true;
 
 
 
@@ -215,7 +215,7 @@ public class SkinManager : EventSingleton<SkinManager>
 
 
 
-					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.HAIR, atlas, icon, isNew);
+					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.HAIR, atlas, icon, isOwned);
 
 				}
 
@@ -241,7 +241,7 @@ public class SkinManager : EventSingleton<SkinManager>
 
 
 
-					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.HAT, atlas, icon, isNew);
+					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.HAT, atlas, icon, isOwned);
 
 				}
 
@@ -267,7 +267,7 @@ public class SkinManager : EventSingleton<SkinManager>
 
 
 
-					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.GLASS, atlas, icon, isNew);
+					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.GLASS, atlas, icon, isOwned);
 
 				}
 
@@ -293,7 +293,7 @@ public class SkinManager : EventSingleton<SkinManager>
 
 
 
-					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.MUSTACHE, atlas, icon, isNew);
+					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.MUSTACHE, atlas, icon, isOwned);
 
 				}
 
@@ -319,13 +319,13 @@ public class SkinManager : EventSingleton<SkinManager>
 
 				//신상 여부
 
-				bool isNew = false;
+				bool isOwned = false;
 
 
 
 				if (SortSkinList[i].SortID > 1000000)
 
-					isNew = true;
+					isOwned = true;
 
 
 
@@ -351,7 +351,7 @@ public class SkinManager : EventSingleton<SkinManager>
 
 
 
-					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.HAIR, atlas, icon, isNew);
+					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.HAIR, atlas, icon, isOwned);
 
 				}
 
@@ -377,7 +377,7 @@ public class SkinManager : EventSingleton<SkinManager>
 
 
 
-					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.HAT, atlas, icon, isNew);
+					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.HAT, atlas, icon, isOwned);
 
 				}
 
@@ -403,7 +403,7 @@ public class SkinManager : EventSingleton<SkinManager>
 
 
 
-					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.GLASS, atlas, icon, isNew);
+					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.GLASS, atlas, icon, isOwned);
 
 				}
 
@@ -429,7 +429,7 @@ public class SkinManager : EventSingleton<SkinManager>
 
 
 
-					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.MUSTACHE, atlas, icon, isNew);
+					SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.MUSTACHE, atlas, icon, isOwned);
 
 				}
 			}
@@ -458,17 +458,17 @@ public class SkinManager : EventSingleton<SkinManager>
 
 				//신상 여부
 
-				bool isNew = false;
+				bool isOwned = false;
 
 
 
 				if (SortDressList[i].SortID > 1000000)
 
-					isNew = true;
+					isOwned = true;
 
 
 
-				SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.DRESS, atlas, icon, isNew);
+				SkinList[SkinList.Count - 1].GetComponent<Grid_SkinItem>().SetInfo(PlayerSkinType.DRESS, atlas, icon, isOwned);
 
 			}
 
@@ -506,25 +506,25 @@ public class SkinManager : EventSingleton<SkinManager>
 
 		{
 
-			var tmpdata = TableManager.Instance.cloth_table.cloth_list[i];
+			var cloth = TableManager.Instance.cloth_table.cloth_list[i];
 
 
 
-			st_Dress temp = new st_Dress();
+			st_Dress dress = new st_Dress();
 
-			temp.ClothData = tmpdata;
+			dress.ClothData = cloth;
 
 
 
 			// 소유 확인 
 
-			if (DataManager.GetData.commonInfo.haveClothList.Find(item => item.icon_name.Equals(tmpdata.icon_name)) != null)
+			if (DataManager.GetData.commonInfo.haveClothList.Find(item => item.icon_name.Equals(cloth.icon_name)) != null)
 
 			{
 
 				// 이미 가지고 있는 상태 
 
-				temp.SortID = 1000000 + tmpdata.skin_index;
+				dress.SortID = 1000000 + cloth.skin_index;
 
 			}
 
@@ -535,13 +535,13 @@ public class SkinManager : EventSingleton<SkinManager>
 
 
 
-				temp.SortID = tmpdata.skin_index;
+				dress.SortID = cloth.skin_index;
 
 			}
 
 
 
-			SortDressList.Add(temp);
+			SortDressList.Add(dress);
 
 		}
 
@@ -577,13 +577,13 @@ public class SkinManager : EventSingleton<SkinManager>
 
 		{
 
-			var tmpdata = TableManager.Instance.item_table.item_list[i];
+			var skinItem = TableManager.Instance.item_table.item_list[i];
 
 
 
-			st_Skin temp = new st_Skin();
+			st_Skin skin = new st_Skin();
 
-			temp.SkinData = tmpdata;
+			skin.SkinData = skinItem;
 
 
 
@@ -603,7 +603,7 @@ public class SkinManager : EventSingleton<SkinManager>
 
 
 
-				if (item.icon_name.Equals(tmpdata.icon_name))
+				if (item.icon_name.Equals(skinItem.icon_name))
 
 				{
 
@@ -619,7 +619,7 @@ public class SkinManager : EventSingleton<SkinManager>
 
 				// 이미 가지고 있는 상태
 
-				temp.SortID = 1000000 + tmpdata.skin_index;
+				skin.SortID = 1000000 + skinItem.skin_index;
 
 			}
 
@@ -628,13 +628,13 @@ public class SkinManager : EventSingleton<SkinManager>
 
 				// 아직 얻지 않은 상태 
 
-				temp.SortID = tmpdata.skin_index;
+				skin.SortID = skinItem.skin_index;
 
 			}
 
 
 
-			SortSkinList.Add(temp);
+			SortSkinList.Add(skin);
 
 
 
