@@ -355,16 +355,16 @@ public class StageMap : UIMaster
         DataManager.GetData.commonInfo.UpdateCoin(-DataManager.GetData.commonInfo.GET_NextCityMoveGold());
 
         Button_Next.gameObject.SetActive(false);
-        int idx = DataManager.GetData.commonInfo.maxcityIndex;
-        int idx2 = DataManager.GetData.commonInfo.GET_NextCityIndex();
+        int maxCityIdx = DataManager.GetData.commonInfo.maxcityIndex;
+        int nextCityIdx = DataManager.GetData.commonInfo.GET_NextCityIndex();
 
-        int category = DataManager.GetData.commonInfo.GET_CityCategory(idx);
-        int category2 = DataManager.GetData.commonInfo.GET_CityCategory(idx2);
+        int category = DataManager.GetData.commonInfo.GET_CityCategory(maxCityIdx);
+        int category2 = DataManager.GetData.commonInfo.GET_CityCategory(nextCityIdx);
 
         int categoryIdx1 = 0;
         int categoryIdx2 = 0;
 
-        float posx = ReturnStagePositionX(idx2);
+        float posx = ReturnStagePositionX(nextCityIdx);
 
         ScrollPanel.GetComponent<SpringPanel>().enabled = true;
         ScrollPanel.GetComponent<SpringPanel>().target = new Vector3(-posx, 0, 0);
@@ -411,8 +411,8 @@ public class StageMap : UIMaster
             Car.gameObject.SetActive(true);
             TweenPosition tween = Car.GetComponent<TweenPosition>();
             tween.ResetToBeginning();
-            tween.from = new Vector3(ReturnStagePositionX(idx), -74, 0);
-            tween.to = new Vector3(ReturnStagePositionX(idx2), -74, 0);
+            tween.from = new Vector3(ReturnStagePositionX(maxCityIdx), -74, 0);
+            tween.to = new Vector3(ReturnStagePositionX(nextCityIdx), -74, 0);
             tween.duration = 1.0f;
 
             tween.PlayForward();
@@ -540,8 +540,6 @@ public class StageMap : UIMaster
 
     bool CheckNextCity()
     {
-        int c = DataManager.GetData.commonInfo.curcityIndex;
-
         int cateogoryInt = DataManager.GetData.commonInfo.GET_CityCategory();
 
         List<int> list = DataManager.GetData.commonInfo.City_Category_List[cateogoryInt];
@@ -563,15 +561,15 @@ public class StageMap : UIMaster
     float ReturnStagePositionX(int _index)
     {
         float returnValue = 0;
-        int category = 0;
-        int newCategory = 0;
+        int spotIndex = 0;
+        int categoryIdx = 0;
 
         int cateogoryInt = DataManager.GetData.commonInfo.GET_CityCategory(_index);
         for (int j = 0; j < MonoSingleton<TableManager>.Instance.city_category_table.city_category.Count; ++j)
         {
             if (cateogoryInt == MonoSingleton<TableManager>.Instance.city_category_table.city_category[j].index)
             {
-                newCategory = j;
+                categoryIdx = j;
             }
         }
         List<int> list = DataManager.GetData.commonInfo.City_Category_List[cateogoryInt];
@@ -579,17 +577,17 @@ public class StageMap : UIMaster
         {
             if (list[i] == _index)
             {
-                category = i;
+                spotIndex = i;
             }
         }
 
-        var f4 = -383f;
+        var defaultX = -383f;
 
-        var f3 = category * 170f;
-        var f2 = 56f;
-        var f = MonoSingleton<StageManager>.Instance.GET_StagePosX(newCategory);
+        var spotX = spotIndex * 170f;
+        var firstSpotX = 56f;
+        var stageX = MonoSingleton<StageManager>.Instance.GET_StagePosX(categoryIdx);
 
-        returnValue = f4 + f3 + f2 + f;
+        returnValue = defaultX + spotX + firstSpotX + stageX;
 
         return returnValue;
     }
