@@ -239,8 +239,8 @@ public class UI_Lobby : UIMaster
             Label_CakeDiscountTime.gameObject.SetActive(false);
         }
         Label_FoodGold_Num.text = ConvertTool.Instance.ConvertGold(comma_Num);
-        bool flg = (DataManager.GetData.commonInfo.GET_CityColon() != CommonInfo.MAX_COLON_NUM);
-        btn_Colon.gameObject.SetActive(flg);
+        bool canUpgradeColon = (DataManager.GetData.commonInfo.GET_CityColon() != CommonInfo.MAX_COLON_NUM);
+        btn_Colon.gameObject.SetActive(canUpgradeColon);
         comma_Num = DataManager.GetData.commonInfo.GetCurrCityTable().gauge_upgrade_cost * (DataManager.GetData.commonInfo.GET_CityColon()
             - CommonInfo.MIN_COLON_NUM + 1);
         Label_ColonGold_Num.text = ConvertTool.Instance.ConvertGold(comma_Num);
@@ -493,13 +493,13 @@ public class UI_Lobby : UIMaster
                     if (DataManager.GetData.commonInfo.citiesBuff.ContainsKey(cityindex))
                     {
                         
-						var tmp = DataManager.GetData.commonInfo.citiesBuff[cityindex] - NJUtil.GetTime();
-                        if (tmp.TotalSeconds > 0)
+						var buffRemain = DataManager.GetData.commonInfo.citiesBuff[cityindex] - NJUtil.GetTime();
+                        if (buffRemain.TotalSeconds > 0)
                         {
                             Label_DoubleFill.gameObject.SetActive(true);
                             Label_DoubleFillTime.gameObject.SetActive(true);
-                            int min = (int)tmp.TotalSeconds / 60;
-                            int sec = (int)tmp.TotalSeconds % 60;
+                            int min = (int)buffRemain.TotalSeconds / 60;
+                            int sec = (int)buffRemain.TotalSeconds % 60;
 
                             Label_DoubleFillTime.text = string.Format("{0:D2}:{1:D2}", min, sec);
 
@@ -652,9 +652,9 @@ public class UI_Lobby : UIMaster
             ConvertTool.Instance.ConvertGold(DataManager.GetData.commonInfo.curMissionValue) + "/" + 
             ConvertTool.Instance.ConvertGold(DataManager.GetData.commonInfo.clearMissionValue);
 
-        bool checkFlg = DataManager.GetData.commonInfo.CheckMission();
+        bool isMissionClear = DataManager.GetData.commonInfo.CheckMission();
 
-        InteriorCheck.SetActive(checkFlg);
+        InteriorCheck.SetActive(isMissionClear);
 
         MDelay.Begin(this.gameObject, 2.0f, delegate {
             InteriorAlarm.SetActive(false);
@@ -690,13 +690,13 @@ public class UI_Lobby : UIMaster
 
         if (DataManager.GetData.commonInfo.citiesBuff.ContainsKey(cityindex))
         {
-            var tmp = DataManager.GetData.commonInfo.citiesBuff[cityindex] - NJUtil.GetTime();
-            if (tmp.TotalSeconds > 0)
+            var buffRemain = DataManager.GetData.commonInfo.citiesBuff[cityindex] - NJUtil.GetTime();
+            if (buffRemain.TotalSeconds > 0)
             {
                 Label_DoubleFill.gameObject.SetActive(true);
                 Label_DoubleFillTime.gameObject.SetActive(true);
-                int min = (int)tmp.TotalSeconds / 60;
-                int sec = (int)tmp.TotalSeconds % 60;
+                int min = (int)buffRemain.TotalSeconds / 60;
+                int sec = (int)buffRemain.TotalSeconds % 60;
 
                 Label_DoubleFillTime.text = string.Format("{0:D2}:{1:D2}", min, sec);
                
@@ -1216,9 +1216,9 @@ public class UI_Lobby : UIMaster
             yield return new WaitForSeconds(1);
             if (DataManager.GetData.commonInfo.HalfCakeTime > 0)
             {
-                int tmp = DataManager.GetData.commonInfo.HalfCakeTime;
+                int cakeTime = DataManager.GetData.commonInfo.HalfCakeTime;
                 Label_CakeDiscountTime.gameObject.SetActive(true);
-                Label_CakeDiscountTime.text = string.Format("{0:D2}:{1:D2}", tmp / 60, tmp % 60);
+                Label_CakeDiscountTime.text = string.Format("{0:D2}:{1:D2}", cakeTime / 60, cakeTime % 60);
             }
             else
             {
@@ -1234,12 +1234,12 @@ public class UI_Lobby : UIMaster
         {
             yield return new WaitForSeconds(1f);
 
-            var tmp = DataManager.GetData.commonInfo.citiesBuff.ContainsKey(cityindex) ? DataManager.GetData.commonInfo.citiesBuff[cityindex] - NJUtil.GetTime() : System.TimeSpan.Zero;
+            var buffRemain = DataManager.GetData.commonInfo.citiesBuff.ContainsKey(cityindex) ? DataManager.GetData.commonInfo.citiesBuff[cityindex] - NJUtil.GetTime() : System.TimeSpan.Zero;
 
-            if(tmp.TotalSeconds > 0)
+            if(buffRemain.TotalSeconds > 0)
             {
-                int min = (int)tmp.TotalSeconds / 60;
-                int sec = (int)tmp.TotalSeconds % 60;
+                int min = (int)buffRemain.TotalSeconds / 60;
+                int sec = (int)buffRemain.TotalSeconds % 60;
 
                 Label_DoubleFillTime.text = string.Format("{0:D2}:{1:D2}", min, sec);
                 Label_DoubleFill.gameObject.SetActive(true);
