@@ -55,7 +55,7 @@ public class UI_LobbyUI : GameEventHandler{
     /// null when their stored choice is missing, while a slot of 0 for background, desk or PC
     /// leaves it unchanged.
     /// </summary>
-    GameObject tmpObject;
+    GameObject lastShownItem;
 
     // Use this for initialization
     void Awake()
@@ -127,27 +127,27 @@ public class UI_LobbyUI : GameEventHandler{
             case GameEventType.Select_InteriorSlot:
                 {
                     // The payload is read as the interior type followed by the slot number.
-                    InteriorType t = ge.ReadEnum<InteriorType>();
-                    int n = ge.ReadInt();
+                    InteriorType type = ge.ReadEnum<InteriorType>();
+                    int slot = ge.ReadInt();
                     // No isFirst here, so a manual selection never plays an unlock effect. For
                     // cup, desk object, stand, drawer and book, the item only appears if stored
                     // data for that type already exists.
-                    ChangeInterior(t, n);
+                    ChangeInterior(type, slot);
                 }
                 break;
             case GameEventType.ClearMission:
                 {
                     // The reward carries the category in type and the slot number in name. A null
                     // reward leaves the room unchanged.
-                    var mission = DataManager.GetData.commonInfo.missionRewardItem;
-                    if (mission != null)
+                    var reward = DataManager.GetData.commonInfo.missionRewardItem;
+                    if (reward != null)
                     {
                         // Stored data is updated first so that ChangeInterior's Get_InteriorInfo
                         // check for the optional categories finds the new item instead of null.
-                        DataManager.GetData.commonInfo.UpdateInterior(mission.type, mission);
+                        DataManager.GetData.commonInfo.UpdateInterior(reward.type, reward);
                         // isFirst true plays the matching effect: for example, a reward of type Pc
                         // with name 2 shows PcList[1] and turns on Fx_PcList[1].
-                        ChangeInterior(mission.type, mission.name, true);
+                        ChangeInterior(reward.type, reward.name, true);
                     }
                 }
                 break;
@@ -202,7 +202,7 @@ public class UI_LobbyUI : GameEventHandler{
             if (_data > 0)
             {
                 BackgroundList[_data - 1].SetActive(true);
-                tmpObject = BackgroundList[_data - 1];
+                lastShownItem = BackgroundList[_data - 1];
             }
         }
         else if (_type == InteriorType.Desk)
@@ -214,7 +214,7 @@ public class UI_LobbyUI : GameEventHandler{
             if (_data > 0)
             {
                 DeskList[_data - 1].SetActive(true);
-                tmpObject = DeskList[_data - 1];
+                lastShownItem = DeskList[_data - 1];
 
                 // Worked case: ChangeInterior(Desk, 3, true) hides every desk, shows DeskList[2]
                 // and turns on Fx_DeskList[2].
@@ -233,7 +233,7 @@ public class UI_LobbyUI : GameEventHandler{
             if (_data > 0)
             {
                 PcList[_data - 1].SetActive(true);
-                tmpObject = PcList[_data - 1];
+                lastShownItem = PcList[_data - 1];
 
                 if (isFirst == true)
                 {
@@ -250,12 +250,12 @@ public class UI_LobbyUI : GameEventHandler{
             if (_data > 0)
             {
                 // Cup and the four categories after it show the item only when stored data for the
-                // type exists. Otherwise the slot is hidden again and tmpObject is cleared, even
+                // type exists. Otherwise the slot is hidden again and lastShownItem is cleared, even
                 // though _data was positive.
                 if (DataManager.GetData.commonInfo.Get_InteriorInfo(_type) != null)
                 {
                     CupList[_data - 1].SetActive(true);
-                    tmpObject = CupList[_data - 1];
+                    lastShownItem = CupList[_data - 1];
 
                     if (isFirst == true)
                     {
@@ -265,7 +265,7 @@ public class UI_LobbyUI : GameEventHandler{
                 else
                 {
                     CupList[_data - 1].SetActive(false);
-                    tmpObject = null;
+                    lastShownItem = null;
                 }
             }
         }
@@ -280,7 +280,7 @@ public class UI_LobbyUI : GameEventHandler{
                 if (DataManager.GetData.commonInfo.Get_InteriorInfo(_type)!= null)
                 {
                     DeskObjectList[_data - 1].SetActive(true);
-                    tmpObject = DeskObjectList[_data - 1];
+                    lastShownItem = DeskObjectList[_data - 1];
 
                     if (isFirst == true)
                     {
@@ -290,7 +290,7 @@ public class UI_LobbyUI : GameEventHandler{
                 else
                 {
                     DeskObjectList[_data - 1].SetActive(false);
-                    tmpObject = null;
+                    lastShownItem = null;
                 }
             }
         }
@@ -305,7 +305,7 @@ public class UI_LobbyUI : GameEventHandler{
                 if (DataManager.GetData.commonInfo.Get_InteriorInfo(_type)!= null)
                 {
                     StandList[_data - 1].SetActive(true);
-                    tmpObject = StandList[_data - 1];
+                    lastShownItem = StandList[_data - 1];
 
                     if (isFirst == true)
                     {
@@ -315,7 +315,7 @@ public class UI_LobbyUI : GameEventHandler{
                 else
                 {
                     StandList[_data - 1].SetActive(false);
-                    tmpObject = null;
+                    lastShownItem = null;
                 }
             }
         }
@@ -330,7 +330,7 @@ public class UI_LobbyUI : GameEventHandler{
                 if (DataManager.GetData.commonInfo.Get_InteriorInfo(_type)!= null)
                 {
                     DrawerList[_data - 1].SetActive(true);
-                    tmpObject = DrawerList[_data - 1];
+                    lastShownItem = DrawerList[_data - 1];
 
                     if (isFirst == true)
                     {
@@ -340,7 +340,7 @@ public class UI_LobbyUI : GameEventHandler{
                 else
                 {
                     DrawerList[_data - 1].SetActive(false);
-                    tmpObject = null;
+                    lastShownItem = null;
                 }
             }
         }
@@ -355,7 +355,7 @@ public class UI_LobbyUI : GameEventHandler{
                 if (DataManager.GetData.commonInfo.Get_InteriorInfo(_type) != null)
                 {
                     BookList[_data - 1].SetActive(true);
-                    tmpObject = BookList[_data - 1];
+                    lastShownItem = BookList[_data - 1];
 
                     if (isFirst == true)
                     {
@@ -365,7 +365,7 @@ public class UI_LobbyUI : GameEventHandler{
                 else
                 {
                     BookList[_data - 1].SetActive(false);
-                    tmpObject = null;
+                    lastShownItem = null;
                 }
             }
         }
