@@ -30,8 +30,8 @@ public class InteriorEffect : MonoBehaviour
 		float y = -208f;
 		destpos = new Vector3(x, y);
 
-		float numt = 0;
-		float numy = 0;
+		float offsetX = 0;
+		float offsetY = 0;
 
 		// Each axis picks its sign on its own, and Random.Range with ints excludes the upper
 		// bound, so each offset is 50 to 149 or -150 to -51.
@@ -40,20 +40,20 @@ public class InteriorEffect : MonoBehaviour
 
 		if (ranPosx == 0)
 		{
-			numt = Random.Range(50, 150);
+			offsetX = Random.Range(50, 150);
 		}
 		else
 		{
-			numt = Random.Range(-150, -50);
+			offsetX = Random.Range(-150, -50);
 		}
 
 		if (ranPosy == 0)
 		{
-			numy = Random.Range(50, 150);
+			offsetY = Random.Range(50, 150);
 		}
 		else
 		{
-			numy = Random.Range(-150, -50);
+			offsetY = Random.Range(-150, -50);
 		}
 
 		p0 = transform.localPosition;
@@ -61,8 +61,8 @@ public class InteriorEffect : MonoBehaviour
 
 		// p1 and p2 share one offset, so both ends bow the same way; e.g. offset (100,-80) from a
 		// start of (0,0) gives p1 (100,-80) and p2 (-414,-288).
-		p1 = new Vector3(p0.x + numt, p0.y + numy, 0);
-		p2 = new Vector3(p3.x + numt, p3.y + numy, 0);
+		p1 = new Vector3(p0.x + offsetX, p0.y + offsetY, 0);
+		p2 = new Vector3(p3.x + offsetX, p3.y + offsetY, 0);
 
 		t = 1f;
 

@@ -108,20 +108,20 @@ public class InteriorManager : GameEventHandler
 				continue;
 			if (node.type == m_MenuType)
 			{
-				st_Interior tmp;
-				tmp = new st_Interior();
-				tmp.Node = node;
+				st_Interior entry;
+				entry = new st_Interior();
+				entry.Node = node;
 				if (DataManager.GetData.commonInfo.haveInteriorList.Find(item => item.image == node.image) != null)
 				{
-					tmp.SortID = node.idx;
-					tmp.have = true;
+					entry.SortID = node.idx;
+					entry.have = true;
 				}
 				else
 				{
-					tmp.SortID = 10000;
-					tmp.have = false;
+					entry.SortID = 10000;
+					entry.have = false;
 				}
-				SortList.Add(tmp);
+				SortList.Add(entry);
 			}
 		}
 

@@ -181,18 +181,18 @@ public class UI_Trophy : MonoBehaviour{
                     if (scores.Length > 0)
                     {
                         DebugPanel.inst.AddLog("userID: {0}", Social.localUser.id);
-                        foreach (var item2 in scores)
+                        foreach (var entry in scores)
                         {
                             DebugPanel.inst.AddLog(
                                 SBuild.New()
-                                .Add("Id:{0} ", item2.userID)
-                                .Add("Score:{0} ", item2.value)
-                                .Add("Rank:{0} ", item2.rank)
+                                .Add("Id:{0} ", entry.userID)
+                                .Add("Score:{0} ", entry.value)
+                                .Add("Rank:{0} ", entry.rank)
                                 .ToString());
-                            if (Social.localUser.id == item2.userID)
+                            if (Social.localUser.id == entry.userID)
                             {
-                                score = item2.value;
-                                rank = item2.rank;
+                                score = entry.value;
+                                rank = entry.rank;
                                 UpdateTrophy();
                             }
                         }
