@@ -88,9 +88,7 @@ public class LobbyManager : GameEventHandler
     public void OnClickButton_AD()
     {
         NJUtil.SendGameEvent(GameEventType.PlaySound, null, "btn_ok");
-        string tmpLink = "";
-        tmpLink = "https://play.google.com/store/apps/details?id=com.example.app";
-        Application.OpenURL(tmpLink);
+        Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.app");
     }
 
     IEnumerator MoveLobby()
