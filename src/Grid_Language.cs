@@ -41,20 +41,20 @@ public class Grid_Language : MonoBehaviour
 
         if (m_Language == SystemLanguage.Korean)
         {
-            Font tmpFont = Resources.Load<Font>("Font/KR/Title");
+            Font titleFont = Resources.Load<Font>("Font/KR/Title");
             UILabel[] allLabels = GameObject.FindObjectsOfType<UILabel>();
             foreach (UILabel label in allLabels)
             {
-                label.trueTypeFont = tmpFont;
+                label.trueTypeFont = titleFont;
             }
         }
         else
         {
-            Font tmpFont = Resources.Load<Font>("Font/EN/Title");
+            Font titleFont = Resources.Load<Font>("Font/EN/Title");
             UILabel[] allLabels = GameObject.FindObjectsOfType<UILabel>();
             foreach (UILabel label in allLabels)
             {
-                label.trueTypeFont = tmpFont;
+                label.trueTypeFont = titleFont;
 
             }
         }

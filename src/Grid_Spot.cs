@@ -83,9 +83,9 @@ public class Grid_Spot : GameEventHandler
         int _value      = DataManager.GetData.commonInfo.Get_cityHappyPoint(cityindex);
         int _MaxValue   = DataManager.GetData.commonInfo.GET_cityHappyPoint_MAX(cityindex);
 
-        string _string  = (_value == _MaxValue) ? NJUtil.GetLevel(cityindex) + MonoSingleton<TableManager>.Instance.GetCaption("full_label") : NJUtil.GetLevel(cityindex);
+        string _levelText  = (_value == _MaxValue) ? NJUtil.GetLevel(cityindex) + MonoSingleton<TableManager>.Instance.GetCaption("full_label") : NJUtil.GetLevel(cityindex);
 
-        NJUtil.SetText(ref Label_Stage_Num, _string );
+        NJUtil.SetText(ref Label_Stage_Num, _levelText );
         NJUtil.SetText(ref Label_disStage_Num, NJUtil.GetLevel(cityindex));
         Label_Lv.text           = DataManager.GetData.commonInfo.GetCityTable(cityindex).index.ToString();
 
@@ -107,7 +107,7 @@ public class Grid_Spot : GameEventHandler
             int _curPoint = DataManager.GetData.commonInfo.curHappyPoint;
             int _maxPoint = MonoSingleton<TableManager>.Instance.position_table.position.Find(item => item.category_index == cityindex).happypoint;
 
-            string _string1 = DataManager.GetData.commonInfo.Get_CityPlayerLevel(cityindex);
+            string _cityLevel = DataManager.GetData.commonInfo.Get_CityPlayerLevel(cityindex);
             if (_curPoint >= _maxPoint)
             {
                 double _curGold = DataManager.GetData.commonInfo.coin;
@@ -115,15 +115,15 @@ public class Grid_Spot : GameEventHandler
 
                 string _format = MonoSingleton<TableManager>.Instance.GetCaption("cp_move_available");
 
-                NJUtil.SetText(ref Label_Yellow, string.Format("{0}\n{1}", _string1, _format));
+                NJUtil.SetText(ref Label_Yellow, string.Format("{0}\n{1}", _cityLevel, _format));
                 Label_Yellow.gameObject.SetActive(true);
                 Label_Red.gameObject.SetActive(false);
             }
             else
             {
-                string _string2 = MonoSingleton<TableManager>.Instance.GetCaption("cp_Promotion_required");
+                string _requiredFormat = MonoSingleton<TableManager>.Instance.GetCaption("cp_Promotion_required");
 
-                NJUtil.SetText(ref Label_Red, string.Format(_string2, _string1));
+                NJUtil.SetText(ref Label_Red, string.Format(_requiredFormat, _cityLevel));
 
                 Label_Yellow.gameObject.SetActive(false);
                 Label_Red.gameObject.SetActive(true);

@@ -43,8 +43,8 @@ public class LobbyManager : GameEventHandler
                 StartCoroutine("MoveLobby");
                 break;
             case GameEventType.Close_UI:
-                PrefabName tmpPopup = ge.ReadEnum<PrefabName>();
-                if (tmpPopup == PrefabName.StageMap)
+                PrefabName closedPopup = ge.ReadEnum<PrefabName>();
+                if (closedPopup == PrefabName.StageMap)
                     SetUI();
                 break;
             default:

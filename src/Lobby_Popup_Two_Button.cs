@@ -40,9 +40,9 @@ public class Lobby_Popup_Two_Button : UIMaster
 
     public override void HandleGameEvent(GameEvent ge)
     {
-        GameEventType name = ge.event_type;
+        GameEventType eventType = ge.event_type;
 
-        if (name == GameEventType.ChangePOPUP)
+        if (eventType == GameEventType.ChangePOPUP)
         {
 
             PopupType = ge.ReadEnum<PopupType2>();
