@@ -43,8 +43,8 @@ public class LobbyManager : GameEventHandler
                 StartCoroutine("MoveLobby");
                 break;
             case GameEventType.Close_UI:
-                PrefabName tmpPopup = ge.ReadEnum<PrefabName>();
-                if (tmpPopup == PrefabName.StageMap)
+                PrefabName closedPopup = ge.ReadEnum<PrefabName>();
+                if (closedPopup == PrefabName.StageMap)
                     SetUI();
                 break;
             default:
@@ -88,9 +88,7 @@ public class LobbyManager : GameEventHandler
     public void OnClickButton_AD()
     {
         NJUtil.SendGameEvent(GameEventType.PlaySound, null, "btn_ok");
-        string tmpLink = "";
-        tmpLink = "https://play.google.com/store/apps/details?id=com.example.app";
-        Application.OpenURL(tmpLink);
+        Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.app");
     }
 
     IEnumerator MoveLobby()
