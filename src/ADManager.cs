@@ -18,7 +18,6 @@ public class ADManager : MonoSingleton<ADManager>
 
 	// VIDEO
 
-	private static Action<bool> abs;
 	private Action<bool> OnVideoFinished = delegate (bool a) { };
 
 	private void Awake()

@@ -32,7 +32,6 @@ public class ADManager2 : MonoBehaviour
 
 	// VIDEO
 
-	private static Action<bool> abu;
 	private Action<bool> OnVideoFinished = delegate (bool a) { };
 
 	string _REWARDED_ = "Rewarded";

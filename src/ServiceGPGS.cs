@@ -393,6 +393,4 @@ public class ServiceGPGS : MonoBehaviour {
 
 
     }
-
-    static Action<bool> abd = null;
 }
