@@ -74,13 +74,13 @@ public class DebugPanel : MonoBehaviour
 
 	public void AddLog(string fmt, params object[] pa)
 	{
-		int da = uiContent.childCount;
+		int itemCount = uiContent.childCount;
 
 		GameObject go = Instantiate(pfItem);
 		go.SetActive(true);
 		go.transform.parent = uiContent;
 		DebugItem item = go.GetComponent<DebugItem>();
-		float height = item.SetDesc(da + 1, new DebugLog { text = string.Format( fmt, pa) });
+		float height = item.SetDesc(itemCount + 1, new DebugLog { text = string.Format( fmt, pa) });
 		itemHeight += height;
 		contentHeight = Math.Max(itemHeight - viewHeight, 0);
 		uiContent.sizeDelta = new Vector2(0, contentHeight);
@@ -88,7 +88,7 @@ public class DebugPanel : MonoBehaviour
 		uiContent.offsetMax = new Vector2(0, 0);
 
 		float pos = 0;
-		for (int i = 0; i < da + 1; i++)
+		for (int i = 0; i < itemCount + 1; i++)
 		{
 			Transform ch = uiContent.GetChild(i);
 			item = ch.GetComponent<DebugItem>();

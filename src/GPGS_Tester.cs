@@ -37,9 +37,9 @@ public class GPGS_Tester : MonoBehaviour
 	public void OnUnlock()
 	{
 		DebugPanel.Log("UnlockAchievement");
-		string id1 = "no id";
-		id1 = "ACHIEVEMENT_ID_PLACEHOLDER";//TEST ACHIEVE ID
-		Social.ReportProgress(id1, 100, (bool succ) =>
+		string achievementId = "no id";
+		achievementId = "ACHIEVEMENT_ID_PLACEHOLDER";//TEST ACHIEVE ID
+		Social.ReportProgress(achievementId, 100, (bool succ) =>
 		{
 			DebugPanel.Log("Unlock: {0}--", succ);
 		});
@@ -49,9 +49,9 @@ public class GPGS_Tester : MonoBehaviour
 	{
 		score += 110;
 		DebugPanel.Log("UpdateLeaderBoardScore: {0}", score);
-		string id1 = "no id";
-		id1 = "LEADERBOARD_ID_PLACEHOLDER";//TEST LEADER ID
-		Social.ReportScore(score, id1, (bool succ) =>
+		string leaderboardId = "no id";
+		leaderboardId = "LEADERBOARD_ID_PLACEHOLDER";//TEST LEADER ID
+		Social.ReportScore(score, leaderboardId, (bool succ) =>
 		{
 			DebugPanel.Log("Score: {0}--", succ);
 		});

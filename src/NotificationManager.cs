@@ -39,9 +39,9 @@ public class NotificationManager : MonoSingleton<NotificationManager>
     {
         CloseAllLocalPush();
 
-        TimeSpan tmpSpan = TimeSpan.FromHours(6);
+        TimeSpan pushDelay = TimeSpan.FromHours(6);
         ScheduleNotification(MonoSingleton<TableManager>.Instance.GetCaption("cp_push_title_001"), MonoSingleton<TableManager>.Instance.GetCaption("cp_push_sub_001"),
-            (int)tmpSpan.TotalSeconds, 0);
+            (int)pushDelay.TotalSeconds, 0);
     }
 
 	void ScheduleNotification(string title, string desc, int scheduleTime, int id)

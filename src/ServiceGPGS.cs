@@ -84,10 +84,10 @@ public class ServiceGPGS : MonoBehaviour {
     /// </summary>
     public static bool IsAuthenticated {
         get {
-            int v = PlayerPrefs.GetInt( PROPAUTH, 0 );
-            string m = PlayerPrefs.GetString( PROPEMAIL );
+            int authFlag = PlayerPrefs.GetInt( PROPAUTH, 0 );
+            string savedId = PlayerPrefs.GetString( PROPEMAIL );
 
-            return (v == 1 && m != string.Empty )? true: false;
+            return (authFlag == 1 && savedId != string.Empty )? true: false;
         }
     }
 
