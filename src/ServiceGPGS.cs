@@ -140,12 +140,12 @@ public class ServiceGPGS : MonoBehaviour {
 				authCode = PlayGamesPlatform.Instance.GetServerAuthCode();
 
                 userID = PlayGamesPlatform.Instance.GetUserId();
-                userName = ((IUserProfile)Social.localUser).userName;
+                userName = Social.localUser.userName;
 				userEmail2 = ((PlayGamesLocalUser)Social.localUser).Email;
                 userEmail = PlayGamesPlatform.Instance.GetUserEmail();
 				userImageURL = PlayGamesPlatform.Instance.GetUserImageUrl();
                 
-                userTex = ((IUserProfile)Social.localUser).image;
+                userTex = Social.localUser.image;
 
                 PlayerPrefs.SetString( PROPEMAIL, userID );
             }

@@ -54,7 +54,7 @@ namespace UTNotifications
             {
                 // The popup is created with worldPositionStays false, so it takes the canvas's
                 // layout. The prefab must carry a Popup component.
-                popup = (GameObject)Instantiate(PopupPrefab, GetComponentInParent<Canvas>().transform, false);
+                popup = Instantiate(PopupPrefab, GetComponentInParent<Canvas>().transform, false);
                 var script = popup.GetComponent<Popup>();
 
                 // Items are added in array order.
