@@ -84,10 +84,10 @@ public class ServiceGPGS : MonoBehaviour {
     /// </summary>
     public static bool IsAuthenticated {
         get {
-            int v = PlayerPrefs.GetInt( PROPAUTH, 0 );
-            string m = PlayerPrefs.GetString( PROPEMAIL );
+            int authFlag = PlayerPrefs.GetInt( PROPAUTH, 0 );
+            string savedId = PlayerPrefs.GetString( PROPEMAIL );
 
-            return (v == 1 && m != string.Empty )? true: false;
+            return (authFlag == 1 && savedId != string.Empty )? true: false;
         }
     }
 
@@ -140,12 +140,12 @@ public class ServiceGPGS : MonoBehaviour {
 				authCode = PlayGamesPlatform.Instance.GetServerAuthCode();
 
                 userID = PlayGamesPlatform.Instance.GetUserId();
-                userName = ((IUserProfile)Social.localUser).userName;
+                userName = Social.localUser.userName;
 				userEmail2 = ((PlayGamesLocalUser)Social.localUser).Email;
                 userEmail = PlayGamesPlatform.Instance.GetUserEmail();
 				userImageURL = PlayGamesPlatform.Instance.GetUserImageUrl();
                 
-                userTex = ((IUserProfile)Social.localUser).image;
+                userTex = Social.localUser.image;
 
                 PlayerPrefs.SetString( PROPEMAIL, userID );
             }
@@ -393,6 +393,4 @@ public class ServiceGPGS : MonoBehaviour {
 
 
     }
-
-    static Action<bool> abd = null;
 }
