@@ -708,8 +708,8 @@ public class Player : EventSingleton<Player>
 
 	void OnEvent(Spine.AnimationState state, int trackIndex, Spine.Event e) {
         if (e.ToString().Equals("hit_start")) {
-            GameObject nickOBj = EventSingleton<CharacterManager>.Instance.GetCurrentNPC();
-            Character character = nickOBj.transform.GetChild(0).GetComponentInChildren<Character>();
+            GameObject npcObject = EventSingleton<CharacterManager>.Instance.GetCurrentNPC();
+            Character character = npcObject.transform.GetChild(0).GetComponentInChildren<Character>();
 
             if (character.m_npcType == NPCType.NPC) {
                 float Damage = 0f;
@@ -1120,7 +1120,7 @@ public class Player : EventSingleton<Player>
         uiCenterBattery.spriteName = typeSpriteName2[0];
 
         // 게이지 속도 구하기
-        float sec10 = 1f / curCityGauge[ currTouch ].time; // per second
+        float gaugeSpeed = 1f / curCityGauge[ currTouch ].time; // per second
         float p = 0f;
 
         int cnt_limit = 0;
@@ -1135,7 +1135,7 @@ public class Player : EventSingleton<Player>
         yield return new WaitForSeconds(preDelay);
         while( true ) {
             inLoop = true;
-            p += sec10 * Time.deltaTime;
+            p += gaugeSpeed * Time.deltaTime;
             TouchGauge.value = p;
 
             // ---------------------튜토리얼 부분 예외처리--------------------- //
@@ -1198,7 +1198,7 @@ public class Player : EventSingleton<Player>
         uiCenterBattery.spriteName = typeSpriteName2[1];
 
         // 게이지 속도 구하기
-        float sec10 = 1f / curCityGauge[ currTouch ].type2_time; // per second
+        float gaugeSpeed = 1f / curCityGauge[ currTouch ].type2_time; // per second
         float p = 0f;
 
         InitShowGauge();
@@ -1219,7 +1219,7 @@ public class Player : EventSingleton<Player>
                 yield return new WaitForEndOfFrame();
                 continue;
             }
-            p += sec10 * Time.deltaTime;
+            p += gaugeSpeed * Time.deltaTime;
             TouchGauge.value = p;
 
             if (p <= 1) {
@@ -1266,7 +1266,7 @@ public class Player : EventSingleton<Player>
         labFill01.gameObject.SetActive(true);
 
         // 게이지 속도 구하기
-        float sec10 = 1f / curCityGauge[ currTouch ].type3_time; // per second
+        float gaugeSpeed = 1f / curCityGauge[ currTouch ].type3_time; // per second
         float p = 0f;
 
         InitShowGauge();
@@ -1287,7 +1287,7 @@ public class Player : EventSingleton<Player>
                 yield return new WaitForEndOfFrame();
                 continue;
             }
-            p += sec10 * Time.deltaTime;
+            p += gaugeSpeed * Time.deltaTime;
             TouchGauge.value = p;
 
             if (p <= 1) {
@@ -1342,7 +1342,7 @@ public class Player : EventSingleton<Player>
         labFill02.gameObject.SetActive(true);
 
         // 게이지 속도 구하기
-        float sec10 = 1f / curCityGauge[ currTouch ].type4_time; // per second
+        float gaugeSpeed = 1f / curCityGauge[ currTouch ].type4_time; // per second
         float pout = 0f;
 
         InitShowGauge();
@@ -1367,15 +1367,15 @@ public class Player : EventSingleton<Player>
             if( spGaugeFillLevel < 0 ) spGaugeFillLevel = 0;
             spGaugeFill.fillAmount = spGaugeFillLevel;
 
-            pout += sec10 * Time.deltaTime;
+            pout += gaugeSpeed * Time.deltaTime;
             TouchGauge.value = pout;
             
             if (pout <= 1) {
                 TouchGauge.Set(pout);
                 gaugeLabel.text = (curCityGauge[ currTouch ].type4_time * (1f - pout)).ToString("0.00 s");
-                float spGaugeFill2 = spGaugeFill.fillAmount * 100f;
-                float spGaugeFill3 = spGaugeFill2 / _insane_mid;
-                labFill02.text = string.Format("{0}%", (int)(spGaugeFill3*100f));
+                float fillPercent = spGaugeFill.fillAmount * 100f;
+                float insaneRatio = fillPercent / _insane_mid;
+                labFill02.text = string.Format("{0}%", (int)(insaneRatio*100f));
             } else {
                 TouchGauge.Set(1);
                 gaugeLabel.text = "0.00 s";
@@ -1493,8 +1493,8 @@ public class Player : EventSingleton<Player>
     }
 
     GaugeState GetTimingState(int gaugeValue) {
-        string std = GetTimingString(gaugeValue);
-        switch ( std ) {
+        string timing = GetTimingString(gaugeValue);
+        switch ( timing ) {
         case "insane" : return GaugeState.INSANE;
         case "perpect": return GaugeState.PERFECT;
         case "great"  : return GaugeState.GREAT;
