@@ -156,7 +156,7 @@ public class BGManager : EventSingleton<BGManager>
 
     void Init()
     {
-        int a = DataManager.GetData.commonInfo.curcityIndex;
+        int cityIndex = DataManager.GetData.commonInfo.curcityIndex;
         _MinSpeed = 2.0f;
         _MaxSpeed = 12.0f;
         speed = MonoSingleton<CustomData>.Instance.RunSpeed;
@@ -168,7 +168,7 @@ public class BGManager : EventSingleton<BGManager>
         _SpeedTime = 0;
         _SpeedAcc = 30.0f;
         _CurTouch = 0;
-        _MaxTouch = DataManager.GetData.commonInfo.citiesColon[a];
+        _MaxTouch = DataManager.GetData.commonInfo.citiesColon[cityIndex];
         m_Score = 0;
         ScreenShotType = 0;
     }
@@ -423,8 +423,7 @@ public class BGManager : EventSingleton<BGManager>
     public int GetBonusScore()
     {
         float bonusValue = 1 + (DataManager.GetData.commonInfo.GetInteriorBonus() / 100.0f);
-        int value = (int)(m_ScoreInt * bonusValue);
-        return value;
+        return (int)(m_ScoreInt * bonusValue);
     }
 
     void GameClear()
