@@ -73,10 +73,10 @@ public class Character : GameEventHandler
         }//ready는 속도 차감해서 이동
         else if (State == CharaState.Ready)
         {
-            float tmpSpeed = EventSingleton<BGManager>.Instance.speed / 6;
-            if (tmpSpeed > 1f)
-                tmpSpeed = 1f;
-           Parent_Character.transform.Translate((-EventSingleton<BGManager>.Instance.speed) * Time.deltaTime * tmpSpeed, 0, 0);
+            float speedRate = EventSingleton<BGManager>.Instance.speed / 6;
+            if (speedRate > 1f)
+                speedRate = 1f;
+           Parent_Character.transform.Translate((-EventSingleton<BGManager>.Instance.speed) * Time.deltaTime * speedRate, 0, 0);
         }
     }
 
@@ -250,7 +250,7 @@ public class Character : GameEventHandler
         Gold.GetComponent<Animator>().CrossFadeInFixedTime("ingame_npc_gold_get",0);
 
 
-        DataManager.GetData.commonInfo.InGameAddCoin((int)DataManager.GetData.commonInfo.GetCurrCityTable().npc_gold * (int)DataManager.GetData.commonInfo.GetCurrCityTable().gold_boost);
+        DataManager.GetData.commonInfo.InGameAddCoin((int)DataManager.GetData.commonInfo.GetCurrCityTable().npc_gold * DataManager.GetData.commonInfo.GetCurrCityTable().gold_boost);
         //업적
         DataManager.GetData.achievementInfo.UpdateData(MonoSingleton<TableManager>.Instance.achievement_table.achievement_list, AchievementType.KILL, 1);
 
