@@ -152,22 +152,22 @@ public class CharacterManager : EventSingleton<CharacterManager>
 
     public void NextNpcLoad()
     {
-        int _index = currentNPCIndex % currentNPCNum;
+        int lastIndex = currentNPCIndex % currentNPCNum;
         currentNPCIndex++;
-        int _index1 = (currentNPCIndex) % currentNPCNum;
+        int nextIndex = (currentNPCIndex) % currentNPCNum;
 
-        npcs[_index1].transform.localScale = new Vector3(1, 1, 1);
+        npcs[nextIndex].transform.localScale = new Vector3(1, 1, 1);
         float rnd = UnityEngine.Random.Range(_CharaDisMin, _CharaDisMax);
-        npcs[_index1].transform.localPosition = new Vector3(npcs[_index].transform.localPosition.x + rnd, 0, 0);
-        npcs[_index1].transform.localRotation = Quaternion.identity;
-        npcs[_index1].transform.GetChild(0).localPosition = new Vector3(0, 0, 0);
-        npcs[_index1].transform.GetChild(0).localRotation = Quaternion.identity;
-        npcs[_index1].transform.GetChild(1).localPosition = new Vector3(0, 0, 0);
-        npcs[_index1].transform.GetChild(1).localRotation = Quaternion.identity;
+        npcs[nextIndex].transform.localPosition = new Vector3(npcs[lastIndex].transform.localPosition.x + rnd, 0, 0);
+        npcs[nextIndex].transform.localRotation = Quaternion.identity;
+        npcs[nextIndex].transform.GetChild(0).localPosition = new Vector3(0, 0, 0);
+        npcs[nextIndex].transform.GetChild(0).localRotation = Quaternion.identity;
+        npcs[nextIndex].transform.GetChild(1).localPosition = new Vector3(0, 0, 0);
+        npcs[nextIndex].transform.GetChild(1).localRotation = Quaternion.identity;
 
-        npcs[_index1].transform.GetChild(0).gameObject.SetActive(true);
-        npcs[_index1].transform.GetChild(1).gameObject.SetActive(true);
-        npcs[_index1].SetActive(true);
+        npcs[nextIndex].transform.GetChild(0).gameObject.SetActive(true);
+        npcs[nextIndex].transform.GetChild(1).gameObject.SetActive(true);
+        npcs[nextIndex].SetActive(true);
     }
 
     public void GameEnd()
