@@ -28,17 +28,17 @@ public class Hamburger : MonoBehaviour
 		{
 			float zrot = Random.Range(-720f, 720f);
 
-			var m_tween = GetComponent<TweenRotation>();
+			var tween = GetComponent<TweenRotation>();
 
-			m_tween.ResetToBeginning();
-			m_tween.from = new Vector3(0, 0, 0);
-			m_tween.to = new Vector3(0, 0, zrot);
-			m_tween.duration = 0.25f;
-			m_tween.PlayForward();
+			tween.ResetToBeginning();
+			tween.from = new Vector3(0, 0, 0);
+			tween.to = new Vector3(0, 0, zrot);
+			tween.duration = 0.25f;
+			tween.PlayForward();
 		}
 
 		var hudPos = new Vector3(520, -10, 0);
-		var same = 10f;
+		var endHeight = 10f;
 		if (UI_Lobby.inst)
 		{
 			hudPos = UI_Lobby.inst.Button_Food.transform.position;
@@ -50,16 +50,16 @@ public class Hamburger : MonoBehaviour
 			if (GameManager.Instance.currentResolution == ResolutionType.resolution_4v3)
 			{
 				hudPos = hudPos / 0.75f;
-				same = 30;
+				endHeight = 30;
 			}
 		}
 
 		p0 = new Vector3(0, 0, 0);
 		p1 = new Vector3(0, 50, 0);
-		// The path rises to y 50, runs across to the mirrored x of the button and drops to same;
+		// The path rises to y 50, runs across to the mirrored x of the button and drops to endHeight;
 		// e.g. hudPos.x 520 ends at (-520,10).
 		p2 = new Vector3(-hudPos.x, 50, 0);
-		p3 = new Vector3(-hudPos.x, same, 0);
+		p3 = new Vector3(-hudPos.x, endHeight, 0);
 		t = 1f;
 
 		StartCoroutine(Bezier());
@@ -92,14 +92,12 @@ public class Hamburger : MonoBehaviour
 	{
 		// Cubic Bernstein form (1-t)^3 p0 + 3(1-t)^2 t p1 + 3(1-t) t^2 p2 + t^3 p3; at t 0.5 the
 		// weights are 0.125, 0.375, 0.375, 0.125.
-		float num1 = (1 - t) * 1;
-		float num2 = t * t;
-		float num3 = num1 * num1;
-		float num4 = num3 * num1;
-		float num5 = num2 * t;
+		float u = (1 - t) * 1;
+		float tt = t * t;
+		float uu = u * u;
+		float uuu = uu * u;
+		float ttt = tt * t;
 
-		Vector3 position = num4 * p0 + 3 * num3 * t * p1 + 3 * num1 * num2 * p2 + num5 * p3;
-
-		return position;
+		return uuu * p0 + 3 * uu * t * p1 + 3 * u * tt * p2 + ttt * p3;
 	}
 }
