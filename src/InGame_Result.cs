@@ -224,7 +224,7 @@ public class InGame_Result : UIMaster
         double value = DataManager.GetData.commonInfo.GET_curCityFood () * DataManager.GetData.commonInfo.GetCityTable (cityindex).numtoton;
 
         value = DataManager.GetData.commonInfo.lastCoin;
-        Label_Gold.text = MonoSingleton<ConvertTool>.Instance.ConvertGold((double)value);
+        Label_Gold.text = MonoSingleton<ConvertTool>.Instance.ConvertGold(value);
 
 
         DataManager.GetData.commonInfo.SaveCoin = DataManager.GetData.commonInfo.lastCoin;
@@ -313,7 +313,7 @@ public class InGame_Result : UIMaster
 
         if (TutorialManager2.Use())
         {
-            if ((int)TutorialManager2.Instance.nowStep.value > 5)
+            if (TutorialManager2.Instance.nowStep.value > TutorialManager2.STEP.GiftTap)
             {
                 DataManager.GetData.commonInfo.isAlarmActive = true;
             }
@@ -372,7 +372,7 @@ public class InGame_Result : UIMaster
             Label_poop.text = cityValue.ToString();
         }
         double value = DataManager.GetData.commonInfo.lastCoin;
-        Label_Gold.text = MonoSingleton<ConvertTool>.Instance.ConvertGold((double)value);
+        Label_Gold.text = MonoSingleton<ConvertTool>.Instance.ConvertGold(value);
 
         while ( DataManager.GetData.commonInfo.lastCoin > 0  ||
                 DataManager.GetData.commonInfo.GET_curCityFood () > 0   )
@@ -406,7 +406,7 @@ public class InGame_Result : UIMaster
                     DataManager.GetData.commonInfo.UpdatePlayerHappyPoint (1);
                     DataManager.GetData.commonInfo.UpdateCityHappyPoint (cityindex, 1);
 
-                    GameObject go = Instantiate (Resources.Load ("Prefabs/HappyPoint") as GameObject, this.transform.parent) as GameObject;
+                    GameObject go = Instantiate (Resources.Load ("Prefabs/HappyPoint") as GameObject, this.transform.parent);
                 }
                 else
                 {
@@ -415,7 +415,7 @@ public class InGame_Result : UIMaster
                     DataManager.GetData.commonInfo.UpdatePlayerHappyPoint (add);
                     DataManager.GetData.commonInfo.UpdateCityHappyPoint (cityindex, add);
 
-                    GameObject go = Instantiate (Resources.Load ("Prefabs/HappyPoint") as GameObject, this.transform.parent) as GameObject;
+                    GameObject go = Instantiate (Resources.Load ("Prefabs/HappyPoint") as GameObject, this.transform.parent);
                 }
 
 				NJUtil.SendGameEvent(GameEventType.PlaySound, null, "get_happypoint");
@@ -563,7 +563,7 @@ public class InGame_Result : UIMaster
                 }
 
                 double value = RewardCoin;
-                Label_Gold.text = MonoSingleton<ConvertTool>.Instance.ConvertGold((double)value);
+                Label_Gold.text = MonoSingleton<ConvertTool>.Instance.ConvertGold(value);
             }
         }
 
