@@ -147,8 +147,8 @@ public class ObjectManager : EventSingleton<ObjectManager>
                 Interior.SetActive(true);
                 break;
             case GameEventType.BigGold:
-                int tmp = ge.ReadInt();
-                GoldEffect.GetComponent<GoldEffect>().Label_Num.text = MonoSingleton<ConvertTool>.Instance.ConvertGold(tmp);
+                int gold = ge.ReadInt();
+                GoldEffect.GetComponent<GoldEffect>().Label_Num.text = MonoSingleton<ConvertTool>.Instance.ConvertGold(gold);
                 GoldEffect.SetActive(true);
                 break;
             case GameEventType.Send_SkinTutorial:
@@ -230,10 +230,10 @@ public class ObjectManager : EventSingleton<ObjectManager>
     void InteriorScreenEnd()
     {
         NJUtil.SendGameEvent(GameEventType.Screen_Interior_End);
-        string tmpEmail = MonoSingleton<TableManager>.Instance.GetCaption("share_interior_desc");
-        string tmpTitle = MonoSingleton<TableManager>.Instance.GetCaption("share_interior_hashtag");
-        string tmpPath = Application.persistentDataPath + "/" + "ScreenShot.png";
-        SocialConnector.SocialConnector.Share(tmpEmail, tmpTitle, tmpPath);
+        string shareText = MonoSingleton<TableManager>.Instance.GetCaption("share_interior_desc");
+        string hashtag = MonoSingleton<TableManager>.Instance.GetCaption("share_interior_hashtag");
+        string imagePath = Application.persistentDataPath + "/" + "ScreenShot.png";
+        SocialConnector.SocialConnector.Share(shareText, hashtag, imagePath);
         Panel_UI.inst.uiUserLabel.SetActive(false);
     }
 
@@ -263,8 +263,8 @@ public class ObjectManager : EventSingleton<ObjectManager>
 
         if (CommonInfo.ADMOB_BANNER_INGAME_END <= DataManager.GetData.commonInfo.InGamePlayEndNum)
             ADManager2.Instance.ViewBanner();
-        TimeSpan Tmp = DataManager.GetData.commonInfo.InCome10Time - NJUtil.GetTime();
-        if (Tmp.TotalSeconds > 0)
+        TimeSpan checkTen = DataManager.GetData.commonInfo.InCome10Time - NJUtil.GetTime();
+        if (checkTen.TotalSeconds > 0)
         {
             CoinRain.SetActive(true);
         }
@@ -313,9 +313,9 @@ public class ObjectManager : EventSingleton<ObjectManager>
             cityGold += DataManager.GetData.commonInfo.GetAllCityGold();
             if (cityGold / 3600 > 0)
             {
-                int tmp = (int)(cityGold / 3600);
+                int coins = (int)(cityGold / 3600);
                 cityGold %= 3600;
-                DataManager.GetData.commonInfo.UpdateCoin(tmp);
+                DataManager.GetData.commonInfo.UpdateCoin(coins);
             }
 
             if (DataManager.GetData.commonInfo.HalfCakeTime > 0)
@@ -338,8 +338,8 @@ public class ObjectManager : EventSingleton<ObjectManager>
         while (DataManager.GetData.commonInfo.GetAllCityGold() / 3600 > 0)
         {
             yield return new WaitForSeconds(1f);
-            int tmp = DataManager.GetData.commonInfo.GetAllCityGold() / 3600;
-            DataManager.GetData.commonInfo.UpdateCoin(tmp);
+            int coins = DataManager.GetData.commonInfo.GetAllCityGold() / 3600;
+            DataManager.GetData.commonInfo.UpdateCoin(coins);
         }
     }
 
