@@ -68,8 +68,8 @@ public class Panel_UI : UIMaster
         RegisterGameEvent(GameEventType.Open_Skin);                  //스킨 창이 열릴 때
         RegisterGameEvent(GameEventType.Close_Skin);                  //스킨 창이 닫힐 때
         Label_Score.text = "0";
-        UILabel result_03 = Label_Success.gameObject.GetComponent<UILabel>();
-        NJUtil.SetText(ref result_03, MonoSingleton<TableManager>.Instance.GetCaption("cp_ingame_result_text_002"));
+        UILabel successLabel = Label_Success.gameObject.GetComponent<UILabel>();
+        NJUtil.SetText(ref successLabel, MonoSingleton<TableManager>.Instance.GetCaption("cp_ingame_result_text_002"));
     }
 
     private void OnEnable()
@@ -242,20 +242,20 @@ public class Panel_UI : UIMaster
                 );
                 int Result = UnityEngine.Random.Range(0, 3);
                 Label_Fail.gameObject.SetActive(true);
-                UILabel result_01 = Label_Fail.gameObject.GetComponent<UILabel>();
+                UILabel failLabel = Label_Fail.gameObject.GetComponent<UILabel>();
                 if (Result == 0)
                 {
-                    NJUtil.SetText(ref result_01, MonoSingleton<TableManager>.Instance.GetCaption("cp_ingame_result_fail_001"));
+                    NJUtil.SetText(ref failLabel, MonoSingleton<TableManager>.Instance.GetCaption("cp_ingame_result_fail_001"));
                     NJUtil.SendGameEvent(GameEventType.PlaySound, null, "Oops");
                 }
                 else if (Result == 1)
                 {
-                    NJUtil.SetText(ref result_01, MonoSingleton<TableManager>.Instance.GetCaption("cp_ingame_result_fail_002"));
+                    NJUtil.SetText(ref failLabel, MonoSingleton<TableManager>.Instance.GetCaption("cp_ingame_result_fail_002"));
                     NJUtil.SendGameEvent(GameEventType.PlaySound, null, "Fail_Mammamia");
                 }
                 else
                 {
-                    NJUtil.SetText(ref result_01, MonoSingleton<TableManager>.Instance.GetCaption("cp_ingame_result_fail_003"));
+                    NJUtil.SetText(ref failLabel, MonoSingleton<TableManager>.Instance.GetCaption("cp_ingame_result_fail_003"));
                     NJUtil.SendGameEvent(GameEventType.PlaySound, null, "Oh_No");
                 }
                 Label_Combo.gameObject.SetActive(false);
@@ -640,8 +640,8 @@ public class Panel_UI : UIMaster
             Vector3 curPos = sourPos * (1.0f - rt) + destPos * rt;
             CenterPower.transform.position = curPos;
             CenterPower.transform.localScale = Vector3.one * (1f - rt) + Vector3.one * 0.5f * rt;
-            float tmp220 = 3 - rt * 3;
-            if (tmp220 > 1) tmp220 = 1;
+            float alpha = 3 - rt * 3;
+            if (alpha > 1) alpha = 1;
 
             if (rt == 1.0f)
             {
