@@ -180,8 +180,8 @@ public class InGame_Popup_ImportCall : UIMaster
                     int h = remainTime.Hours;
                     int m = remainTime.Minutes;
                     int s = remainTime.Seconds;
-                    string tmp = string.Format("{0:D2}H {1:D2}M {2:D2}S", h, m, s);
-                    NJUtil.SetText(ref Label_Gold2_Description, tmp);
+                    string remainText = string.Format("{0:D2}H {1:D2}M {2:D2}S", h, m, s);
+                    NJUtil.SetText(ref Label_Gold2_Description, remainText);
 
                     if (this.gameObject.activeInHierarchy)
                     {
@@ -212,8 +212,8 @@ public class InGame_Popup_ImportCall : UIMaster
                     int h = remainTime.Hours;
                     int m = remainTime.Minutes;
                     int s = remainTime.Seconds;
-                    string tmp = string.Format("{0:D2}H {1:D2}M {2:D2}S", h, m, s);
-                    NJUtil.SetText(ref Label_Gold10_Description_s, tmp);
+                    string remainText = string.Format("{0:D2}H {1:D2}M {2:D2}S", h, m, s);
+                    NJUtil.SetText(ref Label_Gold10_Description_s, remainText);
 
                     if (this.gameObject.activeInHierarchy)
                     {
@@ -379,15 +379,15 @@ public class InGame_Popup_ImportCall : UIMaster
             int h = remainTime.Hours;
             int m = remainTime.Minutes;
             int s = remainTime.Seconds;
-            string tmp = string.Format("{0:D2}H {1:D2}M {2:D2}S", h, m, s);
+            string remainText = string.Format("{0:D2}H {1:D2}M {2:D2}S", h, m, s);
 
             if (CallType == ImportantCallType.INCOME2)
             {
-                Label_Gold2_Description.text = tmp;
+                Label_Gold2_Description.text = remainText;
             }
             if (CallType == ImportantCallType.INCOME5)
             {
-                Label_Gold10_Description_s.text = tmp;
+                Label_Gold10_Description_s.text = remainText;
             }
         }
 
