@@ -56,8 +56,6 @@ public class InGame_Result : UIMaster
 	TimeSpan remain2Time;
 	TimeSpan remain5Time;
 
-	static Action afh = null;
-
 	public override void Awake ()
 	{
 		inst = this;

@@ -31,8 +31,6 @@ public class ObjectManager : EventSingleton<ObjectManager>
     public PlayState hasIntro;
     public IntroManager introMgr;
     
-    private static Action acu;
-
     void Awake()
     {
         inst = this;

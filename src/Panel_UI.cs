@@ -39,7 +39,6 @@ public class Panel_UI : UIMaster
     public Vector3 centerAniPos1 = new Vector3(0f, 140f, 0f);
     public GameObject[] CntGaugeObjects;
     public UISprite[] CntGaugeSprites;
-    static System.Action agg;
 
     //인게임 코드
     public override void Awake()

@@ -112,18 +112,18 @@ public class StageMap : UIMaster
                 {
                     int CurrentMapNumber = DataManager.GetData.commonInfo.curcityIndex;
 
-                    Vector3 vector = new Vector3(-ReturnStagePositionX(CurrentMapNumber), 0, 0);
+                    Vector3 cityTarget = new Vector3(-ReturnStagePositionX(CurrentMapNumber), 0, 0);
 
 
                     ScrollPanel.GetComponent<SpringPanel>().enabled = true;
-                    ScrollPanel.GetComponent<SpringPanel>().target = vector;
+                    ScrollPanel.GetComponent<SpringPanel>().target = cityTarget;
 
                     if (DataManager.GetData.commonInfo.AlarmCity != 0)
                     {
                         ScrollPanel.GetComponent<SpringPanel>().enabled = false;
 
-                        Vector3 vector2 = new Vector3(-ReturnStagePositionX(DataManager.GetData.commonInfo.AlarmCity), 0, 0);
-                        ScrollPanel.GetComponent<SpringPanel>().target = vector2;
+                        Vector3 alarmTarget = new Vector3(-ReturnStagePositionX(DataManager.GetData.commonInfo.AlarmCity), 0, 0);
+                        ScrollPanel.GetComponent<SpringPanel>().target = alarmTarget;
                         ScrollPanel.GetComponent<SpringPanel>().enabled = true;
                     }
                 }

@@ -32,8 +32,8 @@ public class WindowManager : MonoBehaviour
             if(!BGNameList.Contains(TableManager.Instance.city_category_table.city_category[i].background))
             {
                 BGNameList.Add(TableManager.Instance.city_category_table.city_category[i].background);
-                GameObject temp = NGUITools.AddChild(gameObject, Resources.Load("Prefabs/" + TableManager.Instance.city_category_table.city_category[i].background) as GameObject);
-                BGObjectList.Add(temp);
+                GameObject background = NGUITools.AddChild(gameObject, Resources.Load("Prefabs/" + TableManager.Instance.city_category_table.city_category[i].background) as GameObject);
+                BGObjectList.Add(background);
             }
         }
     }
