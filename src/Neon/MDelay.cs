@@ -92,9 +92,9 @@ namespace Neon
 				return;
 			}
 			
-			var spd = StartTime.GetElapsedTime() / Delay;
+			var progress = StartTime.GetElapsedTime() / Delay;
 			
-			if(spd >= 1.0f){
+			if(progress >= 1.0f){
 				if(onAction != null) {
 					onAction();
 				}

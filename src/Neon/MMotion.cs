@@ -72,17 +72,17 @@ namespace Neon
 				return;
 			}
 			
-			var spd = StartTime.GetElapsedTime() / Delay;
+			var progress = StartTime.GetElapsedTime() / Delay;
 			
-			if(spd > 1.0f){
-				spd = 1.0f;
+			if(progress > 1.0f){
+				progress = 1.0f;
 			}
 			
 			if(onAction != null) {
-				onAction(spd);
+				onAction(progress);
 			}
 			
-			if(spd == 1.0f){
+			if(progress == 1.0f){
 				UnityEngine.Object.Destroy(this);						
 			}			
 		}

@@ -64,10 +64,10 @@ namespace Neon
 				return;
 			}
 			
-			var spd = StartTime.GetElapsedTime();
+			var elapsed = StartTime.GetElapsedTime();
 			
 			if(onAction != null) {
-				if(onAction(spd) == false){
+				if(onAction(elapsed) == false){
 					//!< 削除
 					UnityEngine.Object.Destroy(this);
 				}
