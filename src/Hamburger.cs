@@ -93,11 +93,11 @@ public class Hamburger : MonoBehaviour
 		// Cubic Bernstein form (1-t)^3 p0 + 3(1-t)^2 t p1 + 3(1-t) t^2 p2 + t^3 p3; at t 0.5 the
 		// weights are 0.125, 0.375, 0.375, 0.125.
 		float u = (1 - t) * 1;
-		float tt = t * t;
-		float uu = u * u;
-		float uuu = uu * u;
-		float ttt = tt * t;
+		float t2 = t * t;
+		float u2 = u * u;
+		float u3 = u2 * u;
+		float t3 = t2 * t;
 
-		return uuu * p0 + 3 * uu * t * p1 + 3 * u * tt * p2 + ttt * p3;
+		return u3 * p0 + 3 * u2 * t * p1 + 3 * u * t2 * p2 + t3 * p3;
 	}
 }
